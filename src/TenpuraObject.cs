@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// てんぷら現象
+/// </summary>
+public class TenpuraObject : MonoBehaviour
+{
+}
