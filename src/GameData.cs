@@ -511,7 +511,7 @@ public static class GameData
             return;
 
         // An empty cache means it has not been built yet. It is filled once from every stage whose
-        // extended condition is Sns_Message.
+        // extended condition is SNS_5Posts.
         if (CacheSnsStageList.Count == 0) {
             List<jp.co.lanvivia.physics.data.StageComposition.Data> dataList =
                 GameData.Composition.stageList.Where (
@@ -530,7 +530,7 @@ public static class GameData
 
                 // SNSでアンロック系
                 if (data.unlockCondition.extUnlockCondition.condition
-                    != jp.co.lanvivia.physics.data.ExtUnlockCondition.Condition.Sns_Message) {
+                    != jp.co.lanvivia.physics.data.ExtUnlockCondition.Condition.SNS_5Posts) {
 
                     continue;
                 }
@@ -856,7 +856,7 @@ public static class GameData
 			
 			// SNS-unlock stages cannot be bought, so they are not counted as stages left to
 			// purchase.
-			if(data.unlockCondition.extUnlockCondition != null && data.unlockCondition.extUnlockCondition.condition == ExtUnlockCondition.Condition.Sns_Message){
+			if(data.unlockCondition.extUnlockCondition != null && data.unlockCondition.extUnlockCondition.condition == ExtUnlockCondition.Condition.SNS_5Posts){
 				continue;
 			}		
 			

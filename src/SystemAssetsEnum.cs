@@ -108,4 +108,13 @@ public static class SystemAssetsEnum {
     ShopDetailListItemImageQuestionSelect = 64,
     ShopButtonKey = 65,
   }
+
+  public enum ScriptableObject {
+  }
+
+  public enum Binary {
+  }
+
+  public enum Audio {
+  }
 }

@@ -1,69 +1,87 @@
 using UnityEngine;
-using jp.co.lanvivia.physics.data;
+using System;
 
 namespace jp.co.lanvivia.bakabonq.save
 {
-	/// <summary>
-	/// 問題の解放判定を行うデータクラス
-	/// </summary>
-	[System.Serializable]
-	public class QuestionOpenData
-	{
-		public bool		open;	// 解放済みかどうか
-		public bool		clear;	// クリアしたかどうか
-		public int		clearNum;
-		public bool		hintMovieWatch;
-		
-		public QuestionOpenData()
-		{
-			open	= false;
-			clear	= false;
-			clearNum = 0;
-			hintMovieWatch = false;
-		}
-		
-		public void SetQuestionOpen()
-		{
-			open = true;
-		}
-		
-		public void SetQuestionClear()
-		{
-			clear = true;
-			// Stays at 0 for a new question. It goes up on every call, even when the question was
-			// already cleared.
-			clearNum++;
-		}
-		
-		public void SetClearNum( int _clearNum )
-		{
-			clearNum = _clearNum;
-		}
-		
-		public void SetWatchHintMovie()
-		{
-			hintMovieWatch = true;
-		}
-		
-		public bool HintMovieWatch()
-		{
-			return (hintMovieWatch);
-		}
-		
-		public bool QuestionOpen()
-		{
-			return open;
-		}
-		
-		public bool QuestionClear()
-		{
-			return clear;
-		}
-		
-		public int ClearNum()
-		{
-			return clearNum;
-		}
-	}
+    /// <summary>
+    /// Per-question save record, kept in JSON by SaveDataManaged. Field names are the JSON keys, so
+    /// renaming one drops that value from existing saves.
+    /// </summary>
+    [Serializable]
+    public class QuestionOpenData
+    {
+        public enum OpenInfo : byte
+        {
+            CLOSE = 0,      //閉じられた
+            OPEN = 1,       //開放
+            CLEAR = 2,      //クリア
+        }
 
+        public byte questionOpenInfo;
+        public bool isHintMovieWatch;
+        public int clearNum;
+        /// <summary>
+        /// A new record starts closed, with no hint watched. clearNum 999 means no clear is
+        /// recorded yet.
+        /// </summary>
+        public QuestionOpenData()
+        {
+            questionOpenInfo = (byte)OpenInfo.CLOSE;
+            isHintMovieWatch = false;
+            clearNum = 999;
+        }
+
+        public int ClearNum()
+        {
+            return clearNum;
+        }
+
+        /// <summary>
+        /// Both OPEN and CLEAR count as open.
+        /// </summary>
+        public bool QuestionOpen()
+        {
+            if (this.questionOpenInfo == (byte)OpenInfo.CLOSE)
+                return false;
+
+            return true;
+        }
+
+        public bool QuestionClear()
+        {
+            return (this.questionOpenInfo == (byte)OpenInfo.CLEAR);
+        }
+
+        public bool HintMovieWatch()
+        {
+            return this.isHintMovieWatch;
+        }
+
+        public void SetQuestionOpen()
+        {
+            this.questionOpenInfo = (byte)OpenInfo.OPEN;
+        }
+
+        public void SetQuestionClear()
+        {
+            this.questionOpenInfo = (byte)OpenInfo.CLEAR;
+        }
+
+        /// <summary>
+        /// Keeps only the lowest count: with 999 stored, 5 then 7 leaves 5. A value equal to the
+        /// stored one is rewritten unchanged.
+        /// </summary>
+        public void SetClearNum(int _num)
+        {
+            if (_num > clearNum)
+                return;
+
+            clearNum = _num;
+        }
+
+        public void SetWatchHintMovie()
+        {
+            this.isHintMovieWatch = true;
+        }
+    }
 }

@@ -1,6 +1,5 @@
 using jp.co.zenvelia.resman.res;
 using UnityEngine;
-using jp.co.zenvelia.system;
 using System.Collections.Generic;
 
 namespace jp.co.lanvivia.physics.data

@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using jp.co.zenvelia.resman.res.loader;
-using jp.co.zenvelia.resman.contract;
 using jp.co.zenvelia.resman.util;
-using jp.co.zenvelia.codeplay006.util;
 
 namespace jp.co.zenvelia.resman.res {
 

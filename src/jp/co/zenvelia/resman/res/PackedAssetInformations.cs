@@ -4,8 +4,6 @@ using System.Security.Cryptography;
 
 using System.Collections.Generic;
 using jp.co.zenvelia.resman.res.loader;
-using jp.co.zenvelia.resman.contract;
-using jp.co.zenvelia.resman.codegen;
 
 namespace jp.co.zenvelia.resman.res
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Globalization;
 
-using jp.co.lanvivia.physics.newui.define;
 
 namespace jp.co.lanvivia.physics.newui.shop
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using jp.co.zenvelia.resman.res;
-using jp.co.zenvelia.resman.codegen;
 using jp.co.zenvelia.resman.util;
 
 namespace jp.co.zenvelia.resman.res.loader {

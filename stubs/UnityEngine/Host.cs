@@ -1,0 +1,140 @@
+// Stand-in for the Unity engine: the host-facing side that is not Unity's. The player and the
+// tests use it to set the data and save folders, run frames, register scenes and prefabs, and
+// read the log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		private static readonly List<string> s_Log = new List<string>();
+		private static readonly List<string> s_DeviceCalls = new List<string>();
+		private static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
+		private static readonly List<KeyValuePair<int, Action>> s_Scheduled = new List<KeyValuePair<int, Action>>();
+		private static string s_DataPath;
+		private static string s_PersistentDataPath;
+
+		/// <summary>Application.dataPath: the project's Assets folder unless set.</summary>
+		public static string DataPath
+		{
+			get { return s_DataPath ?? (s_DataPath = FindAssets()); }
+			set { s_DataPath = value; }
+		}
+
+		/// <summary>Application.persistentDataPath, where PlayerPrefs are kept.</summary>
+		public static string PersistentDataPath
+		{
+			get { return s_PersistentDataPath ?? (s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId)); }
+		}
+
+		/// <summary>Log lines ("Log: ...", "Warning: ...", "Error: ...", "Exception: ...").</summary>
+		public static IReadOnlyList<string> Log { get { return s_Log; } }
+
+		/// <summary>Calls the game made on the device (Java bridge, URLs opened, movies, screenshots).</summary>
+		public static IReadOnlyList<string> DeviceCalls { get { return s_DeviceCalls; } }
+
+		internal static void RecordDevice(string call)
+		{
+			s_DeviceCalls.Add(call);
+			if (EchoLog) Console.WriteLine("Device: " + call);
+		}
+
+		/// <summary>When set, each log line and device call is also written to standard output.</summary>
+		public static bool EchoLog { get; set; }
+
+		public static bool QuitRequested { get; internal set; }
+
+		/// <summary>Application.systemLanguage, the device's language.</summary>
+		public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.Japanese;
+
+		/// <summary>
+		/// Makes a GameObject tree a prefab asset under a Resources path: it leaves the scene (no
+		/// more lifecycle calls, not found by Find) and Resources.Load returns it for Instantiate.
+		/// </summary>
+		public static void RegisterPrefab(string path, GameObject prefab)
+		{
+			World.Leave(prefab);
+			prefab.m_IsAsset = true;
+			s_Prefabs[path] = prefab;
+		}
+
+		internal static GameObject FindPrefab(string path)
+		{
+			return s_Prefabs.TryGetValue(path, out GameObject prefab) ? prefab : null;
+		}
+
+		/// <summary>Runs an action at the start of a later frame (asynchronous engine work).</summary>
+		internal static void AfterFrames(int frames, Action action)
+		{
+			s_Scheduled.Add(new KeyValuePair<int, Action>(Time.frameCount + frames, action));
+		}
+
+		internal static void RunScheduled()
+		{
+			foreach (KeyValuePair<int, Action> p in s_Scheduled.ToArray())
+			{
+				if (p.Key > Time.frameCount) continue;
+				s_Scheduled.Remove(p);
+				p.Value();
+			}
+		}
+
+		/// <summary>
+		/// Starts the engine afresh on a save folder: every object is gone, time is zero, and
+		/// PlayerPrefs are read back from the folder as after a restart of the app.
+		/// </summary>
+		public static void Reset(string persistentDataPath)
+		{
+			World.Clear();
+			Time.Reset();
+			s_Prefabs.Clear();
+			s_Scheduled.Clear();
+			Resources.Clear();
+			s_PersistentDataPath = persistentDataPath;
+			Directory.CreateDirectory(persistentDataPath);
+			PlayerPrefs.Load();
+			s_Log.Clear();
+			s_DeviceCalls.Clear();
+			QuitRequested = false;
+		}
+
+		/// <summary>Runs frames: FixedUpdate, physics, Update, coroutines, LateUpdate, end of frame.</summary>
+		public static void Step(int frames = 1)
+		{
+			for (int i = 0; i < frames; i++) World.Frame();
+		}
+
+		/// <summary>Runs frames until the condition holds or the frames run out; true when it held.</summary>
+		public static bool StepUntil(Func<bool> condition, int maxFrames = 600)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition()) return true;
+				World.Frame();
+			}
+			return condition();
+		}
+
+		internal static void WriteLog(string kind, object message)
+		{
+			string line = kind + ": " + (message ?? "Null");
+			s_Log.Add(line);
+			if (EchoLog) Console.WriteLine(line);
+		}
+
+		private static string FindAssets()
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				{
+					string assets = Path.Combine(d.FullName, "Assets");
+					if (Directory.Exists(assets) && File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return assets;
+				}
+			}
+			return Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+		}
+	}
+}
