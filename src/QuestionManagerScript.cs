@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 using jp.co.zenvelia.resman;
-using jp.co.zenvelia.resman.info;
 using jp.co.zenvelia.resman.res;
 
 using jp.co.lanvivia.physics.data;

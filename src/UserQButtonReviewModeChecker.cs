@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 using jp.co.zenvelia.resman.res;
 
 /// <summary>

@@ -3,15 +3,10 @@
 /// </summary>
 using jp.co.zenvelia.resman;
 using jp.co.zenvelia.resman.res;
-using jp.co.lanvivia.bakabon.PlatformInput;
 using jp.co.lanvivia.bakabonq.ad;
-using jp.co.lanvivia.bakabonq.dialog;
-using jp.co.lanvivia.bakabonq.object2d;
-using jp.co.lanvivia.bakabonq.miniquestion;
 using jp.co.lanvivia.bakabonq.notification;
 using jp.co.lanvivia.bakabonq.save;
 using jp.co.lanvivia.bakabonq.sns;
-using jp.co.lanvivia.bakabonq.web.http;
 using jp.co.lanvivia.icloud;
 using jp.co.lanvivia.physics.data;
 using MiniJSON;

@@ -159,14 +159,13 @@ namespace UnityEngine
 
 	#region Attributes
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
 	public abstract class PropertyAttribute : Attribute { }
 
+	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public sealed class HeaderAttribute : PropertyAttribute
 	{
 		public readonly string header;
@@ -202,7 +201,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
 	#endregion

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using jp.co.zenvelia.logger;
 
 namespace jp.co.lanvivia.bakabonq.notification {
 

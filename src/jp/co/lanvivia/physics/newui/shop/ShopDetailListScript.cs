@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
-using jp.co.lanvivia.physics.newui.Library.Extension;
 
 namespace jp.co.lanvivia.physics.newui.shop
 {
