@@ -187,6 +187,14 @@ namespace UnityEngine
 
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 
+		/// <summary>The engine's built-in assets: a material gets a fresh one named so.</summary>
+		public static T GetBuiltinResource<T>(string path) where T : Object
+		{
+			Object builtin = typeof(T) == typeof(Material) ? new Material(Shader.Find("Sprites/Default")) : Placeholder(typeof(T), path);
+			builtin.name = path;
+			return (T)builtin;
+		}
+
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			return new AsyncOperation { isDone = true };

@@ -64,6 +64,19 @@ namespace UnityEngine
 		public static string temporaryCachePath { get { return Path.Combine(Host.PersistentDataPath, "cache"); } }
 
 		public static void Quit() { Host.QuitRequested = true; }
+
+		public static NetworkReachability internetReachability { get { return Host.InternetReachability; } }
+
+		public static void OpenURL(string url) { Host.RecordDevice("Application.OpenURL(\"" + url + "\")"); }
+
+		/// <summary>Writes an empty PNG file where Unity would write the screenshot.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllBytes(path, new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+			Host.RecordDevice("Application.CaptureScreenshot(\"" + filename + "\")");
+		}
 	}
 
 	public interface ILogger

@@ -46,6 +46,98 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 
+		/// <summary>Application.internetReachability.</summary>
+		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		/// <summary>The screen's size in pixels (640x1136 unless set).</summary>
+		public static void SetScreen(int width, int height)
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
+
+		#region Input
+
+		/// <summary>A finger (and the simulated mouse) goes down at a screen point in the next frame.</summary>
+		public static void PointerDown(Vector2 position) { Input.Queue(() => Input.Pointer(position, TouchPhase.Began)); }
+		public static void PointerMove(Vector2 position) { Input.Queue(() => Input.Pointer(position, TouchPhase.Moved)); }
+		public static void PointerUp(Vector2 position) { Input.Queue(() => Input.Pointer(position, TouchPhase.Ended)); }
+		public static void KeyDown(KeyCode key) { Input.Queue(() => Input.Key(key, true)); }
+		public static void KeyUp(KeyCode key) { Input.Queue(() => Input.Key(key, false)); }
+
+		/// <summary>Down in one frame, up in the next.</summary>
+		public static void Tap(Vector2 position)
+		{
+			PointerDown(position);
+			Step();
+			PointerUp(position);
+			Step();
+		}
+
+		public static void PressKey(KeyCode key)
+		{
+			KeyDown(key);
+			Step();
+			KeyUp(key);
+			Step();
+		}
+
+		/// <summary>
+		/// Presses a UI Button or Toggle on the active object of that name, as the event system
+		/// does: not while the event system is disabled or the control is not interactable.
+		/// False when nothing took the press.
+		/// </summary>
+		public static bool PressButton(string objectName)
+		{
+			GameObject go = GameObject.Find(objectName);
+			UnityEngine.UI.Selectable control = go == null ? null : go.GetComponent<UnityEngine.UI.Selectable>();
+			UnityEngine.EventSystems.EventSystem es = UnityEngine.EventSystems.EventSystem.current;
+			if (control == null || !control.isActiveAndEnabled || !control.interactable) return false;
+			if (es != null && !es.isActiveAndEnabled) return false;
+			control.Press();
+			return true;
+		}
+
+		#endregion
+
+		#region Application
+
+		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause.</summary>
+		public static void Pause(bool paused) { World.BroadcastAll("OnApplicationPause", paused); }
+
+		#endregion
+
+		#region Scenes
+
+		private static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+		private static string s_PendingScene;
+
+		/// <summary>What a scene holds: a builder that creates its objects when the scene loads.</summary>
+		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
+
+		public static string ActiveScene { get; private set; }
+
+		internal static void RequestScene(string name) { s_PendingScene = name; }
+
+		/// <summary>At the end of the frame: every object but DontDestroyOnLoad ones goes, then the scene is built.</summary>
+		internal static void LoadPendingScene()
+		{
+			if (s_PendingScene == null) return;
+			string name = s_PendingScene;
+			s_PendingScene = null;
+			if (!s_Scenes.TryGetValue(name, out Action build))
+			{
+				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+				return;
+			}
+			World.UnloadScene();
+			ActiveScene = name;
+			Time.LevelLoaded();
+			build();
+		}
+
+		#endregion
+
 		/// <summary>Application.systemLanguage, the device's language.</summary>
 		public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.Japanese;
 
@@ -97,6 +189,9 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 			s_Log.Clear();
 			s_DeviceCalls.Clear();
+			s_PendingScene = null;
+			ActiveScene = null;
+			Input.Clear();
 			QuitRequested = false;
 		}
 

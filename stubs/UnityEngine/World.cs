@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		/// <summary>Run by the physics stand-in once per frame, after FixedUpdate.</summary>
 		internal static Action s_PhysicsStep;
-		/// <summary>Run after each frame (input clears its per-frame state).</summary>
-		internal static Action s_EndFrame;
 		/// <summary>Run when the world is cleared by Host.Reset.</summary>
 		internal static Action s_Cleared;
 
@@ -122,6 +120,15 @@ namespace UnityEngine
 		#endregion
 
 		#region Destroy
+
+		/// <summary>Every root object not kept by DontDestroyOnLoad is destroyed (a scene change).</summary>
+		internal static void UnloadScene()
+		{
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
+			}
+		}
 
 		internal static void QueueDestroy(Object obj, float time)
 		{
@@ -315,6 +322,7 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.Advance();
+			Input.BeginFrame();
 			Host.RunScheduled();
 			RunStarts();
 			Broadcast("FixedUpdate");
@@ -326,7 +334,8 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			Coroutines.Run(Coroutines.Phase.EndOfFrame);
 			ProcessDestroys(false);
-			s_EndFrame?.Invoke();
+			Input.EndFrame();
+			Host.LoadPendingScene();
 		}
 
 		#endregion
