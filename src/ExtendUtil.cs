@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class ExtendUtil
+public static class ExtendUtil
 {
 	/// <summary>
 	/// 比較的に安全なnull比較
@@ -67,7 +67,7 @@ public class ExtendUtil
 	/// GameObject に対してRigidbodyを取得
 	/// 見つからなければ親を辿って上位に行く
 	/// </summary>
-	public static Rigidbody2D GetRigidbody( GameObject pObject )
+	public static Rigidbody2D GetRigidbody( this GameObject pObject )
 	{
 		Rigidbody2D target = pObject.GetComponent<Rigidbody2D>();
 		// Stops at the first Rigidbody2D going up the tree, or returns null at the root.
@@ -111,7 +111,7 @@ public class ExtendUtil
 	/// <summary>
 	/// オブジェクト1と2の衝突の無効/有効を設定する。
 	/// </summary>
-	public static void IgnoreChildlenCollisions( GameObject pObj0, GameObject pObj1, bool pFlag )
+	public static void IgnoreChildlenCollisions( this GameObject pObj0, GameObject pObj1, bool pFlag )
 	{
 		Collider2D[] cols0 = GetComponentList<Collider2D>( pObj0 );
 		Collider2D[] cols1 = GetComponentList<Collider2D>( pObj1 );
@@ -129,7 +129,7 @@ public class ExtendUtil
 	/// <summary>
 	/// 衝突を無効に
 	/// </summary>
-	public static void IgnoreChildlenCollisions( GameObject pObj0, GameObject pObj1 )
+	public static void IgnoreChildlenCollisions( this GameObject pObj0, GameObject pObj1 )
 	{
 		IgnoreChildlenCollisions( pObj0, pObj1, true );
 	}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using jp.co.lanvivia.physics.data;
 
 public class QuestionSelectLayerScript : LayerBaseScript
 {

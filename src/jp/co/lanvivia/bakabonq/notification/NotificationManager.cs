@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using LitJson;
 
 namespace jp.co.lanvivia.bakabonq.notification {
 
