@@ -141,7 +141,7 @@ namespace UnityEngine
 			}
 			if (IsArt(type)) return Placeholder(type, json.TryGetProperty("name", out JsonElement n) ? n.GetString() : type.Name);
 			if (typeof(TextAsset).IsAssignableFrom(type)) return new TextAsset(json.TryGetProperty("text", out JsonElement text) ? text.GetString() : string.Empty);
-			if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract) return null;
+			if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract || type == typeof(ScriptableObject)) return null;
 			ScriptableObject so = ScriptableObject.CreateInstance(type);
 			Serialization.ReadInto(so, json, ReadAsset);
 			return so;

@@ -191,6 +191,10 @@ namespace UnityEngine
 			s_DeviceCalls.Clear();
 			s_PendingScene = null;
 			ActiveScene = null;
+			s_DataPath = null;
+			SystemLanguage = SystemLanguage.Japanese;
+			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			SetScreen(640, 1136);
 			Input.Clear();
 			QuitRequested = false;
 		}
