@@ -22,6 +22,8 @@ namespace UnityEngine
 		internal static Action s_EndFrame;
 		/// <summary>Run when the world is cleared by Host.Reset.</summary>
 		internal static Action s_Cleared;
+		/// <summary>Run when a component stops running (disabled, deactivated or destroyed).</summary>
+		internal static Action<Component> s_Stopped;
 
 		internal static void Clear()
 		{
@@ -78,6 +80,7 @@ namespace UnityEngine
 			if (c.m_Running)
 			{
 				c.m_Running = false;
+				s_Stopped?.Invoke(c);
 				Call(c, "OnDisable");
 			}
 			if (c is MonoBehaviour mb) Coroutines.StopAll(mb);
@@ -94,6 +97,7 @@ namespace UnityEngine
 		{
 			if (!b.m_Running) return;
 			b.m_Running = false;
+			s_Stopped?.Invoke(b);
 			Call(b, "OnDisable");
 		}
 
