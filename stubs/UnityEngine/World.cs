@@ -20,6 +20,8 @@ namespace UnityEngine
 		internal static Action s_PhysicsStep;
 		/// <summary>Run when the world is cleared by Host.Reset.</summary>
 		internal static Action s_Cleared;
+		/// <summary>Run when a component stops running (disabled, deactivated or destroyed).</summary>
+		internal static Action<Component> s_Stopped;
 
 		internal static void Clear()
 		{
@@ -76,6 +78,7 @@ namespace UnityEngine
 			if (c.m_Running)
 			{
 				c.m_Running = false;
+				s_Stopped?.Invoke(c);
 				Call(c, "OnDisable");
 			}
 			if (c is MonoBehaviour mb) Coroutines.StopAll(mb);
@@ -92,6 +95,7 @@ namespace UnityEngine
 		{
 			if (!b.m_Running) return;
 			b.m_Running = false;
+			s_Stopped?.Invoke(b);
 			Call(b, "OnDisable");
 		}
 
