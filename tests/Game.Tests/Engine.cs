@@ -99,3 +99,40 @@ namespace Game.Tests
 		}
 	}
 }
+
+namespace Game.Tests
+{
+	/// <summary>Sets the serialized fields of a component the way a scene or prefab holds them.</summary>
+	public static class Scene
+	{
+		public static T Set<T>(this T component, string field, object value) where T : UnityEngine.Object
+		{
+			for (System.Type t = component.GetType(); t != null; t = t.BaseType)
+			{
+				System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				if (f != null)
+				{
+					f.SetValue(component, value);
+					return component;
+				}
+			}
+			throw new System.ArgumentException(component.GetType().Name + " has no field " + field);
+		}
+
+		public static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+
+		/// <summary>The loading curtain of the boot scene.</summary>
+		public static LoadingDisplay LoadingDisplay()
+		{
+			GameObject root = new GameObject("LoadingDisplay");
+			GameObject anim = Child(root, "Anim");
+			LoadingDisplayAnimator animator = anim.AddComponent<LoadingDisplayAnimator>().Set("animator", anim.AddComponent<Animator>());
+			return root.AddComponent<LoadingDisplay>().Set("loadingAnim", animator).Set("ui", Child(root, "UI")).Set("icon", Child(root, "Icon").AddComponent<Animator>());
+		}
+	}
+}
