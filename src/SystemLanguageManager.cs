@@ -98,6 +98,7 @@ public static class SystemLanguageManager
 			}
 			m_TextData[entry["id"].InnerText] = texts;
 		}
+		Debug.Log("SystemLanguageManager: " + m_TextData.Count + " texts, language " + getLanguageIndex());
 	}
 
 	/// <summary>

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Animator and AudioSource. The animator remembers
 // the state last played and the parameters last set; its state's normalized time runs at one unit
-// a second times its speed (state machines and clips are content that is not here). The audio
-// source keeps its clip and playing state; nothing is heard.
+// a second times its speed (state machines and clips are content that is not here). A host that
+// builds a scene may describe a state's clip (Host.RegisterAnimation: its length, the event its
+// end sends, the state that follows), as the scene's controller would. The audio source keeps its
+// clip and playing state; nothing is heard.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,6 +26,32 @@ namespace UnityEngine
 		[System.NonSerialized] private string m_State;
 		[System.NonSerialized] private int m_StateHash;
 		[System.NonSerialized] private float m_StateStart;
+		[System.NonSerialized] private bool m_EndHandled;
+
+		/// <summary>A state's clip as the host describes it.</summary>
+		internal sealed class Clip
+		{
+			internal float m_Length;
+			internal string m_EndEvent;
+			internal string m_Next;
+		}
+
+		internal static readonly Dictionary<int, Clip> s_Clips = new Dictionary<int, Clip>();
+
+		/// <summary>Each frame: a described state that has run its length sends its end event and moves on.</summary>
+		internal static void StepAll()
+		{
+			if (s_Clips.Count == 0) return;
+			foreach (Object o in World.FindObjects(typeof(Animator)))
+			{
+				Animator a = (Animator)o;
+				if (!a.isActiveAndEnabled || a.m_EndHandled || !s_Clips.TryGetValue(a.m_StateHash, out Clip clip)) continue;
+				if ((Time.time - a.m_StateStart) * a.speed < clip.m_Length) continue;
+				a.m_EndHandled = true;
+				if (clip.m_EndEvent != null) a.gameObject.SendMessage(clip.m_EndEvent, SendMessageOptions.DontRequireReceiver);
+				if (clip.m_Next != null) a.Play(clip.m_Next);
+			}
+		}
 
 		public float speed { get; set; } = 1f;
 
@@ -52,6 +80,7 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			m_State = null;
+			m_EndHandled = false;
 			m_StateHash = stateNameHash;
 			m_StateStart = Time.time - normalizedTime / (speed == 0f ? 1f : speed);
 		}
@@ -80,6 +109,7 @@ namespace UnityEngine
 		[SerializeField] private AudioClip m_Clip;
 		[SerializeField] private bool m_PlayOnAwake = true;
 		[System.NonSerialized] private bool m_Playing;
+		[System.NonSerialized] private float m_StartTime;
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public bool loop { get; set; }
@@ -87,13 +117,14 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public float time { get; set; }
-		public bool isPlaying { get { return m_Playing && isActiveAndEnabled; } }
+		/// <summary>A clip that does not loop ends after its length.</summary>
+		public bool isPlaying { get { return m_Playing && m_Clip != null && isActiveAndEnabled && (loop || Time.time - m_StartTime < m_Clip.length); } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 
 		/// <summary>The last clip played one-shot (the host and the tests read it).</summary>
 		public AudioClip LastOneShot { get; private set; }
 
-		public void Play() { m_Playing = true; time = 0f; }
+		public void Play() { m_Playing = true; m_StartTime = Time.time; time = 0f; }
 		public void Stop() { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
 		public void PlayOneShot(AudioClip clip) { LastOneShot = clip; }

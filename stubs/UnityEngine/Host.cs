@@ -94,7 +94,18 @@ namespace UnityEngine
 			UnityEngine.EventSystems.EventSystem es = UnityEngine.EventSystems.EventSystem.current;
 			if (control == null || !control.isActiveAndEnabled || !control.interactable) return false;
 			if (es != null && !es.isActiveAndEnabled) return false;
-			control.Press();
+			try
+			{
+				control.Press();
+			}
+			catch (System.Reflection.TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
 			return true;
 		}
 
@@ -104,6 +115,33 @@ namespace UnityEngine
 
 		/// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause.</summary>
 		public static void Pause(bool paused) { World.BroadcastAll("OnApplicationPause", paused); }
+
+		#endregion
+
+		/// <summary>
+		/// Fills a component's serialized fields from Assets/Resources/&lt;path&gt;.json, as a scene
+		/// file holds them (assets inline or by Resources path, as Resources.Load reads them).
+		/// </summary>
+		public static void LoadSerializedFields(Object target, string resourcesPath)
+		{
+			string file = Path.Combine(DataPath, "Resources", resourcesPath + ".json");
+			using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+			{
+				Serialization.ReadInto(target, doc.RootElement, Resources.ReadAsset);
+			}
+		}
+
+		#region Animation
+
+		/// <summary>
+		/// Describes the clip of an animator state, as a scene's controller would: after its length
+		/// in seconds it sends its end event (an animation event) to the animator's object and plays
+		/// the next state.
+		/// </summary>
+		public static void RegisterAnimation(string state, float length, string endEvent = null, string nextState = null)
+		{
+			Animator.s_Clips[Animator.StringToHash(state)] = new Animator.Clip { m_Length = length, m_EndEvent = endEvent, m_Next = nextState };
+		}
 
 		#endregion
 
@@ -183,6 +221,8 @@ namespace UnityEngine
 			Time.Reset();
 			s_Prefabs.Clear();
 			s_Scheduled.Clear();
+			Animator.s_Clips.Clear();
+			s_Scenes.Clear();
 			Resources.Clear();
 			s_PersistentDataPath = persistentDataPath;
 			Directory.CreateDirectory(persistentDataPath);

@@ -335,6 +335,7 @@ namespace UnityEngine
 			RunStarts();
 			Broadcast("Update");
 			Coroutines.Run(Coroutines.Phase.Update);
+			Animator.StepAll();
 			Broadcast("LateUpdate");
 			Coroutines.Run(Coroutines.Phase.EndOfFrame);
 			ProcessDestroys(false);

@@ -29,24 +29,31 @@ namespace Game.Tests
 		protected void Restart()
 		{
 			Host.Reset(SaveFolder);
-			foreach (Type t in new[] { typeof(GameData), typeof(jp.co.lanvivia.bakabonq.save.SaveDataManaged) })
+			foreach (Type t in typeof(GameData).Assembly.GetTypes())
 			{
-				ResetStatics(t);
+				if (!t.ContainsGenericParameters) ResetStatics(t);
 			}
 			StageCompositionManager.Instance.compositionData = null;
 		}
 
 		private static readonly Dictionary<FieldInfo, object> s_Initial = new Dictionary<FieldInfo, object>();
 
-		/// <summary>Puts a static class's fields back to the values they had at the start of the process.</summary>
+		/// <summary>Puts a type's static fields back to the values they had at the start of the process.</summary>
 		private static void ResetStatics(Type t)
 		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsLiteral || f.IsInitOnly) continue;
+				if (f.IsLiteral) continue;
+				if (f.IsInitOnly)
+				{
+					if (f.GetValue(null) is System.Collections.IList list && !list.IsReadOnly && !list.IsFixedSize) list.Clear();
+					else if (f.GetValue(null) is System.Collections.IDictionary dict && !dict.IsReadOnly) dict.Clear();
+					continue;
+				}
 				if (!s_Initial.ContainsKey(f)) s_Initial[f] = f.GetValue(null);
 				object initial = s_Initial[f];
-				f.SetValue(null, initial == null || initial is string || initial.GetType().IsValueType ? initial : Activator.CreateInstance(initial.GetType()));
+				f.SetValue(null, initial == null || initial is string || initial.GetType().IsValueType || initial is Delegate || initial is UnityEngine.Object
+					? initial : Activator.CreateInstance(initial.GetType()));
 			}
 		}
 
