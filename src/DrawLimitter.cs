@@ -8,7 +8,8 @@ public class DrawLimitter : MonoBehaviour
     public int limit = 1;
 
     /// <summary>
-    /// canDraw never returns to true by itself; only ClearDrawState turns it back on.
+    /// Follows the count each frame, so it comes back once the drawn objects are gone (a reset
+    /// destroys them only at the end of its frame).
     /// </summary>
     private bool canDraw = true;
 
@@ -49,10 +50,7 @@ public class DrawLimitter : MonoBehaviour
             }
 
         }
-        if (count >= limit)
-        {
-            canDraw = false;
-        }
+        canDraw = count < limit;
         // Input is set only when the state changes, and only while a PhysicsDrawManagerScript
         // exists.
         if (SingletonScript<PhysicsDrawManagerScript>.Instance != null && state != canDraw)

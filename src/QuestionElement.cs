@@ -363,12 +363,11 @@ public class QuestionElement : EventTarget
 			}
 		
 			// In exact mode any count other than requiredCount undoes the clear. In above mode it
-			// is undone at or below requiredCount, which includes the count that has just reached
-			// it.
+			// is undone once fewer than requiredCount remain.
 			bool judge = hitedObjects.Count != requiredCount;
 
-			//指定数以上で判定したい場合は、指定数以下でクリア判定を取る
-			if (isAboveRequire == true) judge = hitedObjects.Count <= requiredCount;
+			//指定数以上で判定したい場合は、指定数未満でクリア判定を取る
+			if (isAboveRequire == true) judge = hitedObjects.Count < requiredCount;
 
 			//クリア判定
 			if (judge == true)
