@@ -903,6 +903,7 @@ internal class GameLayerScript : LayerBaseScript
 	{
 		if( Application.internetReachability == NetworkReachability.NotReachable )
 		{
+			this.OnTweetFailed();
 			yield break;
 		}
 
@@ -934,7 +935,7 @@ internal class GameLayerScript : LayerBaseScript
 		bool timeout = false;
 		string path = SingletonScript<UtilityManagerScript>.Instance.GetScreenShotPath;
 		// The screenshot is polled for at most 60 frames, about one second at 60 fps. On timeout
-		// the share silently stops, and m_State stays SNS_OAUTH_SUCCESS.
+		// the share fails and the result takes input again.
 		while( !System.IO.File.Exists( path ) )
 		{
 			yield return null;
@@ -948,6 +949,7 @@ internal class GameLayerScript : LayerBaseScript
 
 		if( timeout )
 		{
+			this.OnTweetFailed();
 			yield break;
 		}
 		Debug.Log( "!!!!! PATH : " + path );

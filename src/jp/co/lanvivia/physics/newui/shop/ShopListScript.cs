@@ -141,6 +141,8 @@ namespace jp.co.lanvivia.physics.newui.shop
 
       ShopButtonScript _sbs = m_ShopButtons[m_PrevIndex];
       ShopData _sd = _sbs.GetShopData;
+      // The purchase applies to the currently selected button, whose SKU was requested.
+      jp.co.lanvivia.physics.shop.ExecutorFactory.create(_sd).Exec();
       // Reports the currently selected button, not the item with the returned SKU; the dialog's OK
       // refreshes the window and may jump to stage selection.
       SingletonScript<UtilityManagerScript>.Instance.CreateCommonDialogCanvas(_sd.ButtonLabel + "を購入しました", "OK", () =>
@@ -182,7 +184,8 @@ namespace jp.co.lanvivia.physics.newui.shop
 
       string _line = SystemLanguageManager.GetText(SystemLanguageManager.TextIndex.uil_succeess_restoration);
 
-      // Each restored SKU is looked up among the buttons; SKUs without a button are skipped.
+      // Each restored SKU is looked up among the buttons and applied; SKUs without a button are
+      // skipped.
       if (!string.IsNullOrEmpty(_skus))
       {
         string[] _skuArray = _skus.Split(',');
@@ -205,6 +208,7 @@ namespace jp.co.lanvivia.physics.newui.shop
           {
             continue;
           }
+          jp.co.lanvivia.physics.shop.ExecutorFactory.create(_itera).Exec();
         }
       }
 
