@@ -116,6 +116,7 @@ namespace UnityEngine
 		/// <summary>A freshly built tree (a clone) enters the scene.</summary>
 		internal static void Enter(GameObject go)
 		{
+			go.m_IsAsset = false;
 			Register(go);
 			foreach (Component c in go.m_Components) Attach(c);
 			foreach (Transform child in go.transform.m_Children) Enter(child.m_GameObject);
