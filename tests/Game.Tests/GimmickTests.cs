@@ -64,7 +64,11 @@ namespace Game.Tests
 		/// <summary>A body with hit points as an HPObjectBridge holds them, and the UI the prefab puts under it.</summary>
 		protected GameObject HPBody(string name, Vector2 position, float hp, string tag = "Untagged", GameObject parent = null)
 		{
-			GameObject go = Body(name, position, tag, parent);
+			return AddHP(Body(name, position, tag, parent), hp);
+		}
+
+		protected static GameObject AddHP(GameObject go, float hp)
+		{
 			// The digit sheet of the damage numbers is art: twelve blank sprites stand for it.
 			typeof(SpriteLabel).GetField("spritePool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
 				.SetValue(null, Enumerable.Range(0, 12).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0f, 0f, 1f, 1f), Vector2.zero, 1f)).ToList());
@@ -393,8 +397,12 @@ namespace Game.Tests
 				}
 				case "hp and damage":
 				{
-					GameObject go = HPBody("Enemy", Vector2.zero, 10f, parent: Root);
-					go.AddComponent<HPObjectQuestionElement>();
+					// The hit points sit on a collider under the body.
+					GameObject enemy = Body("Enemy", Vector2.zero, parent: Root);
+					Object.Destroy(enemy.GetComponent<BoxCollider2D>());
+					GameObject go = Scene.Child(enemy, "Shell");
+					go.AddComponent<BoxCollider2D>();
+					AddHP(go, 10f).AddComponent<HPObjectQuestionElement>();
 					GameObject spike = Body("Spike", new Vector2(5f, 0f), "question_root", Root);
 					spike.AddComponent<DamageCollision>().Set("damage", 10f).Set("ignoreTags", new List<string>());
 					HPObject hp = null;
@@ -402,7 +410,8 @@ namespace Game.Tests
 						Act = () => { spike.transform.position = Vector3.zero; hp = go.GetComponent<HPObject>(); },
 						Changed = () => go.GetComponent<QuestionElement>() != null && go.GetComponent<QuestionElement>().IsClear && hp.IsDead && hp.HP == 0f
 							&& !go.GetComponent<BoxCollider2D>().enabled,
-						Restored = () => !go.GetComponent<QuestionElement>().IsClear && !hp.IsDead && hp.HP == 10f && go.GetComponent<BoxCollider2D>().enabled };
+						Restored = () => !go.GetComponent<QuestionElement>().IsClear && !hp.IsDead && hp.HP == 10f && go.GetComponent<BoxCollider2D>().enabled
+							&& !enemy.GetComponent<Rigidbody2D>().isKinematic };
 				}
 				case "dredge":
 				{

@@ -153,7 +153,7 @@ public class HPObject : MonoBehaviour {
     if (deadCoroutine != null) {
       StopCoroutine (deadCoroutine);
     }
-    Rigidbody2D body = gameObject.GetComponent<Rigidbody2D> ();
+    Rigidbody2D body = self;
     SpriteRenderer[] spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer> ();
     TextMesh[] textMeshList = gameObject.GetComponentsInChildren<TextMesh> ();
 
@@ -242,7 +242,7 @@ public class HPObject : MonoBehaviour {
   }
 
   IEnumerator DeadImpl () {
-    Rigidbody2D _body = gameObject.GetComponent<Rigidbody2D> ();
+    Rigidbody2D _body = self;
     SpriteRenderer[] _spriteRenderers = gameObject.GetComponentsInChildren<SpriteRenderer> ();
     TextMesh[] _textMeshList = gameObject.GetComponentsInChildren<TextMesh> ();
 
