@@ -467,7 +467,9 @@ namespace Game.Tests
 					StateChangeParam param = new StateChangeParam { trigger = StateChangeTrigger.Area, areaTag = "pan", velocity = new StateChangeParamVelocity { attribute = 2f, color = 2f, size = 0f, mass = 0f, gravityScale = 0f, wet = 0f },
 						data = new StateChangeStateData { attribute = 1f, color = Color.yellow, scale = Vector2.one, mass = 1f } };
 					go.AddComponent<StateChangeManagerBridge>().Set("param", param).onChange = new UnityEngine.Events.UnityEvent();
-					go.AddComponent<StateChangeQuestionElement>().Set("targetAttribute", 1).Set("ignoreTarget", new List<PhysicsObject>());
+					// Half of the question's physics objects must change: the egg, not the shell left aside.
+					go.AddComponent<StateChangeQuestionElement>().Set("targetAttribute", 1).Set("ratio", 0.5f).Set("ignoreTarget", new List<PhysicsObject>());
+					Body("Shell", new Vector2(-5f, 0f), parent: Root).AddComponent<PhysicsObject>();
 					GameObject pan = Trigger("Pan", Vector2.zero, Root);
 					pan.tag = "pan";
 					return new Case { Host = go, Added = typeof(StateChangeManager), Frames = 60, Act = () => go.transform.position = Vector3.zero,
