@@ -8,19 +8,19 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>Stands for a per-question Question&lt;uid&gt; class.</summary>
-	public class QuestionTest : QuestionBase { }
+	public class GimmickQuestion : QuestionBase { }
 
 	/// <summary>
 	/// A question on screen as the main scene and a question prefab hold it: the caption and
 	/// countdown objects QuestionBase finds, and a quest_main root with the question's class and its
 	/// judge; gimmicks are built under the root.
 	/// </summary>
-	public abstract class QuestionSceneTest : EngineTest
+	public abstract class GimmickSceneTest : EngineTest
 	{
 		protected readonly GameObject Root;
 		protected readonly QuestionBase Question;
 
-		protected QuestionSceneTest()
+		protected GimmickSceneTest()
 		{
 			StageInformation stage = TestComposition.Stage(1);
 			TestComposition.Install(0, new StageInformation[0], TestComposition.Data(stage));
@@ -39,7 +39,7 @@ namespace Game.Tests
 
 			Root = new GameObject("Question");
 			Root.tag = "quest_main";
-			Question = Root.AddComponent<QuestionTest>();
+			Question = Root.AddComponent<GimmickQuestion>();
 			Root.AddComponent<QuestionJudgeManagerObject>().templateSetting = new QuestionJudgeManagerObject.TemplateSetting();
 		}
 
@@ -88,7 +88,7 @@ namespace Game.Tests
 		}
 	}
 
-	public class GimmickTests : QuestionSceneTest
+	public class GimmickTests : GimmickSceneTest
 	{
 		[Fact]
 		public void ContactElementsClearOnTheirRule()
@@ -355,7 +355,7 @@ namespace Game.Tests
 	/// Each bridge adds its gimmick in game; the gimmick acts on the question's objects and the
 	/// question's reset puts them back.
 	/// </summary>
-	public class BridgeTests : QuestionSceneTest
+	public class BridgeTests : GimmickSceneTest
 	{
 		private sealed class Case
 		{
