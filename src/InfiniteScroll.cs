@@ -9,6 +9,7 @@ using jp.co.zenvelia.resman.res;
 /// <summary>
 /// 問題選択画面の道のページリスト（スクロールのContentに付ける）
 /// 道ごとに1ページを作り、中央のページの前後にページを並べ直して終わりなく回す
+/// スクロール位置(スロット)sにはページ(s mod ページ数)を置き、道(s + 開始時の道) mod 道数を表示する
 /// </summary>
 public class InfiniteScroll : UIBehaviour
 {
@@ -27,6 +28,7 @@ public class InfiniteScroll : UIBehaviour
 
 	private GameAsset m_ItemAsset;
 	private int m_CenterIdx;
+	private int m_StageOffset;		// スロット0に表示する道（開いた時の道）
 	private Dictionary<RectTransform, int> m_ItemSlot = new Dictionary<RectTransform, int>();
 
 	/// <summary>ページの数</summary>
@@ -91,7 +93,9 @@ public class InfiniteScroll : UIBehaviour
 			_setup.OnPostSetupItems();
 		}
 
-		m_CenterIdx = GameData.PlayStageIndex;
+		// スクロールはスロット0から始まり、そこに今の道を表示する（QuestionCustomScrollRect.DiffScrollIndexと同じずれ）
+		m_StageOffset = GameData.PlayStageIndex;
+		m_CenterIdx = 0;
 		ArrangeItems();
 	}
 
@@ -123,8 +127,7 @@ public class InfiniteScroll : UIBehaviour
 		for (int k = 0; k < _count; k++)
 		{
 			int _slot = m_CenterIdx - _count / 2 + k;
-			int _page = UtilityManagerScript.WrapAround(_slot, 0, _count);
-			RectTransform _rect = (RectTransform)m_itemList[_page];
+			RectTransform _rect = (RectTransform)m_itemList[UtilityManagerScript.WrapAround(_slot, 0, _count)];
 			int _prevSlot;
 			if (m_ItemSlot.TryGetValue(_rect, out _prevSlot) && _prevSlot == _slot)
 			{
@@ -132,7 +135,7 @@ public class InfiniteScroll : UIBehaviour
 			}
 			m_ItemSlot[_rect] = _slot;
 			_rect.localPosition = new Vector3(_rect.localPosition.x, -_slot * QuestionCustomScrollRect.PAGE_HEIGHT, _rect.localPosition.z);
-			onUpdateItem.Invoke(_page, _rect, _slot == m_CenterIdx);
+			onUpdateItem.Invoke(UtilityManagerScript.WrapAround(_slot + m_StageOffset, 0, _count), _rect, _slot == m_CenterIdx);
 		}
 	}
 

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.UI): the uGUI components keep their state; nothing is
 // drawn. Button.onClick and Toggle.onValueChanged fire when the host presses them through
-// Host.PressButton (as the event system would) or when the game calls them.
+// Host.PressButton (as the event system would, telling a scroll view above that a drag may
+// start) or when the game calls them.
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -70,6 +72,20 @@ namespace UnityEngine.UI
 
 		/// <summary>What a click on it does (the host's press).</summary>
 		internal virtual void Press() { }
+
+		/// <summary>
+		/// The pointer-down of a press, as the event system does it: the first object from the
+		/// control up that takes drags (a scroll view) is told that a drag may start.
+		/// </summary>
+		internal void InitializePotentialDrag(PointerEventData data)
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				if (!t.gameObject.GetComponents<IDragHandler>().Any(h => !(h is Behaviour b) || b.isActiveAndEnabled)) continue;
+				foreach (IInitializePotentialDragHandler h in t.gameObject.GetComponents<IInitializePotentialDragHandler>()) h.OnInitializePotentialDrag(data);
+				return;
+			}
+		}
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -89,6 +105,7 @@ namespace UnityEngine.UI
 		internal override void Press()
 		{
 			PointerEventData data = new PointerEventData(EventSystem.current);
+			InitializePotentialDrag(data);
 			OnPointerDown(data);
 			OnPointerUp(data);
 			OnPointerClick(data);
@@ -122,7 +139,12 @@ namespace UnityEngine.UI
 			if (IsActive() && interactable) isOn = !isOn;
 		}
 
-		internal override void Press() { OnPointerClick(new PointerEventData(EventSystem.current)); }
+		internal override void Press()
+		{
+			PointerEventData data = new PointerEventData(EventSystem.current);
+			InitializePotentialDrag(data);
+			OnPointerClick(data);
+		}
 	}
 
 	/// <summary>Dragging moves the content by the drag's delta on the enabled axes; no inertia.</summary>

@@ -29,7 +29,7 @@ namespace Game.Tests
 		protected void Restart()
 		{
 			Host.Reset(SaveFolder);
-			foreach (Type t in new[] { typeof(GameData), typeof(jp.co.lanvivia.bakabonq.save.SaveDataManaged) })
+			foreach (Type t in new[] { typeof(GameData), typeof(jp.co.lanvivia.bakabonq.save.SaveDataManaged), typeof(TitleLayerScript), typeof(AssetBundleLoaderLayerScript) })
 			{
 				ResetStatics(t);
 			}

@@ -1,0 +1,138 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using MainLayer = LayerManagerScript.MainLayer;
+
+namespace Game.Tests
+{
+	public class QuestionSelectTests : EngineTest
+	{
+		/// <summary>The first stage done, the second open with two of its questions cleared.</summary>
+		private static void SecondStageOpen()
+		{
+			Screens.Booted();
+			for (uint uid = 1; uid <= 3; uid++) GameData.SetClearQuestion(uid);
+			for (uint uid = 21; uid <= 30; uid++) GameData.SetOpenQuestion(uid);
+			GameData.SetQuestionClearNum(21, 3);
+			GameData.SetClearQuestion(21);
+			GameData.SetQuestionClearNum(22, 5);
+			GameData.SetClearQuestion(22);
+			GameData.IsTutorial = false;
+			GameData.PlayStageIndex = 1;
+		}
+
+		private static QuestionManageItemScript PageInView()
+		{
+			QuestionCustomScrollRect scroll = Object.FindObjectOfType<QuestionCustomScrollRect>();
+			return Object.FindObjectOfType<InfiniteScroll>().m_ScriptList[scroll.GetCenterItemIndex()];
+		}
+
+		/// <summary>The more opaque of the two cross-fading backgrounds.</summary>
+		private static string Background()
+		{
+			BackGroundControllerScript bg = Object.FindObjectOfType<BackGroundControllerScript>();
+			return (bg.m_Front.color.a > bg.m_Back.color.a ? bg.m_Front : bg.m_Back).sprite.name;
+		}
+
+		[Fact]
+		public void ThePageInViewShowsTheStagesTilesArrowsChangeTheStageAndATapLoadsTheQuestion()
+		{
+			SecondStageOpen();
+			Host.RegisterPrefab("Question/Question22", new GameObject("Question22"));
+			LayerManagerScript layers = Screens.Layers();
+			Host.Step(30);
+
+			System.IO.File.WriteAllLines("/tmp/f-log.txt", Host.Log);
+			QuestionManageItemScript page = PageInView();
+			Assert.Equal(1, page.PageIndex);
+			Assert.Equal("bg_thumb2", Background());
+			QuestionUnlockListScript list = page.GetComponentInChildren<QuestionUnlockListScript>();
+			QuestionClearItemScript[] cleared = list.GetComponentsInChildren<QuestionClearItemScript>();
+			Assert.Equal(new[] { "3", "5" }, cleared.Select(t => t.transform.Find("ClearNum").GetComponent<Text>().text));
+			Assert.Equal(8, list.GetComponentsInChildren<QuestionNotClearItemScript>().Length);
+			Assert.Equal(10, list.transform.Cast<Transform>().Count(t => t.name.StartsWith("ui_000058")));
+
+			// The lower arrow goes on to the third stage, still locked; the upper one back twice,
+			// past the first.
+			Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollBottom();
+			Host.Step(120);
+			Assert.Equal(2, GameData.PlayStageIndex);
+			Assert.Equal(2, PageInView().PageIndex);
+			Assert.NotNull(PageInView().GetComponentInChildren<QuestionLockListScript>());
+			Assert.Null(PageInView().GetComponentInChildren<QuestionUnlockListScript>());
+			Assert.Equal("bg_thumb3", Background());
+			for (int i = 0; i < 2; i++)
+			{
+				Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollTop();
+				Host.Step(120);
+			}
+			Assert.Equal(0, GameData.PlayStageIndex);
+			Assert.Equal(0, PageInView().PageIndex);
+			Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollBottom();
+			Host.Step(120);
+
+			// A tap on the second tile of the second stage loads its question, then the game layer.
+			CustomParamButtonScript tile = PageInView().GetComponentInChildren<QuestionUnlockListScript>().GetComponentsInChildren<QuestionItemBaseScript>()[1].QuestionButton;
+			tile.name = "Tile";
+			Assert.True(Host.PressButton("Tile"));
+			NavigationTests.CurtainIn();
+			Host.Step(2);
+			Assert.Equal(22u, QuestionManagerScript.Instance.currentQuestion.questionUID);
+			Assert.Equal("Question22(Clone)", QuestionManagerScript.Instance.m_QuestRoot.GetChild(0).name);
+			Assert.Equal(MainLayer.GAME, layers.ActiveLayer);
+			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void NewQuestionEffectsFollowTheirStateAndLeadToTheNewlyOpenedStage()
+		{
+			Screens.Booted();
+			for (uint uid = 1; uid <= 3; uid++) GameData.SetClearQuestion(uid);
+			GameData.IsTutorial = false;
+			GameData.UnlockQuestion("Stage2");
+			GameData.NewAppearPageList.Clear();
+			for (uint uid = 21; uid <= 30; uid++) GameData.SetClearQuestion(uid);
+			GameData.CheckMenuUnlock(1);
+			GameData.UnlockQuestion("Stage3");
+			Assert.Equal((int)NEW_QUESTION_APPEAR_STATE.GO_TO_NEW_STAGE, GameData.NewQuestionAppear);
+			GameData.PlayStageIndex = 1;
+			Screens.Layers();
+			Host.Step(30);
+
+			// The second half just opened: the banner over the page, scrolling and arrows held.
+			QuestionUnlockListScript list = PageInView().GetComponentInChildren<QuestionUnlockListScript>();
+			GameObject appear = list.transform.Find("NewQuestionAppear").gameObject;
+			Assert.True(appear.activeSelf);
+			Assert.True(GameData.IsScrollLock);
+			Assert.Equal(20, list.GetComponentsInChildren<QuestionItemBaseScript>().Length);
+			Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollBottom();
+			Assert.Equal(1, GameData.PlayStageIndex);
+
+			// Its button: the curtain fades, then the next stage's opening is announced.
+			list.OnClickNewQuestionAppear();
+			Host.Step(90);
+			Assert.False(GameData.IsScrollLock);
+			Assert.False(list.transform.Find("LatterTextBG").gameObject.activeSelf);
+			Assert.Equal((int)NEW_QUESTION_APPEAR_STATE.GO_TO_NEXT_QUESTION, GameData.NewQuestionAppear);
+			Assert.Equal(2, GameData.NewAppearPage);
+			Assert.True(appear.activeSelf);
+
+			// Its second press scrolls there. The lock waits while its own banner announces the
+			// stage opened with it; past that the lock breaks and the stage's tiles come in.
+			list.OnClickNewQuestionAppear();
+			Host.Step(120);
+			Assert.Equal(2, GameData.PlayStageIndex);
+			QuestionManageItemScript page = PageInView();
+			Assert.Equal(2, page.PageIndex);
+			QuestionLockListScript locked = page.GetComponentInChildren<QuestionLockListScript>();
+			Assert.True(locked.IsShowNewQuestionAppearObject);
+			locked.OnClickNewQuestionAppear();
+			Host.Step(300);
+			Assert.Null(page.GetComponentInChildren<QuestionLockListScript>());
+			Assert.Equal(10, page.GetComponentInChildren<QuestionUnlockListScript>().GetComponentsInChildren<QuestionNotClearItemScript>().Length);
+			Assert.False(InputManagerScript.Instance.IsInvalidMode);
+			Screens.NoErrors();
+		}
+	}
+}
