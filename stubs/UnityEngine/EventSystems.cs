@@ -45,9 +45,17 @@ namespace UnityEngine.EventSystems
 		public Vector2 scrollDelta { get; set; }
 	}
 
-	/// <summary>While disabled, the host's presses on UI do not reach it, as with Unity's.</summary>
+	/// <summary>
+	/// While disabled, the host's presses on UI do not reach it, as with Unity's. The one last
+	/// enabled stays current when it is disabled or its object deactivated, so that the host sees
+	/// it off.
+	/// </summary>
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get { return FindObjectOfType<EventSystem>(); } }
+		private static EventSystem s_Current;
+
+		public static EventSystem current { get { return s_Current != null ? s_Current : (s_Current = FindObjectOfType<EventSystem>()); } }
+
+		protected override void OnEnable() { s_Current = this; }
 	}
 }

@@ -54,7 +54,15 @@ namespace Game.Tests
 			CurtainIn();
 			Assert.Equal(MainLayer.TITLE, layers.ActiveLayer);
 			Assert.True(title.activeSelf);
-			Assert.NotNull(title.GetComponentInChildren<TitleView>());
+			TitleView view = title.GetComponentInChildren<TitleView>();
+			Host.Step();
+
+			// Its tap goes on to question select; the title view goes with the title layer.
+			view.OnPressScreen();
+			CurtainIn();
+			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
+			Host.Step();
+			Assert.Null(Object.FindObjectOfType<TitleView>());
 			Screens.NoErrors();
 
 			Restart();

@@ -8,6 +8,7 @@ using jp.co.lanvivia.physics.data;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 using MainLayer = LayerManagerScript.MainLayer;
 
 namespace Game.Tests
@@ -62,6 +63,7 @@ namespace Game.Tests
 		/// <summary>The objects kept across scenes: camera, input, sound, loading curtain, utilities, dialogs.</summary>
 		public static void Managers()
 		{
+			int before = Object.FindObjectsOfType<GameObject>().Length;
 			SystemAssets();
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
@@ -79,6 +81,11 @@ namespace Game.Tests
 			pp.AddComponent<PrivacyPolicyViewer>();
 			new GameObject("QuestionManager").AddComponent<QuestionManagerScript>().m_QuestRoot = new GameObject("QuestRoot").transform;
 			Dialogs();
+			// The boot scene keeps them for the main scene.
+			foreach (GameObject go in Object.FindObjectsOfType<GameObject>().Skip(before).Where(g => g.transform.parent == null))
+			{
+				go.AddComponent<jp.co.lanvivia.DontDestroyOnLoad>();
+			}
 		}
 
 		/// <summary>The utility manager of the boot scene, with its splash and title views.</summary>

@@ -1,0 +1,112 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DialogAndInputTests : EngineTest
+	{
+		[Fact]
+		public void TheQuitDialogAnswersNoThenYesToTheTitle()
+		{
+			Screens.Managers();
+			GameObject view = Screens.TitleView();
+			view.SetActive(true);
+			DialogManager dialogs = DialogManager.Instance;
+			Host.Step();
+
+			Host.PressKey(KeyCode.Escape);
+			CommonDialog dialog = Object.FindObjectOfType<CommonDialog>();
+			Assert.True(dialogs.HasActiveDialog);
+			Assert.Equal("アプリを終了しますか？", dialog.GetComponentInChildren<Text>().text);
+			// Escape again closes the open dialog (a no) and opens no second one.
+			Host.PressKey(KeyCode.Escape);
+			Assert.Single(Object.FindObjectsOfType<CommonDialog>());
+			dialog.SendMessage("OnCloseFinished");
+			Host.Step();
+			Assert.False(dialogs.HasActiveDialog);
+			Assert.Null(Object.FindObjectOfType<CommonDialog>());
+			Assert.False(dialogs.transform.Find("BG").gameObject.activeSelf);
+			Assert.False(Host.QuitRequested);
+
+			Host.PressKey(KeyCode.Escape);
+			dialog = Object.FindObjectOfType<CommonDialog>();
+			dialog.OnPressNO();
+			dialog.SendMessage("OnCloseFinished");
+			Assert.False(Host.QuitRequested);
+			Host.Step();
+			Host.PressKey(KeyCode.Escape);
+			dialog = Object.FindObjectOfType<CommonDialog>();
+			dialog.OnPressYES();
+			Assert.False(Host.QuitRequested);
+			dialog.SendMessage("OnCloseFinished");
+			Assert.True(Host.QuitRequested);
+			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void InputBlocksCountAndHoldBothButtonPaths()
+		{
+			Screens.Managers();
+			InputManagerScript input = InputManagerScript.Instance;
+			int uiPresses = 0, spritePresses = 0;
+			Screens.UI<Button>(null, "UIButton").onClick.AddListener(() => uiPresses++);
+			GameObject sprite = new GameObject("SpriteButton");
+			sprite.tag = "button";
+			sprite.layer = LayerMask.NameToLayer(InputManagerScript.NORMAL_LAYER);
+			sprite.AddComponent<BoxCollider2D>();
+			ButtonScript button = sprite.AddComponent<ButtonScript>();
+			button.m_ButtonLabel = ButtonScript.ButtonLabel.EVENT_CALLBACK_FUNC;
+			button.Callback = () => spritePresses++;
+			Host.Step();
+
+			input.ChangeInvalidMode(true);
+			input.ChangeInvalidMode(true);
+			input.ChangeInvalidMode(false);
+			Assert.False(Host.PressButton("UIButton"));
+			Host.Tap(new Vector2(320, 568));
+			Assert.Equal(0, spritePresses);
+
+			input.ChangeInvalidMode(false);
+			input.ChangeInvalidMode(false);
+			Assert.True(Host.PressButton("UIButton"));
+			Host.Tap(new Vector2(320, 568));
+			Assert.Equal(1, uiPresses);
+			Assert.Equal(1, spritePresses);
+			input.ChangeInvalidMode(true);
+			Assert.False(Host.PressButton("UIButton"));
+			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void ATouchReachesItsNodeAndTheQuestionButtonFires()
+		{
+			Screens.Managers();
+			new GameObject("TouchEventManager").AddComponent<TouchEventManager>();
+			GameObject go = new GameObject("QuestionButton");
+			go.SetActive(false);
+			go.layer = LayerMask.NameToLayer("QuestionLayer");
+			Sprite normal = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f), pressed = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero, 100f);
+			int fired = 0;
+			UnityEngine.Events.UnityEvent onPressed = new UnityEngine.Events.UnityEvent();
+			onPressed.AddListener(() => fired++);
+			go.AddComponent<QuestionUIButton>().Set("normal", normal).Set("pressed", pressed).Set("onPressed", onPressed);
+			go.SetActive(true);
+			Host.Step();
+
+			Host.PointerDown(new Vector2(320, 568));
+			Host.Step();
+			Assert.Same(pressed, go.GetComponent<SpriteRenderer>().sprite);
+			Assert.Equal(0, fired);
+			Host.PointerUp(new Vector2(320, 568));
+			Host.Step();
+			Assert.Same(normal, go.GetComponent<SpriteRenderer>().sprite);
+			Assert.Equal(1, fired);
+
+			// A touch beside it reaches no node.
+			Host.Tap(new Vector2(40, 40));
+			Assert.Equal(1, fired);
+			Screens.NoErrors();
+		}
+	}
+}

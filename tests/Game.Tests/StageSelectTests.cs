@@ -1,0 +1,49 @@
+using System.Linq;
+using jp.co.lanvivia.physics.data;
+using jp.co.zenvelia.resman.res;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using MainLayer = LayerManagerScript.MainLayer;
+
+namespace Game.Tests
+{
+	public class StageSelectTests : EngineTest
+	{
+		[Fact]
+		public void StagesShowOpenOrLockedAndChoosingOneOpensItsQuestions()
+		{
+			Screens.Booted();
+			foreach (StageComposition.Data data in GameData.Composition.stageList)
+			{
+				data.stage.yearImage = ScriptableObject.CreateInstance<AssetInformation>();
+				data.stage.yearImage.assetPath = "Texture/year/year" + data.stage.stageUID;
+				data.stage.yearImage.assetType = AssetType.Sprite;
+			}
+			for (uint uid = 1; uid <= 3; uid++) GameData.SetClearQuestion(uid);
+			GameData.IsTutorial = false;
+			GameData.UnlockQuestion("Stage2");
+			LayerManagerScript layers = Screens.Layers();
+			Host.Step(10);
+			layers.SetNextLayer(MainLayer.STAGE_SELECT);
+			Host.Step(10);
+
+			CustomParamButtonScript[] icons = Object.FindObjectsOfType<CustomParamButtonScript>();
+			Assert.Equal(GameData.Composition.stageList.Count, icons.Length);
+			CustomParamButtonScript Icon(int stage) => icons.Single(b => b.ButtonArgs.StartsWith(stage + ","));
+			Assert.Equal("year1", Icon(0).GetComponent<Image>().sprite.name);
+			Assert.Equal("year2", Icon(1).GetComponent<Image>().sprite.name);
+			Assert.Null(Icon(2).GetComponent<Image>().sprite);
+
+			Icon(1).name = "Stage2";
+			Assert.True(Host.PressButton("Stage2"));
+			Assert.Equal(1, GameData.PlayStageIndex);
+			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
+			Assert.False(layers.m_Layers[(int)MainLayer.STAGE_SELECT].activeSelf);
+			Host.Step(10);
+			QuestionCustomScrollRect scroll = Object.FindObjectOfType<QuestionCustomScrollRect>();
+			Assert.Equal(1, Object.FindObjectOfType<InfiniteScroll>().m_ScriptList[scroll.GetCenterItemIndex()].PageIndex);
+			Screens.NoErrors();
+		}
+	}
+}
