@@ -63,6 +63,22 @@ namespace Game.Tests
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Host.Step();
 			Assert.Null(Object.FindObjectOfType<TitleView>());
+
+			// Past the first launch, a tap during the title's entry skips it and starts the music;
+			// the next goes on.
+			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("back");
+			CurtainIn();
+			view = title.GetComponentInChildren<TitleView>();
+			Animator titleAnimator = view.transform.Find("Title").GetComponent<Animator>();
+			titleAnimator.Play("Anim");
+			view.OnPressScreen();
+			Assert.Equal("Idle", titleAnimator.CurrentState);
+			Assert.Equal("bgm_title", SoundManagerScript.Instance.m_BGMSource.clip.name);
+			Host.Step(10);
+			Assert.Equal(MainLayer.TITLE, layers.ActiveLayer);
+			view.OnPressScreen();
+			CurtainIn();
+			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Screens.NoErrors();
 
 			Restart();

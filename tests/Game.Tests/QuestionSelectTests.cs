@@ -28,6 +28,17 @@ namespace Game.Tests
 			return Object.FindObjectOfType<InfiniteScroll>().m_ScriptList[scroll.GetCenterItemIndex()];
 		}
 
+		/// <summary>An arrow of the page (wired in the prefab), and the scroll until it stops.</summary>
+		private static void Arrow(bool up)
+		{
+			QuestionCustomScrollRect scroll = Object.FindObjectOfType<QuestionCustomScrollRect>();
+			if (up) scroll.OnPressScrollTop();
+			else scroll.OnPressScrollBottom();
+			Assert.Equal(QuestionCustomScrollRect.ScrollState.TARGET_SCROLL, scroll.State);
+			Assert.True(Host.StepUntil(() => scroll.State == QuestionCustomScrollRect.ScrollState.IDLE, 120));
+			Host.Step();
+		}
+
 		/// <summary>The more opaque of the two cross-fading backgrounds.</summary>
 		private static string Background()
 		{
@@ -43,7 +54,6 @@ namespace Game.Tests
 			LayerManagerScript layers = Screens.Layers();
 			Host.Step(30);
 
-			System.IO.File.WriteAllLines("/tmp/f-log.txt", Host.Log);
 			QuestionManageItemScript page = PageInView();
 			Assert.Equal(1, page.PageIndex);
 			Assert.Equal("bg_thumb2", Background());
@@ -53,24 +63,21 @@ namespace Game.Tests
 			Assert.Equal(8, list.GetComponentsInChildren<QuestionNotClearItemScript>().Length);
 			Assert.Equal(10, list.transform.Cast<Transform>().Count(t => t.name.StartsWith("ui_000058")));
 
-			// The lower arrow goes on to the third stage, still locked; the upper one back twice,
-			// past the first.
-			Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollBottom();
-			Host.Step(120);
+			// The lower arrow goes on to the third stage, still locked; the upper one back three
+			// times, round past the first to the last.
+			Arrow(false);
 			Assert.Equal(2, GameData.PlayStageIndex);
 			Assert.Equal(2, PageInView().PageIndex);
 			Assert.NotNull(PageInView().GetComponentInChildren<QuestionLockListScript>());
 			Assert.Null(PageInView().GetComponentInChildren<QuestionUnlockListScript>());
 			Assert.Equal("bg_thumb3", Background());
-			for (int i = 0; i < 2; i++)
-			{
-				Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollTop();
-				Host.Step(120);
-			}
-			Assert.Equal(0, GameData.PlayStageIndex);
-			Assert.Equal(0, PageInView().PageIndex);
-			Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollBottom();
-			Host.Step(120);
+			for (int i = 0; i < 3; i++) Arrow(true);
+			Assert.Equal(4, GameData.PlayStageIndex);
+			Assert.Equal(4, PageInView().PageIndex);
+			Assert.Equal("bg_thumb5", Background());
+			Arrow(false);
+			Arrow(false);
+			Assert.Equal(1, PageInView().PageIndex);
 
 			// A tap on the second tile of the second stage loads its question, then the game layer.
 			CustomParamButtonScript tile = PageInView().GetComponentInChildren<QuestionUnlockListScript>().GetComponentsInChildren<QuestionItemBaseScript>()[1].QuestionButton;

@@ -35,6 +35,17 @@ namespace Game.Tests
 			Assert.Equal("year2", Icon(1).GetComponent<Image>().sprite.name);
 			Assert.Null(Icon(2).GetComponent<Image>().sprite);
 
+			// To the shop by the header and back (the shop header's back): the list is refreshed, not
+			// built again.
+			Object.FindObjectOfType<StageSelectHeaderButtonScript>().OnClick("shop");
+			Assert.Equal(MainLayer.SHOP, layers.ActiveLayer);
+			GameData.UnlockQuestion("Stage3");
+			layers.ChangePrevLayer();
+			Assert.Equal(MainLayer.STAGE_SELECT, layers.ActiveLayer);
+			Host.Step(10);
+			Assert.Equal(icons, Object.FindObjectsOfType<CustomParamButtonScript>());
+			Assert.Equal("year3", Icon(2).GetComponent<Image>().sprite.name);
+
 			Icon(1).name = "Stage2";
 			Assert.True(Host.PressButton("Stage2"));
 			Assert.Equal(1, GameData.PlayStageIndex);

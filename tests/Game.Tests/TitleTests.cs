@@ -18,6 +18,7 @@ namespace Game.Tests
 			AssetBundleLoaderLayerScript loader = Screens.Inactive<AssetBundleLoaderLayerScript>(new GameObject("Loader")).Set("m_GameInitScript", init);
 			loader.gameObject.SetActive(true);
 			Screens.Utility(view.GetComponent<TitleView>(), loader);
+			Host.RegisterPrefab("Question/Question1", new GameObject("Question1"));
 			LayerManagerScript layers = null;
 			Host.RegisterScene("01_Q_Main", () => layers = Screens.Layers());
 			Assert.True(Host.StepUntil(() => view.activeSelf, 200));
@@ -56,6 +57,17 @@ namespace Game.Tests
 			Assert.False(GameData.GameInitialActivation);
 			Assert.Null(GameObject.Find("BootTitle"));
 			Host.Step(10);
+
+			// The tutorial holds the scroll; its one open question takes the tap all the same.
+			Assert.True(GameData.IsScrollLock);
+			QuestionItemBaseScript[] tiles = Object.FindObjectsOfType<QuestionItemBaseScript>();
+			Assert.Single(tiles);
+			tiles[0].QuestionButton.name = "Tile";
+			Assert.True(Host.PressButton("Tile"));
+			NavigationTests.CurtainIn();
+			Host.Step(2);
+			Assert.Equal(1u, QuestionManagerScript.Instance.currentQuestion.questionUID);
+			Assert.Equal(MainLayer.GAME, layers.ActiveLayer);
 			Screens.NoErrors();
 		}
 	}
