@@ -49,7 +49,14 @@ namespace Game.Tests
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Host.Step(10);
 
-			// Escape on question select goes back to the title, which now shows its view.
+			// Escape first closes the privacy policy; then it goes back to the title, which now
+			// shows its view.
+			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("pp");
+			Assert.True(PrivacyPolicyViewer.Instance.IsOpen);
+			Host.PressKey(KeyCode.Escape);
+			Assert.False(PrivacyPolicyViewer.Instance.IsOpen);
+			Host.Step(10);
+			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Host.PressKey(KeyCode.Escape);
 			CurtainIn();
 			Assert.Equal(MainLayer.TITLE, layers.ActiveLayer);
