@@ -89,9 +89,9 @@ namespace UnityEngine
 					if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
 				}
 			}
-			if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform))
+			if (componentType == typeof(RectTransform))
 			{
-				m_Transform.ReplaceWith(new RectTransform());
+				if (!(m_Transform is RectTransform)) m_Transform.ReplaceWith(new RectTransform());
 				return m_Transform;
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using jp.co.zenvelia.resman.res;
 using jp.co.lanvivia.bakabonq.save;
 using jp.co.lanvivia.physics.data;
+using jp.co.lanvivia.physics.newui.shop;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -74,6 +76,7 @@ namespace Game.Tests
 			SoundManagerScript sound = Inactive<SoundManagerScript>(new GameObject("SoundManager"));
 			sound.m_SE = new[] { new AudioClip { name = "se_button" }, new AudioClip { name = "se_clear" } };
 			sound.m_BGMSource = sound.gameObject.AddComponent<AudioSource>();
+			sound.m_BGMSource.loop = true;
 			sound.gameObject.SetActive(true);
 			Scene.LoadingDisplay();
 			GameObject pp = new GameObject("PrivacyPolicy");
@@ -192,6 +195,7 @@ namespace Game.Tests
 		public static LayerManagerScript Layers()
 		{
 			RegisterScreenPrefabs();
+			new GameObject("NetworkManager").AddComponent<NetworkManagerScript>();
 			GameObject root = new GameObject("LayerManager");
 			LayerManagerScript manager = Inactive<LayerManagerScript>(root);
 			int count = (int)MainLayer.UNKNOWN;
@@ -232,7 +236,67 @@ namespace Game.Tests
 			Prefab("Prefab/TitleView", TitleView());
 			QuestionSelectPrefabs();
 			StageSelectPrefabs();
+			ShopPrefabs();
 		}
+
+		private static T Ui<T>(GameObject _parent, string _name) where T : Component
+		{
+			GameObject go = Scene.Child(_parent, _name);
+			RectTransform rect = go.AddComponent<RectTransform>();
+			return rect as T ?? go.AddComponent<T>();
+		}
+
+		/// <summary>The shop prefabs (the canvas, a button, a detail row), the common dialog canvas and the indicators.</summary>
+		public static void ShopPrefabs()
+		{
+			GameObject canvas = Root("Shop_Canvas");
+			ShopListScript list = Ui<ShopListScript>(canvas, "ShopList");
+			ShopDetailWindowScript window = Ui<ShopDetailWindowScript>(canvas, "DetailWindow");
+			ShopDetailListScript detailList = Ui<ShopDetailListScript>(window.gameObject, "DetailList");
+			detailList.Set("m_SelfTrans", detailList.transform).Set("m_ScrollRect", detailList.gameObject.AddComponent<ScrollRect>());
+			Type windowType = typeof(ShopDetailWindowScript).GetNestedType("DetailWindow", BindingFlags.NonPublic);
+			object detail = Activator.CreateInstance(windowType);
+			GameObject sale = Scene.Child(window.gameObject, "Sale");
+			foreach (var field in new (string, object)[] { ("MainFrame", Ui<Image>(window.gameObject, "Frame")), ("Title", Ui<Text>(window.gameObject, "Title")),
+				("NormalPrice", Ui<Text>(window.gameObject, "Price")), ("SalePriceObj", sale), ("BeforeSalePrice", Ui<Text>(sale, "Before")), ("AfterSalePrice", Ui<Text>(sale, "After")) })
+			{
+				windowType.GetField(field.Item1).SetValue(detail, field.Item2);
+			}
+			window.Set("m_DetailWindow", detail).Set("m_DetailListScript", detailList)
+				.Set("m_PurchaseButton", Scene.Child(window.gameObject, "Purchase")).Set("m_StagePlayButton", Scene.Child(window.gameObject, "Play"));
+			list.Set("m_ScrollRect", list.transform).Set("m_ScrollRoot", Ui<RectTransform>(list.gameObject, "Content"))
+				.Set("m_ShopDetailWindow", window).Set("m_Connecting", Scene.Child(list.gameObject, "Connecting"));
+			canvas.AddComponent<ShopLayerManagerScript>().Set("m_ShopListInstance", list).Set("m_RestoreCautionText", Ui<Image>(canvas, "RestoreCaution"));
+			Prefab("UI/Shop_Canvas", canvas);
+
+			GameObject button = Root("ShopButton");
+			GameObject buttonRT = Scene.Child(button, "Button");
+			buttonRT.AddComponent<RectTransform>();
+			buttonRT.AddComponent<ShopButtonAnimationEventListener>();
+			buttonRT.AddComponent<CustomParamButtonScript>();
+			buttonRT.AddComponent<Animator>();
+			Scene.Child(Scene.Child(Scene.Child(buttonRT, "Mask"), "BG"), "saleicon");
+			button.AddComponent<ShopButtonScript>().Set("m_ShopButtonRT", (RectTransform)buttonRT.transform)
+				.Set("m_ButtonText", Ui<Text>(button, "Text")).Set("m_ButtonImage", Ui<Image>(button, "Image"))
+				.Set("m_FocusFrame", Ui<Image>(button, "Frame")).Set("m_ImageRectMask", Scene.Child(button, "ImageMask"));
+			Prefab("UI/ShopButton", button);
+
+			GameObject row = Root("DetailRow");
+			row.AddComponent<Text>();
+			row.AddComponent<ListItemText>();
+			Prefab("UI/ShopDetailListItemText", row);
+
+			GameObject dialog = Root("CommonDialogCanvas");
+			GameObject buttons = Scene.Child(dialog, "Buttons");
+			dialog.AddComponent<CommonDialogScript>().Set("m_AnimController", dialog.AddComponent<Animator>()).Set("m_DialogText", Ui<Text>(dialog, "Text"))
+				.Set("m_ButtonRoot", buttons).Set("m_ButtonOKObject", Scene.Child(dialog, "OK")).Set("m_ButtonOKText", Ui<Text>(dialog, "OKText"))
+				.Set("m_ButtonLeftText", Ui<Text>(buttons, "Left")).Set("m_ButtonRightText", Ui<Text>(buttons, "Right"))
+				.Set("m_CautionIcon", Scene.Child(dialog, "Caution")).Set("m_ScrollView", Ui<RectTransform>(dialog, "Scroll"));
+			Prefab("UI/CommonDialogCanvas", dialog);
+			Prefab("UI/Indicator", Root("Indicator"));
+			Prefab("UI/IndicatorSmall", Root("IndicatorSmall"));
+		}
+
 
 		private static GameObject Header<T>(GameObject canvas, out T header) where T : Component
 		{

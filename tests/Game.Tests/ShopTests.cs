@@ -32,85 +32,12 @@ namespace Game.Tests
 			return MiniJSON.Json.Deserialize(_text);
 		}
 
-		private static T Ui<T>(GameObject _parent, string _name) where T : Component
-		{
-			GameObject go = Child(_parent, _name);
-			RectTransform rect = go.AddComponent<RectTransform>();
-			return rect as T ?? go.AddComponent<T>();
-		}
-
-		/// <summary>A prefab root: built inactive so nothing of it wakes before its fields are set.</summary>
-		private static GameObject Root(string _name)
-		{
-			GameObject go = new GameObject(_name);
-			go.SetActive(false);
-			go.AddComponent<RectTransform>();
-			return go;
-		}
-
-		private static void Register(string _path, GameObject _root)
-		{
-			Host.RegisterPrefab(_path, _root);
-			_root.SetActive(true);
-		}
-
-		/// <summary>The shop prefabs (the canvas, a button, a detail row) and the common dialog.</summary>
-		private static void RegisterPrefabs()
-		{
-			GameObject canvas = Root("Shop_Canvas");
-			ShopListScript list = Ui<ShopListScript>(canvas, "ShopList");
-			ShopDetailWindowScript window = Ui<ShopDetailWindowScript>(canvas, "DetailWindow");
-			ShopDetailListScript detailList = Ui<ShopDetailListScript>(window.gameObject, "DetailList");
-			detailList.Set("m_SelfTrans", detailList.transform).Set("m_ScrollRect", detailList.gameObject.AddComponent<ScrollRect>());
-			Type windowType = typeof(ShopDetailWindowScript).GetNestedType("DetailWindow", BindingFlags.NonPublic);
-			object detail = Activator.CreateInstance(windowType);
-			GameObject sale = Child(window.gameObject, "Sale");
-			foreach (var field in new (string, object)[] { ("MainFrame", Ui<Image>(window.gameObject, "Frame")), ("Title", Ui<Text>(window.gameObject, "Title")),
-				("NormalPrice", Ui<Text>(window.gameObject, "Price")), ("SalePriceObj", sale), ("BeforeSalePrice", Ui<Text>(sale, "Before")), ("AfterSalePrice", Ui<Text>(sale, "After")) })
-			{
-				windowType.GetField(field.Item1).SetValue(detail, field.Item2);
-			}
-			window.Set("m_DetailWindow", detail).Set("m_DetailListScript", detailList)
-				.Set("m_PurchaseButton", Child(window.gameObject, "Purchase")).Set("m_StagePlayButton", Child(window.gameObject, "Play"));
-			list.Set("m_ScrollRect", list.transform).Set("m_ScrollRoot", Ui<RectTransform>(list.gameObject, "Content"))
-				.Set("m_ShopDetailWindow", window).Set("m_Connecting", Child(list.gameObject, "Connecting"));
-			canvas.AddComponent<ShopLayerManagerScript>().Set("m_ShopListInstance", list).Set("m_RestoreCautionText", Ui<Image>(canvas, "RestoreCaution"));
-			Register("UI/Shop_Canvas", canvas);
-
-			GameObject button = Root("ShopButton");
-			GameObject buttonRT = Child(button, "Button");
-			buttonRT.AddComponent<RectTransform>();
-			buttonRT.AddComponent<ShopButtonAnimationEventListener>();
-			buttonRT.AddComponent<CustomParamButtonScript>();
-			buttonRT.AddComponent<Animator>();
-			Child(Child(Child(buttonRT, "Mask"), "BG"), "saleicon");
-			button.AddComponent<ShopButtonScript>().Set("m_ShopButtonRT", (RectTransform)buttonRT.transform)
-				.Set("m_ButtonText", Ui<Text>(button, "Text")).Set("m_ButtonImage", Ui<Image>(button, "Image"))
-				.Set("m_FocusFrame", Ui<Image>(button, "Frame")).Set("m_ImageRectMask", Child(button, "ImageMask"));
-			Register("UI/ShopButton", button);
-
-			GameObject row = Root("DetailRow");
-			row.AddComponent<Text>();
-			row.AddComponent<ListItemText>();
-			Register("UI/ShopDetailListItemText", row);
-
-			GameObject dialog = Root("CommonDialogCanvas");
-			GameObject buttons = Child(dialog, "Buttons");
-			dialog.AddComponent<CommonDialogScript>().Set("m_AnimController", dialog.AddComponent<Animator>()).Set("m_DialogText", Ui<Text>(dialog, "Text"))
-				.Set("m_ButtonRoot", buttons).Set("m_ButtonOKObject", Child(dialog, "OK")).Set("m_ButtonOKText", Ui<Text>(dialog, "OKText"))
-				.Set("m_ButtonLeftText", Ui<Text>(buttons, "Left")).Set("m_ButtonRightText", Ui<Text>(buttons, "Right"))
-				.Set("m_CautionIcon", Child(dialog, "Caution")).Set("m_ScrollView", Ui<RectTransform>(dialog, "Scroll"));
-			Register("UI/CommonDialogCanvas", dialog);
-			Register("UI/Indicator", Root("Indicator"));
-			Register("UI/IndicatorSmall", Root("IndicatorSmall"));
-		}
-
 		/// <summary>The shop layer opened, and the server's answers as they arrive (no server here).</summary>
 		private ShopListScript OpenShop()
 		{
 			PurchaseManager.ResetPurchases();
 			ServiceScene.Boot();
-			RegisterPrefabs();
+			Screens.ShopPrefabs();
 			new GameObject("NetworkManager").AddComponent<NetworkManagerScript>();
 			ShopLayerScript layer = new GameObject("ShopLayer").AddComponent<ShopLayerScript>();
 			layer.Initialize();
