@@ -27,15 +27,7 @@ namespace Game.Tests
 			GameData.PlayMenuItemIdx = 0;
 			new GameObject("QuestionManager").AddComponent<QuestionManagerScript>().currentQuestion = stage.questions[0];
 			new GameObject("Gravity").AddComponent<GravityManagerScript>();
-			GameObject textArea = new GameObject("TextArea");
-			Scene.Child(textArea, "QText").AddComponent<SpriteRenderer>();
-			GameObject text = Scene.Child(textArea, "QuestionText");
-			text.tag = "question_text";
-			text.AddComponent<TextMesh>();
-			text.AddComponent<MeshRenderer>();
-			GameObject count = new GameObject("ClearCount");
-			count.tag = "Finish";
-			count.AddComponent<Animator>();
+			Screens.QuestionArea();
 
 			Root = new GameObject("Question");
 			Root.tag = "quest_main";

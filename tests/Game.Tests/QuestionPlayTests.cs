@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using jp.co.lanvivia.bakabonq.save;
 using jp.co.lanvivia.physics.data;
-using jp.co.zenvelia.resman.res;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -39,17 +37,6 @@ namespace Game.Tests
 			GameData.SetOpenQuestion(21);
 		}
 
-		/// <summary>A shipped SystemAssets list as the scene's component holds it.</summary>
-		private static List<AssetInformation> Infos(JsonDocument lists, string name)
-		{
-			return lists.RootElement.GetProperty(name).EnumerateArray().Select(e =>
-			{
-				AssetInformation info = ScriptableObject.CreateInstance<AssetInformation>();
-				JsonUtility.FromJsonOverwrite(e.GetRawText(), info);
-				return info;
-			}).ToList();
-		}
-
 		/// <summary>What the main scene holds around a question: the managers, the question text area and the clear countdown.</summary>
 		private static void BuildPlayScene()
 		{
@@ -57,25 +44,14 @@ namespace Game.Tests
 			new GameObject("InputManager").AddComponent<InputManagerScript>();
 			new GameObject("GravityManager").AddComponent<GravityManagerScript>();
 			new GameObject("QuestionManager").AddComponent<QuestionManagerScript>();
-			GameObject textArea = new GameObject("TextArea");
-			Child(textArea, "QText").AddComponent<SpriteRenderer>();
-			GameObject text = Child(textArea, "QuestionText");
-			text.tag = "question_text";
-			text.AddComponent<TextMesh>();
-			text.AddComponent<MeshRenderer>();
-			new GameObject("ClearCount") { tag = "Finish" }.AddComponent<Animator>();
+			Screens.QuestionArea();
 		}
 
 		/// <summary>And for play through the GAME layer: the draw managers and pool, the layers, the GAME layer's HUD and the draw area.</summary>
 		private void BuildMainScene()
 		{
 			BuildPlayScene();
-			SystemAssets assets = new GameObject("SystemAssets").AddComponent<SystemAssets>();
-			using (JsonDocument lists = JsonDocument.Parse(Resources.Load<TextAsset>("SystemAssets").text))
-			{
-				assets.uis = Infos(lists, "uis");
-				assets.sprites = Infos(lists, "sprites");
-			}
+			Screens.SystemAssets();
 			GameObject sound = new GameObject("SoundManager");
 			sound.SetActive(false);
 			sound.AddComponent<SoundManagerScript>().Set("m_BGMSource", sound.AddComponent<AudioSource>()).Set("m_SE", new AudioClip[2]);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
-using jp.co.zenvelia.resman.res;
 using jp.co.lanvivia.bakabonq.save;
 using jp.co.lanvivia.physics.data;
 using jp.co.lanvivia.physics.newui.shop;
@@ -107,18 +105,21 @@ namespace Game.Tests
 		/// <summary>The scene's asset lists, filled from the shipped ones.</summary>
 		public static void SystemAssets()
 		{
-			SystemAssets assets = new GameObject("SystemAssets").AddComponent<SystemAssets>();
-			using (JsonDocument doc = JsonDocument.Parse(Resources.Load<TextAsset>("SystemAssets").text))
-			{
-				List<AssetInformation> List(string name) => doc.RootElement.GetProperty(name).EnumerateArray().Select(e =>
-				{
-					AssetInformation info = ScriptableObject.CreateInstance<AssetInformation>();
-					JsonUtility.FromJsonOverwrite(e.GetRawText(), info);
-					return info;
-				}).ToList();
-				assets.uis = List("uis");
-				assets.sprites = List("sprites");
-			}
+			Host.LoadSerializedFields(new GameObject("SystemAssets").AddComponent<SystemAssets>(), "SystemAssets");
+		}
+
+		/// <summary>What the main scene holds around a question: the question's caption and the clear countdown.</summary>
+		public static void QuestionArea()
+		{
+			GameObject textArea = new GameObject("TextArea");
+			Scene.Child(textArea, "QText").AddComponent<SpriteRenderer>();
+			GameObject text = Scene.Child(textArea, "QuestionText");
+			text.tag = "question_text";
+			text.AddComponent<TextMesh>();
+			text.AddComponent<MeshRenderer>();
+			GameObject count = new GameObject("ClearCount");
+			count.tag = "Finish";
+			count.AddComponent<Animator>();
 		}
 
 		/// <summary>The boot is over: utilities up, save data and the shipped composition loaded.</summary>

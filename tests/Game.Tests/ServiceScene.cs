@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using jp.co.lanvivia.bakabonq.ad;
 using jp.co.lanvivia.bakabonq.save;
 using jp.co.lanvivia.physics.data;
-using jp.co.zenvelia.resman.res;
 using UnityEngine;
 using UnityEngine.UI;
 using static Game.Tests.Scene;
@@ -27,12 +24,7 @@ namespace Game.Tests
 		/// <summary>The boot objects and the loaded save data, with the shipped composition.</summary>
 		public static void Boot()
 		{
-			SystemAssets assets = new GameObject("SystemAssets").AddComponent<SystemAssets>();
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "SystemAssets.json"))))
-			{
-				assets.uis = doc.RootElement.GetProperty("uis").EnumerateArray().Select(Info).ToList();
-				assets.sprites = doc.RootElement.GetProperty("sprites").EnumerateArray().Select(Info).ToList();
-			}
+			Screens.SystemAssets();
 			new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
 
 			GameObject sound = new GameObject("SoundManager");
@@ -54,13 +46,6 @@ namespace Game.Tests
 			splash.AddComponent<Animator>();
 			utility.AddComponent<UtilityManagerScript>().Set("m_AdAccessor", accessor).Set("splashView", splash.AddComponent<SplashView>());
 			utility.SetActive(true);
-		}
-
-		private static AssetInformation Info(JsonElement json)
-		{
-			AssetInformation info = ScriptableObject.CreateInstance<AssetInformation>();
-			JsonUtility.FromJsonOverwrite(json.GetRawText(), info);
-			return info;
 		}
 
 		private static T Ui<T>(GameObject parent, string name) where T : Component
