@@ -45,7 +45,7 @@ namespace Player
 		}
 
 		/// <summary>Sets a serialized field (private ones too), as the scene file holds it.</summary>
-		internal static T Wire<T>(this T component, string field, object value) where T : UnityEngine.Object
+		public static T Wire<T>(this T component, string field, object value) where T : UnityEngine.Object
 		{
 			for (Type t = component.GetType(); t != null; t = t.BaseType)
 			{

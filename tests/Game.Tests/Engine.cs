@@ -114,16 +114,7 @@ namespace Game.Tests
 	{
 		public static T Set<T>(this T component, string field, object value) where T : UnityEngine.Object
 		{
-			for (System.Type t = component.GetType(); t != null; t = t.BaseType)
-			{
-				System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-				if (f != null)
-				{
-					f.SetValue(component, value);
-					return component;
-				}
-			}
-			throw new System.ArgumentException(component.GetType().Name + " has no field " + field);
+			return Player.Boot.Wire(component, field, value);
 		}
 
 		public static GameObject Child(GameObject parent, string name)

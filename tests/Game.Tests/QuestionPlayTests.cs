@@ -67,8 +67,6 @@ namespace Game.Tests
 			pool.SetActive(true);
 			new GameObject("PhysicsDrawManager").AddComponent<PhysicsDrawManagerScript>();
 
-			GameObject other = new GameObject("OtherLayer");
-			other.AddComponent<LayerBaseScript>();
 			GameObject game = new GameObject("GameLayer");
 			game.SetActive(false);
 			QuestionManagerScript.Instance.m_QuestRoot = Child(game, "QuestRoot").transform;
@@ -95,15 +93,7 @@ namespace Game.Tests
 				.Set("m_CreateAdCallbackType", Array.CreateInstance(typeof(GameLayerScript).GetNestedType("AdfuriCallbackType", System.Reflection.BindingFlags.NonPublic), 0))
 				.Set("m_RecoverButton", Child(game, "RecoverButton"));
 
-			GameObject layers = new GameObject("LayerManager");
-			layers.SetActive(false);
-			LayerManagerScript manager = layers.AddComponent<LayerManagerScript>();
-			int n = (int)LayerManagerScript.MainLayer.UNKNOWN;
-			manager.m_Layers = Enumerable.Repeat(other, n).ToArray();
-			manager.m_LayersScript = Enumerable.Repeat(other.GetComponent<LayerBaseScript>(), n).ToArray();
-			manager.m_Layers[(int)LayerManagerScript.MainLayer.GAME] = game;
-			manager.m_LayersScript[(int)LayerManagerScript.MainLayer.GAME] = m_Layer;
-			layers.SetActive(true);
+			Screens.GameOnly(game, m_Layer);
 		}
 
 		/// <summary>What the prefab of question 21 holds: the judge and a one-stroke limit on the root, a falling clear_target ball above a check_target goal.</summary>

@@ -219,6 +219,21 @@ namespace Game.Tests
 			return manager;
 		}
 
+		/// <summary>A layer manager whose GAME entry is the given layer and every other entry one plain layer.</summary>
+		public static LayerManagerScript GameOnly(GameObject game, LayerBaseScript script)
+		{
+			GameObject other = new GameObject("OtherLayer");
+			LayerBaseScript otherScript = other.AddComponent<LayerBaseScript>();
+			GameObject root = new GameObject("LayerManager");
+			LayerManagerScript manager = Inactive<LayerManagerScript>(root);
+			manager.m_Layers = Enumerable.Repeat(other, (int)MainLayer.UNKNOWN).ToArray();
+			manager.m_LayersScript = Enumerable.Repeat(otherScript, (int)MainLayer.UNKNOWN).ToArray();
+			manager.m_Layers[(int)MainLayer.GAME] = game;
+			manager.m_LayersScript[(int)MainLayer.GAME] = script;
+			root.SetActive(true);
+			return manager;
+		}
+
 		private static Type LayerType(MainLayer layer)
 		{
 			switch (layer)

@@ -101,19 +101,7 @@ namespace Game.Tests
 				.Set("m_RecoverButton", Child(game, "RecoverButton"))
 				.Set("m_SETime", 0.5f);
 
-			GameObject other = new GameObject("OtherLayer");
-			LayerBaseScript otherScript = other.AddComponent<LayerBaseScript>();
-			int count = (int)LayerManagerScript.MainLayer.UNKNOWN;
-			GameObject[] layers = Enumerable.Repeat(other, count).ToArray();
-			LayerBaseScript[] scripts = Enumerable.Repeat(otherScript, count).ToArray();
-			layers[(int)LayerManagerScript.MainLayer.GAME] = game;
-			scripts[(int)LayerManagerScript.MainLayer.GAME] = layer;
-			GameObject managerObject = new GameObject("LayerManager");
-			managerObject.SetActive(false);
-			LayerManagerScript manager = managerObject.AddComponent<LayerManagerScript>();
-			manager.m_Layers = layers;
-			manager.m_LayersScript = scripts;
-			managerObject.SetActive(true);
+			LayerManagerScript manager = Screens.GameOnly(game, layer);
 			manager.SetNextLayer(LayerManagerScript.MainLayer.GAME);
 			return layer;
 		}
