@@ -1,14 +1,18 @@
 // Stand-in for the Unity player: the start. It does Unity's part and no more: it sets the
-// folders, creates the objects the boot scene 00_Q_Initialize would hold (the game's real classes,
-// bare, wired as their serialized fields and UI events need, with the animator states the scene's
-// controllers would play) and registers the main scene 01_Q_Main the same way. Scenes, prefabs and
-// art are content that is not here; what a screen loads of them is logged as missing, as Unity does.
+// folders, registers the prefabs that the screens load (Prefabs.cs), creates the objects the boot
+// scene 00_Q_Initialize would hold (the game's real classes, bare, wired as their serialized
+// fields and UI events need, with the animator states the scene's controllers would play) and
+// registers the main scene 01_Q_Main the same way. Scene and prefab files and art are content
+// that is not here; the art is blank.
 using System;
 using System.IO;
 using jp.co.lanvivia;
+using jp.co.lanvivia.bakabonq.ad;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Player.Prefabs;
+using MainLayer = LayerManagerScript.MainLayer;
 
 namespace Player
 {
@@ -16,24 +20,33 @@ namespace Player
 	{
 		public const string MAIN_SCENE = "01_Q_Main";
 
-		/// <summary>Starts the app on a save folder: the boot scene is built and its first frame runs.</summary>
-		public static void Start(string saveFolder)
+		/// <summary>Starts the app on a save folder and a device language: the boot scene is built and its first frame runs.</summary>
+		public static void Start(string saveFolder, SystemLanguage language = SystemLanguage.Japanese)
 		{
 			Host.Reset(Path.GetFullPath(saveFolder));
+			Host.SystemLanguage = language;
 			RegisterClips();
-			Host.RegisterScene(MAIN_SCENE, BuildMainScene);
+			Prefabs.Register();
+			Host.RegisterScene(MAIN_SCENE, () => BuildMainScene());
 			BuildInitializeScene();
 			Host.Step();
 		}
 
-		/// <summary>What the scene's animator controllers do that the scripts wait for.</summary>
-		private static void RegisterClips()
+		/// <summary>What the scenes' and prefabs' animator controllers do that the scripts wait for.</summary>
+		public static void RegisterClips()
 		{
 			Host.RegisterAnimation("Entry_Left", 0.5f, "OnAppear");
 			Host.RegisterAnimation("Entry_Right", 0.5f, "OnAppear");
 			Host.RegisterAnimation("Exit_Left", 0.5f, "OnFinished");
 			Host.RegisterAnimation("Exit_Right", 0.5f, "OnFinished");
 			Host.RegisterAnimation("Anim", 2f, null, "Idle");
+			Host.RegisterAnimation("Close", 0.25f, "OnCloseFinished");
+			Host.RegisterTransition("isOpen", "Open_Idle");
+			Host.RegisterTransition("isClose", "Close_Idle");
+			Host.RegisterTransition("focus_on", "FocusOn");
+			Host.RegisterTransition("focus_off", "FocusOff");
+			Host.RegisterAnimation("FocusOn", 0.2f, "FocusOnAnimationEnd");
+			Host.RegisterAnimation("FocusOff", 0.2f, "FocusOffAnimationEnd");
 		}
 
 		private static GameObject Create(string name, Transform parent = null, bool active = true)
@@ -59,7 +72,7 @@ namespace Player
 			throw new ArgumentException(component.GetType().Name + " has no field " + field);
 		}
 
-		private static void BuildCamera()
+		public static void Camera()
 		{
 			GameObject camera = Create("Main Camera");
 			camera.tag = "MainCamera";
@@ -68,9 +81,20 @@ namespace Player
 
 		private static void BuildInitializeScene()
 		{
-			BuildCamera();
+			Camera();
+			Managers();
 
-			// Objects kept across scenes (each root carries the DontDestroyOnLoad component).
+			// The boot layers: the asset loader hands on to the init layer.
+			InitLayerScript init = Create("InitLayer").AddComponent<InitLayerScript>();
+			AssetBundleLoaderLayerScript loader = Create("AssetBundleLoaderLayer").AddComponent<AssetBundleLoaderLayerScript>().Wire("m_GameInitScript", init);
+
+			// The title view is shown once the start-up data is loaded.
+			Utility(Prefabs.TitleView("TitleView").GetComponent<TitleView>(), loader, init);
+		}
+
+		/// <summary>The objects that the boot scene keeps for the main scene: assets lists, input, sound, loading curtain, dialogs.</summary>
+		public static void Managers()
+		{
 			GameObject system = Create("System");
 			system.AddComponent<DontDestroyOnLoad>();
 			Host.LoadSerializedFields(system.AddComponent<SystemAssets>(), "SystemAssets");
@@ -91,48 +115,39 @@ namespace Player
 			GameObject loadingIcon = Create("LoadingIcon", loading.transform, false);
 			loading.AddComponent<LoadingDisplay>().Wire("loadingAnim", loadingAnimator).Wire("ui", loadingUI).Wire("icon", loadingIcon.AddComponent<Animator>());
 
-			GameObject dialogs = Create("DialogManager", system.transform);
-			dialogs.AddComponent<DialogManager>().Wire("bg", Create("DialogBG", dialogs.transform, false));
+			GameObject dialogs = UI(system, "DialogManager");
+			GameObject bg = UI(dialogs, "BG");
+			bg.SetActive(false);
+			dialogs.AddComponent<DialogManager>().Wire("root", dialogs.transform).Wire("bg", bg)
+				.Wire("commonDialog", Resources.Load<GameObject>("Dialog/CommonDialog").GetComponent<CommonDialog>());
+		}
 
-			// The boot layers: the asset loader hands on to the init layer.
-			InitLayerScript init = Create("InitLayer").AddComponent<InitLayerScript>();
-			AssetBundleLoaderLayerScript loader = Create("AssetBundleLoaderLayer").AddComponent<AssetBundleLoaderLayerScript>().Wire("m_GameInitScript", init);
-
-			// Splash and title views; the title is shown once the start-up data is loaded.
+		/// <summary>The utility manager of the boot scene, with its splash and title views and the ad utilities.</summary>
+		public static UtilityManagerScript Utility(TitleView titleView = null, AssetBundleLoaderLayerScript loader = null, InitLayerScript init = null)
+		{
 			GameObject splash = Create("SplashView", null, false);
 			Create("SplashAnimation", splash.transform).AddComponent<Animator>();
 			splash.AddComponent<SplashView>();
 
-			GameObject title = Create("TitleView", null, false);
-			Animator titleAnimator = title.AddComponent<Animator>();
-			titleAnimator.Play("Anim");
-			GameObject titleSound = Create("TitleSound", title.transform);
-			titleSound.AddComponent<Animator>();
-			TitleSoundController titleSoundController = titleSound.AddComponent<TitleSoundController>().Wire("source", titleSound.AddComponent<AudioSource>());
-			GameObject titleDialogs = Create("TitleDialogs", title.transform);
-			TitleViewDialogManager titleDialogManager = titleDialogs.AddComponent<TitleViewDialogManager>()
-				.Wire("dialogList", new TitleViewDialog[0]).Wire("background", Create("TitleDialogBG", titleDialogs.transform, false));
-			TitleView titleView = title.AddComponent<TitleView>()
-				.Wire("dialogManager", titleDialogManager).Wire("audioSource", title.AddComponent<AudioSource>())
-				.Wire("titleAnimator", titleAnimator).Wire("sound", titleSoundController);
-			GameObject screen = Create("TitleScreen", title.transform);
-			screen.AddComponent<Button>().onClick.AddListener(titleView.OnPressScreen);
-
 			// Serialized fields are in place before Awake, as when a scene loads.
 			GameObject utility = Create("UtilityManager", null, false);
-			utility.AddComponent<UtilityManagerScript>()
-				.Wire("m_AssetbundleLoaderScript", loader).Wire("m_InitLayerScript", init)
+			GameObject ad = Create("Ad", utility.transform);
+			AdInstanceAccessor accessor = ad.AddComponent<AdInstanceAccessor>()
+				.Wire("m_AdfurikunMovieRewardUtility", ad.AddComponent<AdfurikunMovieRewardUtility>())
+				.Wire("m_AdfurikunInterstitialUtility", ad.AddComponent<AdfurikunUtility>());
+			UtilityManagerScript script = utility.AddComponent<UtilityManagerScript>()
+				.Wire("m_AssetbundleLoaderScript", loader).Wire("m_InitLayerScript", init).Wire("m_AdAccessor", accessor)
 				.Wire("splashView", splash.GetComponent<SplashView>()).Wire("titleView", titleView);
 			utility.SetActive(true);
+			return script;
 		}
 
-		private static void BuildMainScene()
+		/// <summary>The main scene: the question and draw managers, the question's text area, the privacy policy, the network manager and the layers.</summary>
+		public static LayerManagerScript BuildMainScene()
 		{
-			BuildCamera();
-
+			Camera();
 			GameObject managers = Create("Managers");
-			GameObject questRoot = Create("QuestRoot");
-			managers.AddComponent<QuestionManagerScript>().m_QuestRoot = questRoot.transform;
+			managers.AddComponent<QuestionManagerScript>();
 			managers.AddComponent<GravityManagerScript>();
 			Create("PhysicsDrawManager").AddComponent<PhysicsDrawManagerScript>();
 
@@ -149,26 +164,125 @@ namespace Player
 			};
 			pool.SetActive(true);
 
-			// One GameObject and script per layer, in MainLayer order.
+			QuestionArea();
+			GameObject policy = UI(null, "PrivacyPolicyViewer");
+			policy.AddComponent<Animator>();
+			PrivacyPolicyViewer viewer = policy.AddComponent<PrivacyPolicyViewer>();
+			Button(policy, "PrivacyPolicyClose", viewer.Close);
+			Button(policy, "PrivacyPolicyLink", viewer.OpenURL, OptionLayerScript.URL_LANVIVIA);
+			Create("NetworkManager").AddComponent<NetworkManagerScript>();
+			return Layers();
+		}
+
+		/// <summary>What the main scene holds around a question: the question's caption and the clear countdown.</summary>
+		public static void QuestionArea()
+		{
+			GameObject textArea = Create("TextArea");
+			Create("QText", textArea.transform).AddComponent<SpriteRenderer>();
+			GameObject text = Create("QuestionText", textArea.transform);
+			text.tag = "question_text";
+			text.AddComponent<TextMesh>();
+			text.AddComponent<MeshRenderer>();
+			GameObject count = Create("ClearCount");
+			count.tag = "Finish";
+			count.AddComponent<Animator>();
+		}
+
+		/// <summary>One GameObject and script per layer, in MainLayer order; the manager starts the title layer at once.</summary>
+		public static LayerManagerScript Layers()
+		{
 			Type[] layerTypes =
 			{
-				typeof(TitleLayerScript), typeof(LayerBaseScript), typeof(LayerBaseScript).Assembly.GetType("GameLayerScript"), typeof(OptionLayerScript),
+				typeof(TitleLayerScript), typeof(LayerBaseScript), typeof(GameLayerScript), typeof(OptionLayerScript),
 				typeof(LayerBaseScript), typeof(LayerBaseScript), typeof(LayerBaseScript), typeof(LayerBaseScript),
 				typeof(InitLayerScript), typeof(AssetBundleLoaderLayerScript), typeof(LayerBaseScript),
 				typeof(StageSelectLayerScript), typeof(QuestionSelectLayerScript), typeof(ShopLayerScript),
 			};
 			GameObject layerRoot = Create("Layers", null, false);
+			LayerManagerScript layerManager = layerRoot.AddComponent<LayerManagerScript>();
 			GameObject[] layers = new GameObject[layerTypes.Length];
 			LayerBaseScript[] scripts = new LayerBaseScript[layerTypes.Length];
 			for (int i = 0; i < layerTypes.Length; i++)
 			{
-				layers[i] = Create(((LayerManagerScript.MainLayer)i).ToString(), layerRoot.transform, false);
+				layers[i] = Create(((MainLayer)i).ToString(), layerRoot.transform, false);
 				scripts[i] = (LayerBaseScript)layers[i].AddComponent(layerTypes[i]);
 			}
-			LayerManagerScript layerManager = layerRoot.AddComponent<LayerManagerScript>();
 			layerManager.m_Layers = layers;
 			layerManager.m_LayersScript = scripts;
+			Option((OptionLayerScript)scripts[(int)MainLayer.OPTION]);
+			Game((GameLayerScript)scripts[(int)MainLayer.GAME]);
+			// Stage select is reached from question select by this button of the scene.
+			Button(layers[(int)MainLayer.QUESTION_SELECT], "StageSelectButton", layerManager.ChangeStageSelectFromQuestionSelect);
 			layerRoot.SetActive(true);
+			return layerManager;
+		}
+
+		/// <summary>The options: sound, the header's back and privacy policy, the links and the mail.</summary>
+		private static void Option(OptionLayerScript option)
+		{
+			GameObject layer = option.gameObject;
+			GameObject sound = Button(layer, "SoundButton", option.OnPressSound).gameObject;
+			option.Wire("m_SoundButton", sound.AddComponent<OptionSoundButton>()
+				.Wire("onLabel", UI(sound, "OnLabel")).Wire("offLabel", UI(sound, "OffLabel"))
+				.Wire("onThumb", UI(sound, "OnThumb")).Wire("offThumb", UI(sound, "OffThumb")));
+			OptionHeaderScript header = UI<OptionHeaderScript>(layer, "Header").Wire("m_OptionLayerScript", option);
+			Button(header.gameObject, "Back", header.OnClick, "back");
+			Button(header.gameObject, "PrivacyPolicy", header.OnClick, "pp");
+			Button(layer, "OfficialHomePage", option.OnPressOffcialHomePage);
+			Button(layer, "Twitter", option.OnPressTwitter);
+			Button(layer, "Lanvivia", option.OnPressLanvivia);
+			Button(layer, "DalreNix", option.OnPressDalreNix);
+			Button(layer, "Mail", option.OnPressMail);
+		}
+
+		private static T MovieDialog<T>(GameObject parent, string name, GameLayerScript layer) where T : RewardMovieDialogController
+		{
+			GameObject root = UI(parent, name);
+			GameObject dialog = UI(root, name.Replace("Dialog", "MovieDialog"));
+			string prefix = name.Replace("Dialog", "");
+			Button(dialog, prefix + "WatchButton", layer.OnPressShowMovieReward);
+			Button(dialog, prefix + "CloseButton", layer.CloseCurrentDialog, layer.OnPressCloseMovieRewardDialog);
+			return root.AddComponent<T>().Wire("dialog", dialog.AddComponent<Animator>()).Wire("closeTime", 0.3f);
+		}
+
+		/// <summary>
+		/// The play screen: the question's root, the draw area over the view, the result and its
+		/// share buttons, stamina, hint, reset and recover, and the two reward-video dialogs.
+		/// </summary>
+		private static void Game(GameLayerScript layer)
+		{
+			GameObject game = layer.gameObject;
+			QuestionManagerScript.Instance.m_QuestRoot = Create("QuestRoot", game.transform).transform;
+			GameObject drawArea = Create(PhysicsDrawManagerScript.VALID_DRAW_OBJECT_NAME, game.transform);
+			drawArea.layer = LayerMask.NameToLayer(PhysicsDrawManagerScript.DRAW_LAYER);
+			BoxCollider2D area = drawArea.AddComponent<BoxCollider2D>();
+			area.size = new Vector2(10f * Screen.width / Screen.height, 10f);
+			area.isTrigger = true;
+
+			GameObject result = Create("Result", game.transform);
+			GameObject resultUI = UI(game, "ResultUI");
+			resultUI.AddComponent<Animator>();
+			Button(resultUI, "TwitterButton", layer.OnPressTwitterButton);
+			Button(resultUI, "LineButton", layer.OnPressLineButton);
+			Button(resultUI, "MoreButton", layer.OnPressMoreButton);
+			Button(resultUI, "ResultCloseButton", layer.OnPressCloseButton);
+			RecoverRewardMovieDialogController recover = MovieDialog<RecoverRewardMovieDialogController>(game, "RecoverDialog", layer);
+			GameObject recoverDialog = recover.transform.GetChild(0).gameObject;
+			recover.Wire("textDisplay", UI<Text>(recoverDialog, "RecoverText").gameObject).Wire("textEmpty", UI<Text>(recoverDialog, "StaminaEmpty").gameObject);
+			Array adTypes = Enum.GetValues(typeof(GameLayerScript).GetNestedType("AdfuriCallbackType", System.Reflection.BindingFlags.NonPublic));
+			layer.Wire("m_ResultObject", result.AddComponent<ResultDisplay>().Wire("objectOneHand", Create("OneHand", result.transform)).Wire("objectOther", Create("Other", result.transform)))
+				.Wire("m_MaskObject", Create("Mask", game.transform))
+				.Wire("m_FieldBlocks", new SpriteRenderer[0])
+				.Wire("m_ResultUI", resultUI)
+				.Wire("m_Stamina", UI<Text>(game, "Stamina"))
+				.Wire("m_RecoverRemainTime", UI<Text>(game, "RecoverRemainTime"))
+				.Wire("m_HitMovieDialog", MovieDialog<HintRewardMovieDialogController>(game, "HintDialog", layer))
+				.Wire("m_RecoverMovieDialog", recover)
+				.Wire("m_CreateAdCallbackType", adTypes)
+				.Wire("m_RecoverButton", Button(game, "RecoverButton", layer.OpenRecoverDialog).gameObject)
+				.Wire("m_SETime", 0.5f);
+			Button(game, "HintButton", layer.OnPressHint);
+			Button(game, "ResetButton", layer.Reset, true);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: a console program that runs the game on the engine stand-in.
-// Typed lines stand in for the device; log lines and device calls go to standard output.
+// Typed lines stand in for the device; log lines, device calls and what is shown go to standard
+// output. Arguments: the save folder, then the device language (a SystemLanguage name).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -9,12 +10,13 @@ namespace Player
 	public static class Program
 	{
 		private const string HELP =
-			"commands: tap X Y | down X Y | move X Y | up X Y | press NAME | key KEY | wait N | pause | resume | quit";
+			"commands: tap X Y | down X Y | move X Y | up X Y | stroke X1 Y1 X2 Y2 | press NAME [N] | look | key KEY | wait N | pause | resume | quit";
 
 		public static int Main(string[] args)
 		{
 			Host.EchoLog = true;
-			Boot.Start(args.Length > 0 ? args[0] : "player-save");
+			SystemLanguage language = args.Length > 1 ? (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[1], true) : SystemLanguage.Japanese;
+			Boot.Start(args.Length > 0 ? args[0] : "player-save", language);
 			Screens.Report();
 			string line;
 			while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
@@ -38,10 +40,18 @@ namespace Player
 				case "down": Host.PointerDown(Point(w)); Step(1); break;
 				case "move": Host.PointerMove(Point(w)); Step(1); break;
 				case "up": Host.PointerUp(Point(w)); Step(1); break;
+				case "stroke":
+					Vector2 from = Point(w), to = Point(w, 3);
+					Host.PointerDown(from); Step(1);
+					for (int i = 1; i <= STROKE_STEPS; i++) { Host.PointerMove(Vector2.Lerp(from, to, (float)i / STROKE_STEPS)); Step(1); }
+					Host.PointerUp(to); Step(1);
+					break;
 				case "press":
-					if (!Host.PressButton(w[1])) Console.WriteLine("Player: nothing to press named " + w[1]);
+					int index = w.Length > 2 ? int.Parse(w[2], CultureInfo.InvariantCulture) : 0;
+					if (!Host.PressButton(w[1], index)) Console.WriteLine("Player: nothing to press named " + string.Join(" ", w, 1, w.Length - 1));
 					Step(1);
 					break;
+				case "look": Screens.Look(); break;
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
 					Host.KeyDown(key); Step(1); Host.KeyUp(key); Step(1);
@@ -65,9 +75,11 @@ namespace Player
 			}
 		}
 
-		private static Vector2 Point(string[] w)
+		private const int STROKE_STEPS = 6;
+
+		private static Vector2 Point(string[] w, int at = 1)
 		{
-			return new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+			return new Vector2(float.Parse(w[at], CultureInfo.InvariantCulture), float.Parse(w[at + 1], CultureInfo.InvariantCulture));
 		}
 	}
 }

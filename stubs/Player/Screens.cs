@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: the screen. Nothing is drawn; the player prints which of the
-// scene's views and layers are shown as they come and go.
+// scene's views, layers and dialogs are shown as they come and go, and on a look the buttons that
+// can be pressed and the texts shown.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,7 +12,10 @@ namespace Player
 	public static class Screens
 	{
 		private static readonly Dictionary<GameObject, bool> s_Shown = new Dictionary<GameObject, bool>();
-		private static readonly string[] VIEWS = { "SplashView", "TitleView", "LoadingUI" };
+		private static readonly string[] VIEWS =
+		{
+			"SplashView", "TitleView", "LoadingUI", "Dialog0", "Dialog1", "Dialog2", "ResultUI", "HintMovieDialog", "RecoverMovieDialog",
+		};
 
 		public static void Report()
 		{
@@ -23,6 +27,8 @@ namespace Player
 					if (t.name == name) watched.Add(t.gameObject);
 				}
 			}
+			watched.AddRange(UnityEngine.Object.FindObjectsOfType<Dialog>().Select(d => d.gameObject));
+			watched.AddRange(UnityEngine.Object.FindObjectsOfType<CommonDialogScript>().Select(d => d.gameObject));
 			LayerManagerScript layers = UnityEngine.Object.FindObjectOfType<LayerManagerScript>();
 			if (layers != null && layers.m_Layers != null) watched.AddRange(layers.m_Layers);
 			foreach (GameObject go in s_Shown.Keys.ToArray())
@@ -38,6 +44,32 @@ namespace Player
 				}
 				if (go == null) s_Shown.Remove(go);
 				else s_Shown[go] = shown;
+			}
+		}
+
+		/// <summary>The buttons that can be pressed now (as `press NAME N` where a name is shared) and the texts shown.</summary>
+		public static void Look()
+		{
+			UnityEngine.UI.Selectable[] controls = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>();
+			Dictionary<string, int> seen = new Dictionary<string, int>();
+			List<string> buttons = new List<string>();
+			foreach (UnityEngine.UI.Selectable control in controls)
+			{
+				string name = control.gameObject.name;
+				seen[name] = seen.TryGetValue(name, out int n) ? n + 1 : 1;
+				if (!control.isActiveAndEnabled || !control.interactable) continue;
+				bool shared = controls.Count(c => c.gameObject.name == name) > 1;
+				string args = control is CustomParamButtonScript custom && !string.IsNullOrEmpty(custom.ButtonArgs) ? " (" + custom.ButtonArgs + ")" : "";
+				buttons.Add(name + (shared ? " " + seen[name] : "") + args);
+			}
+			Console.WriteLine("Look: buttons: " + string.Join(" | ", buttons));
+			foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.isActiveAndEnabled && t.text.Length > 0))
+			{
+				Console.WriteLine("Look: text " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));
+			}
+			foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>().Where(t => !string.IsNullOrEmpty(t.text)))
+			{
+				Console.WriteLine("Look: text " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));
 			}
 		}
 	}

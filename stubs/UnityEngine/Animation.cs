@@ -2,7 +2,8 @@
 // the state last played and the parameters last set; its state's normalized time runs at one unit
 // a second times its speed (state machines and clips are content that is not here). A host that
 // builds a scene may describe a state's clip (Host.RegisterAnimation: its length, the event its
-// end sends, the state that follows), as the scene's controller would. The audio source keeps its
+// end sends, the state that follows) and the transitions that a bool or trigger parameter takes
+// (Host.RegisterTransition), as the scene's controller would. The audio source keeps its
 // clip and playing state; nothing is heard.
 using System.Collections.Generic;
 
@@ -37,6 +38,14 @@ namespace UnityEngine
 		}
 
 		internal static readonly Dictionary<int, Clip> s_Clips = new Dictionary<int, Clip>();
+
+		/// <summary>The state that a controller's transition goes to when a bool or trigger parameter is set.</summary>
+		internal static readonly Dictionary<int, string> s_Transitions = new Dictionary<int, string>();
+
+		private void TakeTransition(int parameter)
+		{
+			if (s_Transitions.TryGetValue(parameter, out string state)) Play(state);
+		}
 
 		/// <summary>Each frame: a described state that has run its length sends its end event and moves on.</summary>
 		internal static void StepAll()
@@ -90,10 +99,18 @@ namespace UnityEngine
 			return new AnimatorStateInfo { m_Hash = m_StateHash, m_NormalizedTime = (Time.time - m_StateStart) * speed };
 		}
 
-		public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
+		public void SetBool(string name, bool value)
+		{
+			m_Parameters[StringToHash(name)] = value;
+			if (value) TakeTransition(StringToHash(name));
+		}
 		public bool GetBool(string name) { return m_Parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
 		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-		public void SetTrigger(int id) { m_Parameters[id] = true; }
+		public void SetTrigger(int id)
+		{
+			m_Parameters[id] = true;
+			TakeTransition(id);
+		}
 		public void ResetTrigger(string name) { m_Parameters.Remove(StringToHash(name)); }
 		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
 		public float GetFloat(string name) { return m_Parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f; }

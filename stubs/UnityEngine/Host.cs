@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -83,13 +84,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Presses a UI Button or Toggle on the active object of that name, as the event system
-		/// does: not while the event system is disabled or the control is not interactable.
-		/// False when nothing took the press.
+		/// Presses a UI Button or Toggle on the active object of that name (or path, as
+		/// GameObject.Find takes it), or on the N-th (from 1) shown control of that name in the
+		/// scene's order, as the event system does: not while the event system is disabled or the
+		/// control is not interactable. False when nothing took the press.
 		/// </summary>
-		public static bool PressButton(string objectName)
+		public static bool PressButton(string objectName, int index = 0)
 		{
-			GameObject go = GameObject.Find(objectName);
+			GameObject go = index <= 0 ? GameObject.Find(objectName)
+				: World.ActiveObjects().Where(g => g.name == objectName && g.GetComponent<UnityEngine.UI.Selectable>() != null).ElementAtOrDefault(index - 1);
 			UnityEngine.UI.Selectable control = go == null ? null : go.GetComponent<UnityEngine.UI.Selectable>();
 			UnityEngine.EventSystems.EventSystem es = UnityEngine.EventSystems.EventSystem.current;
 			if (control == null || !control.isActiveAndEnabled || !control.interactable) return false;
@@ -108,6 +111,19 @@ namespace UnityEngine
 			}
 			return true;
 		}
+
+		/// <summary>
+		/// A listener set in the inspector (a scene's or a prefab's button event): kept by
+		/// Instantiate, which points it at the copy of its target. The call's target must be a
+		/// UnityEngine.Object, as in the inspector.
+		/// </summary>
+		public static void AddPersistentListener(UnityEngine.Events.UnityEventBase ev, UnityEngine.Events.UnityAction call) { ev.AddPersistentCall(call, false, null); }
+
+		/// <summary>The same with the argument that the inspector gives the method.</summary>
+		public static void AddPersistentListener<T>(UnityEngine.Events.UnityEventBase ev, UnityEngine.Events.UnityAction<T> call, T argument) { ev.AddPersistentCall(call, true, argument); }
+
+		/// <summary>The same for a method that takes the event's own value (a toggle's state).</summary>
+		public static void AddPersistentListener<T>(UnityEngine.Events.UnityEvent<T> ev, UnityEngine.Events.UnityAction<T> call) { ev.AddPersistentCall(call, false, null); }
 
 		#endregion
 
@@ -151,6 +167,9 @@ namespace UnityEngine
 		private static string s_PendingScene;
 
 		/// <summary>What a scene holds: a builder that creates its objects when the scene loads.</summary>
+		/// <summary>Describes a controller's transition: setting the bool or trigger parameter plays the state.</summary>
+		public static void RegisterTransition(string parameter, string state) { Animator.s_Transitions[Animator.StringToHash(parameter)] = state; }
+
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
 
 		public static string ActiveScene { get; private set; }
@@ -222,6 +241,7 @@ namespace UnityEngine
 			s_Prefabs.Clear();
 			s_Scheduled.Clear();
 			Animator.s_Clips.Clear();
+			Animator.s_Transitions.Clear();
 			s_Scenes.Clear();
 			Resources.Clear();
 			s_PersistentDataPath = persistentDataPath;

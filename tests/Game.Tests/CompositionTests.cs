@@ -10,14 +10,12 @@ namespace Game.Tests
 		[Fact]
 		public void TheLoaderLayerFillsTheCompositionFromTheShippedData()
 		{
-			LoadingDisplay loading = Scene.LoadingDisplay();
+			Screens.Managers();
 			AssetBundleLoaderLayerScript layer = new GameObject("AssetBundleLoader").AddComponent<AssetBundleLoaderLayerScript>();
 			Host.Step();
 
 			layer.Initialize();
-			Host.Step();
-			loading.GetComponentInChildren<LoadingDisplayAnimator>().SendMessage("OnAppear");
-			Assert.True(Host.StepUntil(() => !layer.gameObject.activeSelf, 60));
+			Assert.True(Host.StepUntil(() => !layer.gameObject.activeSelf, 90));
 
 			StageComposition composition = GameData.Composition;
 			Assert.Same(StageCompositionManager.Instance.compositionData, composition);

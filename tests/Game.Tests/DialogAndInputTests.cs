@@ -10,36 +10,31 @@ namespace Game.Tests
 		public void TheQuitDialogAnswersNoThenYesToTheTitle()
 		{
 			Screens.Managers();
-			GameObject view = Screens.TitleView();
-			view.SetActive(true);
+			Player.Prefabs.TitleView("TitleView").SetActive(true);
 			DialogManager dialogs = DialogManager.Instance;
 			Host.Step();
 
 			Host.PressKey(KeyCode.Escape);
 			CommonDialog dialog = Object.FindObjectOfType<CommonDialog>();
 			Assert.True(dialogs.HasActiveDialog);
-			Assert.Equal("アプリを終了しますか？", dialog.GetComponentInChildren<Text>().text);
+			Assert.Equal("アプリを終了しますか？", dialog.transform.Find("Text").GetComponent<Text>().text);
 			// Escape again closes the open dialog (a no) and opens no second one.
 			Host.PressKey(KeyCode.Escape);
 			Assert.Single(Object.FindObjectsOfType<CommonDialog>());
-			dialog.SendMessage("OnCloseFinished");
-			Host.Step();
+			Host.Step(16);
 			Assert.False(dialogs.HasActiveDialog);
 			Assert.Null(Object.FindObjectOfType<CommonDialog>());
 			Assert.False(dialogs.transform.Find("BG").gameObject.activeSelf);
 			Assert.False(Host.QuitRequested);
 
 			Host.PressKey(KeyCode.Escape);
-			dialog = Object.FindObjectOfType<CommonDialog>();
-			dialog.OnPressNO();
-			dialog.SendMessage("OnCloseFinished");
+			Screens.Press("NO");
+			Host.Step(16);
 			Assert.False(Host.QuitRequested);
-			Host.Step();
 			Host.PressKey(KeyCode.Escape);
-			dialog = Object.FindObjectOfType<CommonDialog>();
-			dialog.OnPressYES();
+			Screens.Press("YES");
 			Assert.False(Host.QuitRequested);
-			dialog.SendMessage("OnCloseFinished");
+			Host.Step(16);
 			Assert.True(Host.QuitRequested);
 			Screens.NoErrors();
 		}
@@ -50,7 +45,7 @@ namespace Game.Tests
 			Screens.Managers();
 			InputManagerScript input = InputManagerScript.Instance;
 			int uiPresses = 0, spritePresses = 0;
-			Screens.UI<Button>(null, "UIButton").onClick.AddListener(() => uiPresses++);
+			Player.Prefabs.UI<Button>(null, "UIButton").onClick.AddListener(() => uiPresses++);
 			GameObject sprite = new GameObject("SpriteButton");
 			sprite.tag = "button";
 			sprite.layer = LayerMask.NameToLayer(InputManagerScript.NORMAL_LAYER);

@@ -119,18 +119,7 @@ namespace Game.Tests
 
 		public static GameObject Child(GameObject parent, string name)
 		{
-			GameObject go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go;
-		}
-
-		/// <summary>The loading curtain of the boot scene.</summary>
-		public static LoadingDisplay LoadingDisplay()
-		{
-			GameObject root = new GameObject("LoadingDisplay");
-			GameObject anim = Child(root, "Anim");
-			LoadingDisplayAnimator animator = anim.AddComponent<LoadingDisplayAnimator>().Set("animator", anim.AddComponent<Animator>());
-			return root.AddComponent<LoadingDisplay>().Set("loadingAnim", animator).Set("ui", Child(root, "UI")).Set("icon", Child(root, "Icon").AddComponent<Animator>());
+			return Player.Prefabs.Child(parent, name);
 		}
 	}
 }

@@ -7,9 +7,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Stands for a per-question Question&lt;uid&gt; class.</summary>
-	public class GimmickQuestion : QuestionBase { }
-
 	/// <summary>
 	/// A question on screen as the main scene and a question prefab hold it: the caption and
 	/// countdown objects QuestionBase finds, and a quest_main root with the question's class and its
@@ -27,11 +24,11 @@ namespace Game.Tests
 			GameData.PlayMenuItemIdx = 0;
 			new GameObject("QuestionManager").AddComponent<QuestionManagerScript>().currentQuestion = stage.questions[0];
 			new GameObject("Gravity").AddComponent<GravityManagerScript>();
-			Screens.QuestionArea();
+			Player.Boot.QuestionArea();
 
 			Root = new GameObject("Question");
 			Root.tag = "quest_main";
-			Question = Root.AddComponent<GimmickQuestion>();
+			Question = Root.AddComponent<Question1>();
 			Root.AddComponent<QuestionJudgeManagerObject>().templateSetting = new QuestionJudgeManagerObject.TemplateSetting();
 		}
 

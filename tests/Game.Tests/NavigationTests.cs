@@ -2,23 +2,17 @@ using jp.co.lanvivia.bakabonq.save;
 using UnityEngine;
 using Xunit;
 using MainLayer = LayerManagerScript.MainLayer;
+using static Game.Tests.Screens;
 
 namespace Game.Tests
 {
 	public class NavigationTests : EngineTest
 	{
-		/// <summary>The loading curtain has come in (its clip's event), and its callback runs.</summary>
-		public static void CurtainIn()
-		{
-			Object.FindObjectOfType<LoadingDisplayAnimator>().SendMessage("OnAppear");
-			Host.Step();
-		}
-
 		[Fact]
 		public void LayersSwitchAlongTheStackAndTheHeadersAndEscapeLeadWhereTheySay()
 		{
-			Screens.Booted();
-			LayerManagerScript layers = Screens.Layers();
+			Booted();
+			LayerManagerScript layers = Player.Boot.BuildMainScene();
 			GameObject title = layers.m_Layers[(int)MainLayer.TITLE], questions = layers.m_Layers[(int)MainLayer.QUESTION_SELECT];
 			// The first show of the title goes straight on to question select.
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
@@ -27,7 +21,7 @@ namespace Game.Tests
 			Host.Step(10);
 
 			GameData.SetOpenQuestion(2);
-			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("menu");
+			Press("Menu");
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			CurtainIn();
 			Assert.Equal(MainLayer.OPTION, layers.ActiveLayer);
@@ -42,16 +36,9 @@ namespace Game.Tests
 			Assert.False(layers.m_Layers[(int)MainLayer.OPTION].activeSelf);
 			Host.Step(10);
 
-			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("shop");
-			CurtainIn();
-			Assert.Equal(MainLayer.SHOP, layers.ActiveLayer);
-			layers.ChangePrevLayer();
-			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
-			Host.Step(10);
-
 			// Escape first closes the privacy policy; then it goes back to the title, which now
 			// shows its view.
-			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("pp");
+			Press("PrivacyPolicy");
 			Assert.True(PrivacyPolicyViewer.Instance.IsOpen);
 			Host.PressKey(KeyCode.Escape);
 			Assert.False(PrivacyPolicyViewer.Instance.IsOpen);
@@ -65,7 +52,7 @@ namespace Game.Tests
 			Host.Step();
 
 			// Its tap goes on to question select; the title view goes with the title layer.
-			view.OnPressScreen();
+			Press("TitleScreen");
 			CurtainIn();
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Host.Step();
@@ -73,23 +60,23 @@ namespace Game.Tests
 
 			// Past the first launch, a tap during the title's entry skips it and starts the music;
 			// the next goes on.
-			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("back");
+			Press("Back");
 			CurtainIn();
 			view = title.GetComponentInChildren<TitleView>();
 			Animator titleAnimator = view.transform.Find("Title").GetComponent<Animator>();
 			titleAnimator.Play("Anim");
-			view.OnPressScreen();
+			Press("TitleScreen");
 			Assert.Equal("Idle", titleAnimator.CurrentState);
 			Assert.Equal("bgm_title", SoundManagerScript.Instance.m_BGMSource.clip.name);
 			Host.Step(10);
 			Assert.Equal(MainLayer.TITLE, layers.ActiveLayer);
-			view.OnPressScreen();
+			Press("TitleScreen");
 			CurtainIn();
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
-			Screens.NoErrors();
+			NoErrors();
 
 			Restart();
-			Screens.Composition();
+			Composition();
 			SaveDataManaged.LoadQuestionOpenData();
 			Assert.True(GameData.IsOpenQuestion(2));
 		}

@@ -12,25 +12,21 @@ namespace Game.Tests
 		public void SoundFlipsAndIsSavedLinksOpenAndTheMailGoesThroughSNSManager()
 		{
 			Screens.Booted();
-			LayerManagerScript layers = Screens.Layers();
+			LayerManagerScript layers = Player.Boot.BuildMainScene();
 			Host.Step(10);
-			Object.FindObjectOfType<QuestionSelectHeaderButtonScript>().OnClick("menu");
-			NavigationTests.CurtainIn();
+			Screens.Press("Menu");
+			Screens.CurtainIn();
 			OptionLayerScript option = (OptionLayerScript)layers.MainLayerScript;
 			Transform button = option.transform.Find("SoundButton");
 			Assert.True(button.Find("OnLabel").gameObject.activeSelf);
 			Assert.False(button.Find("OffLabel").gameObject.activeSelf);
 
-			option.OnPressSound();
+			Screens.Press("SoundButton");
 			Assert.True(SoundManagerScript.Instance.Mute);
 			Assert.False(button.Find("OnLabel").gameObject.activeSelf);
 			Assert.True(button.Find("OffThumb").gameObject.activeSelf);
 
-			option.OnPressOffcialHomePage();
-			option.OnPressTwitter();
-			option.OnPressLanvivia();
-			option.OnPressDalreNix();
-			option.OnPressMail();
+			foreach (string link in new[] { "OfficialHomePage", "Twitter", "Lanvivia", "DalreNix", "Mail" }) Screens.Press(link);
 			Host.Step(3);
 			Assert.Equal(new[] { OptionLayerScript.URL_OFFCIAL, OptionLayerScript.URL_TWITTER, OptionLayerScript.URL_LANVIVIA, OptionLayerScript.URL_D_TECHNO }.Select(u => "Application.OpenURL(\"" + u + "\")"),
 				Host.DeviceCalls.Where(c => c.StartsWith("Application.OpenURL")));
@@ -40,16 +36,16 @@ namespace Game.Tests
 			Assert.Contains("App Version : " + jp.co.zenvelia.multibuilder.BuildInformation.APP_VERSION, mail);
 
 			// Sound back on plays the current stage's menu music; off again.
-			option.OnPressSound();
+			Screens.Press("SoundButton");
 			Assert.False(SaveDataManaged.systemData.mute);
 			Assert.True(SoundManagerScript.Instance.m_BGMSource.isPlaying);
 			Assert.Equal("bgm_menu1", SoundManagerScript.Instance.m_BGMSource.clip.name);
-			option.OnPressSound();
+			Screens.Press("SoundButton");
 			Assert.False(SoundManagerScript.Instance.m_BGMSource.isPlaying);
 
 			// Leaving the screen flushes the mute; after a restart it is still on.
-			option.transform.Find("Header").GetComponent<OptionHeaderScript>().OnClick("back");
-			NavigationTests.CurtainIn();
+			Screens.Press("Back");
+			Screens.CurtainIn();
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Screens.NoErrors();
 			Restart();

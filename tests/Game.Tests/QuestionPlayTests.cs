@@ -8,118 +8,30 @@ using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.Scene;
 
-/// <summary>Stands for the per-question class of question 21 (content compiled with the game).</summary>
-public class Question21 : QuestionBase
-{
-}
-
 namespace Game.Tests
 {
 	public class QuestionPlayTests : EngineTest
 	{
-		private static readonly Vector3 BALL = new Vector3(5f, 3f, 0f);
+		private static readonly Vector3 BALL = Player.Prefabs.BALL;
 
 		private StageComposition m_Composition;
-		private GameLayerScript m_Layer;
-
-		static QuestionPlayTests()
-		{
-			// QuestionManagerScript finds "Question<uid>" by name in the game's own assembly, where the content classes live.
-			AppDomain.CurrentDomain.TypeResolve += (sender, args) => args.Name == "Question21" ? typeof(Question21).Assembly : null;
-		}
 
 		public QuestionPlayTests()
 		{
-			Host.SetScreen(1136, 640);
 			m_Composition = Resources.Load<StageComposition>("Composition/StageComposition");
 			StageCompositionManager.Instance.compositionData = m_Composition;
 			SaveDataManaged.Load();
 			GameData.SetOpenQuestion(21);
 		}
 
-		/// <summary>What the main scene holds around a question: the managers, the question text area and the clear countdown.</summary>
+		/// <summary>What a question needs around it: the camera, input, gravity, the question manager and the question's text area.</summary>
 		private static void BuildPlayScene()
 		{
-			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			Player.Boot.Camera();
 			new GameObject("InputManager").AddComponent<InputManagerScript>();
 			new GameObject("GravityManager").AddComponent<GravityManagerScript>();
 			new GameObject("QuestionManager").AddComponent<QuestionManagerScript>();
-			Screens.QuestionArea();
-		}
-
-		/// <summary>And for play through the GAME layer: the draw managers and pool, the layers, the GAME layer's HUD and the draw area.</summary>
-		private void BuildMainScene()
-		{
-			BuildPlayScene();
-			Screens.SystemAssets();
-			GameObject sound = new GameObject("SoundManager");
-			sound.SetActive(false);
-			sound.AddComponent<SoundManagerScript>().Set("m_BGMSource", sound.AddComponent<AudioSource>()).Set("m_SE", new AudioClip[2]);
-			sound.SetActive(true);
-
-			GameObject circle = new GameObject("Circle");
-			circle.AddComponent<SpriteRenderer>();
-			circle.AddComponent<CircleCollider2D>().radius = 0.5f;
-			Host.RegisterPrefab("Prefab/Draw/Circle", circle);
-			GameObject pool = new GameObject("ObjectPool");
-			pool.SetActive(false);
-			pool.AddComponent<ObjectPoolManagerScript>().m_PoolInfo = new[] { new ObjectPoolManagerScript.PoolInfo { obj = circle, max = 200, kind = ObjectPoolManagerScript.ObjKind.DRAW_OBJ } };
-			pool.SetActive(true);
-			new GameObject("PhysicsDrawManager").AddComponent<PhysicsDrawManagerScript>();
-
-			GameObject game = new GameObject("GameLayer");
-			game.SetActive(false);
-			QuestionManagerScript.Instance.m_QuestRoot = Child(game, "QuestRoot").transform;
-			GameObject drawArea = Child(game, PhysicsDrawManagerScript.VALID_DRAW_OBJECT_NAME);
-			drawArea.layer = LayerMask.NameToLayer(PhysicsDrawManagerScript.DRAW_LAYER);
-			BoxCollider2D area = drawArea.AddComponent<BoxCollider2D>();
-			area.size = new Vector2(16f, 9f);
-			area.isTrigger = true;
-
-			GameObject result = Child(game, "Result");
-			GameObject resultUI = Child(game, "ResultUI");
-			resultUI.AddComponent<Animator>();
-			GameObject recover = Child(game, "RecoverDialog");
-			m_Layer = game.AddComponent<GameLayerScript>()
-				.Set("m_ResultObject", result.AddComponent<ResultDisplay>().Set("objectOneHand", Child(result, "OneHand")).Set("objectOther", Child(result, "Other")))
-				.Set("m_MaskObject", Child(game, "Mask"))
-				.Set("m_FieldBlocks", new SpriteRenderer[0])
-				.Set("m_ResultUI", resultUI)
-				.Set("m_Stamina", Child(game, "Stamina").AddComponent<Text>())
-				.Set("m_RecoverRemainTime", Child(game, "RecoverTime").AddComponent<Text>())
-				.Set("m_HitMovieDialog", Child(game, "HintDialog").AddComponent<HintRewardMovieDialogController>().Set("dialog", Child(game, "HintDialogAnim").AddComponent<Animator>()))
-				.Set("m_RecoverMovieDialog", recover.AddComponent<RecoverRewardMovieDialogController>().Set("dialog", Child(recover, "Anim").AddComponent<Animator>())
-					.Set("textDisplay", Child(recover, "Text")).Set("textEmpty", Child(recover, "StaminaEmpty")))
-				.Set("m_CreateAdCallbackType", Array.CreateInstance(typeof(GameLayerScript).GetNestedType("AdfuriCallbackType", System.Reflection.BindingFlags.NonPublic), 0))
-				.Set("m_RecoverButton", Child(game, "RecoverButton"));
-
-			Screens.GameOnly(game, m_Layer);
-		}
-
-		/// <summary>What the prefab of question 21 holds: the judge and a one-stroke limit on the root, a falling clear_target ball above a check_target goal.</summary>
-		private static GameObject QuestionPrefab()
-		{
-			GameObject root = new GameObject("Question21") { tag = "quest_main" };
-			root.AddComponent<QuestionJudgeManagerObject>().templateSetting = new QuestionJudgeManagerObject.TemplateSetting
-			{
-				template = QuestionJudgeManagerObject.JudgeTemplate.ClearAndCheck,
-				collisionType = EventTarget.CollisionType.COLLISION_ENTER,
-				requireCount = 1,
-			};
-			root.AddComponent<DrawLimitter>().limit = 1;
-			GameObject ball = Child(root, "Ball");
-			ball.tag = "question_root";
-			ball.transform.position = BALL;
-			ball.AddComponent<Rigidbody2D>();
-			GameObject ballShape = Child(ball, "Shape");
-			ballShape.tag = "clear_target";
-			ballShape.AddComponent<CircleCollider2D>().radius = 0.5f;
-			GameObject goal = Child(root, "Goal");
-			goal.tag = "check_target";
-			goal.transform.position = new Vector3(5f, -3f, 0f);
-			goal.AddComponent<Rigidbody2D>().isKinematic = true;
-			goal.AddComponent<BoxCollider2D>().size = new Vector2(2f, 1f);
-			return root;
+			Player.Boot.QuestionArea();
 		}
 
 		private static Vector2 Screen(float x, float y)
@@ -127,17 +39,17 @@ namespace Game.Tests
 			return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
 		}
 
-		/// <summary>A stroke with the mouse from left to right across the draw area.</summary>
+		/// <summary>A stroke with the mouse from left to right across the draw area, beside the ball's fall.</summary>
 		private static void Stroke()
 		{
-			Host.PointerDown(Screen(-4f, -1f));
+			Host.PointerDown(Screen(-2.6f, -1f));
 			Host.Step();
-			foreach (float x in new[] { -3f, -2f, -1f })
+			foreach (float x in new[] { -2.1f, -1.6f, -1.1f })
 			{
 				Host.PointerMove(Screen(x, -1f));
 				Host.Step();
 			}
-			Host.PointerUp(Screen(-1f, -1f));
+			Host.PointerUp(Screen(-1.1f, -1f));
 			Host.Step();
 		}
 
@@ -149,17 +61,19 @@ namespace Game.Tests
 		[Fact]
 		public void AQuestionIsLoadedDrawnResetJudgedAndItsClearRecorded()
 		{
-			BuildMainScene();
+			Screens.Booted();
+			GameData.IsTutorial = false;
+			GameData.SetOpenQuestion(21);
+			LayerManagerScript layers = Player.Boot.BuildMainScene();
+			Host.Step(10);
 			GameData.PlayStageIndex = 1;
-			Host.RegisterPrefab("Prefab/GameBG/GameBG2", new GameObject("GameBG2"));
-			Host.RegisterPrefab("Question/Question21", QuestionPrefab());
 			StageselectResource resource = new StageselectResource();
 			resource.Load(m_Composition.stageList[1].stage);
 			GameData.GameAssetCacheList.AddCacheList("Stage2", resource);
 
 			// As question select does: load the question, then open the GAME layer.
 			QuestionManagerScript.Instance.StartCoroutine(QuestionManagerScript.Instance.CreateQuestionAsync(m_Composition.stageList[1].stage.questions[0],
-				() => LayerManagerScript.Instance.SetNextLayer(LayerManagerScript.MainLayer.GAME)));
+				() => layers.SetNextLayer(LayerManagerScript.MainLayer.GAME)));
 			Assert.True(Host.StepUntil(() => LayerManagerScript.Instance.ActiveLayer == LayerManagerScript.MainLayer.GAME, 30));
 			Host.Step();
 			Assert.IsType<Question21>(QuestionManagerScript.Instance.MainQuest);
@@ -177,7 +91,7 @@ namespace Game.Tests
 			Assert.Equal(1, PhysicsDrawManagerScript.Instance.DrawCnt);
 
 			Assert.NotEqual(BALL, ball.position);
-			m_Layer.Reset();
+			Assert.True(Host.PressButton("ResetButton"));
 			Assert.Equal(BALL, ball.position);
 			Host.Step();
 			Assert.Empty(Strokes());
@@ -189,7 +103,7 @@ namespace Game.Tests
 			Assert.Equal(0, PhysicsDrawManagerScript.Instance.DrawCnt);
 			Assert.True(GameObject.Find("StaminaEmpty").activeInHierarchy);
 			SaveDataManaged.systemData.ResetStamina();
-			m_Layer.CloseCurrentDialog();
+			Screens.Press("RecoverCloseButton");
 
 			Stroke();
 			Assert.NotNull(Assert.Single(Strokes()).GetComponent<Rigidbody2D>());

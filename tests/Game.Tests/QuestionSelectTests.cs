@@ -32,8 +32,7 @@ namespace Game.Tests
 		private static void Arrow(bool up)
 		{
 			QuestionCustomScrollRect scroll = Object.FindObjectOfType<QuestionCustomScrollRect>();
-			if (up) scroll.OnPressScrollTop();
-			else scroll.OnPressScrollBottom();
+			Assert.True(Host.PressButton(up ? "ArrowTop" : "ArrowBottom"));
 			Assert.Equal(QuestionCustomScrollRect.ScrollState.TARGET_SCROLL, scroll.State);
 			Assert.True(Host.StepUntil(() => scroll.State == QuestionCustomScrollRect.ScrollState.IDLE, 120));
 			Host.Step();
@@ -50,8 +49,7 @@ namespace Game.Tests
 		public void ThePageInViewShowsTheStagesTilesArrowsChangeTheStageAndATapLoadsTheQuestion()
 		{
 			SecondStageOpen();
-			Host.RegisterPrefab("Question/Question22", new GameObject("Question22"));
-			LayerManagerScript layers = Screens.Layers();
+			LayerManagerScript layers = Player.Boot.BuildMainScene();
 			Host.Step(30);
 
 			QuestionManageItemScript page = PageInView();
@@ -81,9 +79,8 @@ namespace Game.Tests
 
 			// A tap on the second tile of the second stage loads its question, then the game layer.
 			CustomParamButtonScript tile = PageInView().GetComponentInChildren<QuestionUnlockListScript>().GetComponentsInChildren<QuestionItemBaseScript>()[1].QuestionButton;
-			tile.name = "Tile";
-			Assert.True(Host.PressButton("Tile"));
-			NavigationTests.CurtainIn();
+			Screens.Press(tile);
+			Screens.CurtainIn();
 			Host.Step(2);
 			Assert.Equal(22u, QuestionManagerScript.Instance.currentQuestion.questionUID);
 			Assert.Equal("Question22(Clone)", QuestionManagerScript.Instance.m_QuestRoot.GetChild(0).name);
@@ -104,7 +101,7 @@ namespace Game.Tests
 			GameData.UnlockQuestion("Stage3");
 			Assert.Equal((int)NEW_QUESTION_APPEAR_STATE.GO_TO_NEW_STAGE, GameData.NewQuestionAppear);
 			GameData.PlayStageIndex = 1;
-			Screens.Layers();
+			Player.Boot.BuildMainScene();
 			Host.Step(30);
 
 			// The second half just opened: the banner over the page, scrolling and arrows held.
@@ -113,11 +110,11 @@ namespace Game.Tests
 			Assert.True(appear.activeSelf);
 			Assert.True(GameData.IsScrollLock);
 			Assert.Equal(20, list.GetComponentsInChildren<QuestionItemBaseScript>().Length);
-			Object.FindObjectOfType<QuestionCustomScrollRect>().OnPressScrollBottom();
+			Assert.True(Host.PressButton("ArrowBottom"));
 			Assert.Equal(1, GameData.PlayStageIndex);
 
 			// Its button: the curtain fades, then the next stage's opening is announced.
-			list.OnClickNewQuestionAppear();
+			Screens.Press(appear.transform);
 			Host.Step(90);
 			Assert.False(GameData.IsScrollLock);
 			Assert.False(list.transform.Find("LatterTextBG").gameObject.activeSelf);
@@ -127,14 +124,14 @@ namespace Game.Tests
 
 			// Its second press scrolls there. The lock waits while its own banner announces the
 			// stage opened with it; past that the lock breaks and the stage's tiles come in.
-			list.OnClickNewQuestionAppear();
+			Screens.Press(appear.transform);
 			Host.Step(120);
 			Assert.Equal(2, GameData.PlayStageIndex);
 			QuestionManageItemScript page = PageInView();
 			Assert.Equal(2, page.PageIndex);
 			QuestionLockListScript locked = page.GetComponentInChildren<QuestionLockListScript>();
 			Assert.True(locked.IsShowNewQuestionAppearObject);
-			locked.OnClickNewQuestionAppear();
+			Screens.Press(locked.transform.Find("NewQuestionAppear"));
 			Host.Step(300);
 			Assert.Null(page.GetComponentInChildren<QuestionLockListScript>());
 			Assert.Equal(10, page.GetComponentInChildren<QuestionUnlockListScript>().GetComponentsInChildren<QuestionNotClearItemScript>().Length);

@@ -19,12 +19,7 @@ namespace Game.Tests
 		/// <summary>The question is cleared and the player taps on to the result.</summary>
 		private static void ClearToResult(GameLayerScript _game)
 		{
-			// The loaded question as QuestionManagerScript holds it (the per-question class is content).
-			GameObject question = new GameObject("Question");
-			question.SetActive(false);
-			QuestionBase script = question.AddComponent<QuestionBase>();
-			Object.FindObjectOfType<QuestionManagerScript>().Set("m_QuestionScript", script).Set("m_QuestionObject", question);
-			script.GameClear();
+			QuestionManagerScript.Instance.MainQuest.GameClear();
 			Host.Step();
 			Host.Tap(Vector2.zero);
 			Host.Step(2);
@@ -40,8 +35,8 @@ namespace Game.Tests
 			Host.Step();
 			Assert.False(GameData.IsWatchHintMovie(question.questionUID));
 
-			game.OnPressHint();
-			game.OnPressShowMovieReward();
+			Screens.Press("HintButton");
+			Screens.Press("HintWatchButton");
 			Host.Step(3);
 
 			Assert.True(GameData.IsWatchHintMovie(question.questionUID));
@@ -56,8 +51,8 @@ namespace Game.Tests
 			SaveDataManaged.systemData.UseStamina(30);
 			Host.Step();
 
-			game.OpenRecoverDialog();
-			game.OnPressShowMovieReward();
+			Screens.Press("RecoverButton");
+			Screens.Press("RecoverWatchButton");
 			Host.Step(3);
 
 			Assert.Equal(GameData.DEFAULT_STAMINA, SaveDataManaged.systemData.stamina);
@@ -100,7 +95,7 @@ namespace Game.Tests
 				&& s.unlockCondition.extUnlockCondition.condition == ExtUnlockCondition.Condition.SNS_5Posts).stage.displayedStageName;
 
 			new GameObject("Capture").AddComponent<ScreenShotCapture>().Capture();
-			game.OnPressTwitterButton();
+			Assert.True(Host.PressButton("TwitterButton"));
 			Host.Step(2);
 			Assert.Equal(1, tweets);
 			Assert.Equal(GameLayerScript.State.WAIT_RESULT_DIALOG, game.CurrentState);
@@ -108,9 +103,9 @@ namespace Game.Tests
 			Assert.Equal(text, post.Text);
 			Assert.Equal("file://" + Application.persistentDataPath + "/screen_tmp.png", post.ImageUri);
 
-			game.OnPressLineButton();
+			Assert.True(Host.PressButton("LineButton"));
 			Assert.Equal(ACTIVITY + ".PostLine(\"" + text + "\")", Host.DeviceCalls.Last());
-			game.OnPressMoreButton();
+			Assert.True(Host.PressButton("MoreButton"));
 			Assert.Equal("jp.co.zenvelia.share.DataShareManager.share(" + ACTIVITY + ", 1, \"" + text + "\", \"\")", Host.DeviceCalls.Last());
 			game.OnPressLineButton();
 			Assert.False(GameData.CheckUnlockQuestion(snsStage));
@@ -154,12 +149,11 @@ namespace Game.Tests
 			GameLayerScript game = ServiceScene.Game();
 			ClearToResult(game);
 
-			game.OnPressCloseButton();
+			Screens.Press("ResultCloseButton");
 			Assert.True(Host.StepUntil(() => game.CurrentState == GameLayerScript.State.EXIT, 60));
-			Object.FindObjectOfType<LoadingDisplayAnimator>().SendMessage("OnAppear");
-			Host.Step();
+			Screens.CurtainIn();
 
-			Assert.Equal(LayerManagerScript.MainLayer.TITLE, LayerManagerScript.Instance.ActiveLayer);
+			Assert.Equal(LayerManagerScript.MainLayer.QUESTION_SELECT, LayerManagerScript.Instance.ActiveLayer);
 			Assert.False(game.gameObject.activeSelf);
 		}
 

@@ -37,7 +37,6 @@ namespace Game.Tests
 		{
 			PurchaseManager.ResetPurchases();
 			ServiceScene.Boot();
-			Screens.ShopPrefabs();
 			new GameObject("NetworkManager").AddComponent<NetworkManagerScript>();
 			ShopLayerScript layer = new GameObject("ShopLayer").AddComponent<ShopLayerScript>();
 			layer.Initialize();

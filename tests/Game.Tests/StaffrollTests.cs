@@ -29,18 +29,14 @@ namespace Game.Tests
 		{
 			Screens.Managers();
 			Screens.Composition();
+			new GameObject("QuestionManager").AddComponent<QuestionManagerScript>();
 			new GameObject("GravityManager").AddComponent<GravityManagerScript>();
 			QuestionInformation info = ScriptableObject.CreateInstance<QuestionInformation>();
 			info.displayedQuestionId = 1;
 			QuestionManagerScript.Instance.currentQuestion = info;
 			GameData.PlayMenuItemIdx = 0;
 			// The play screen's parts that the question reads.
-			new GameObject("TextArea");
-			new GameObject("QText").AddComponent<SpriteRenderer>();
-			GameObject text = Tagged("QuestionText", "question_text");
-			text.AddComponent<TextMesh>();
-			text.AddComponent<MeshRenderer>();
-			Tagged("Count", "Finish").AddComponent<Animator>();
+			Player.Boot.QuestionArea();
 			GameObject bottom = Tagged("FieldBottom", "field_bottom");
 			bottom.AddComponent<SpriteRenderer>();
 			bottom.AddComponent<BoxCollider2D>();

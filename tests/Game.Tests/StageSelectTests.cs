@@ -23,9 +23,9 @@ namespace Game.Tests
 			for (uint uid = 1; uid <= 3; uid++) GameData.SetClearQuestion(uid);
 			GameData.IsTutorial = false;
 			GameData.UnlockQuestion("Stage2");
-			LayerManagerScript layers = Screens.Layers();
+			LayerManagerScript layers = Player.Boot.BuildMainScene();
 			Host.Step(10);
-			layers.SetNextLayer(MainLayer.STAGE_SELECT);
+			Screens.Press("StageSelectButton");
 			Host.Step(10);
 
 			CustomParamButtonScript[] icons = Object.FindObjectsOfType<CustomParamButtonScript>();
@@ -37,17 +37,16 @@ namespace Game.Tests
 
 			// To the shop by the header and back (the shop header's back): the list is refreshed, not
 			// built again.
-			Object.FindObjectOfType<StageSelectHeaderButtonScript>().OnClick("shop");
+			Screens.Press("Shop");
 			Assert.Equal(MainLayer.SHOP, layers.ActiveLayer);
 			GameData.UnlockQuestion("Stage3");
-			layers.ChangePrevLayer();
+			Screens.Press("Back");
 			Assert.Equal(MainLayer.STAGE_SELECT, layers.ActiveLayer);
 			Host.Step(10);
 			Assert.Equal(icons, Object.FindObjectsOfType<CustomParamButtonScript>());
 			Assert.Equal("year3", Icon(2).GetComponent<Image>().sprite.name);
 
-			Icon(1).name = "Stage2";
-			Assert.True(Host.PressButton("Stage2"));
+			Assert.True(Host.PressButton("bg", 2));
 			Assert.Equal(1, GameData.PlayStageIndex);
 			Assert.Equal(MainLayer.QUESTION_SELECT, layers.ActiveLayer);
 			Assert.False(layers.m_Layers[(int)MainLayer.STAGE_SELECT].activeSelf);
