@@ -1,10 +1,12 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System;
 
 /// <summary>
-/// Owns the connection overlay and loading indicators. The server calls here invoke their callbacks
-/// synchronously, before returning, with fixed results.
+/// Owns the connection overlay and loading indicators. The shop list and shop detail calls request
+/// the game's server with WWW under m_ApiRoot and call back on a later frame; the other server
+/// calls invoke their callbacks synchronously, before returning, with fixed results.
 /// </summary>
 public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
 {
@@ -16,11 +18,20 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
     private const string FAILED_CALLBACK_PARAM = "failed";
     private const string MAINTENANCE_PARAM = "isMaintenance";
 
+    // APIのパス (m_ApiRootからの相対)
+    private const string API_SHOP_LIST = "shop_list";
+    private const string API_SHOP_DETAIL = "shop_detail";
+
     /*----------------------------------------------------------------------
      *
 	 *  Field
 	 *  
 	----------------------------------------------------------------------*/
+    // APIのルートURL ("/"で終わる). The shipped value is in the scene's settings
+    // (Assets/Resources/NetworkManager.json).
+    [SerializeField]
+    private string m_ApiRoot;
+
     private jp.co.zenvelia.resman.res.AssetLoadManager loadManager;
     private jp.co.zenvelia.resman.res.GameAsset m_IndicatorAsset;
     private jp.co.zenvelia.resman.res.GameAsset m_IndicatorSmallAsset;
@@ -80,6 +91,21 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
     //! コネクション中
     public void ShowConnectView()
     {
+        // Still null on a duplicate instance, since Awake returns before creating it.
+        if (m_ConnectBG == null)
+        {
+            return;
+        }
+        Debug.Log("*** ShowConnectView");
+
+        if (InputManagerScript.Instance != null)
+        {
+            // Adds one input-block entry, which HideConnectView removes.
+            SingletonScript<InputManagerScript>.Instance.ChangeInvalidMode(true);
+        }
+
+        m_ConnectBG.SetActive(true);
+        m_Indicator.SetActive(true);
     }
 
     //! コネクション解除
@@ -293,8 +319,7 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
 	************************************************************************/
     public void GetStageComposition(System.Action<List<object>> _callback)
     {
-        // Null result, and the same holds for the shop calls below, so callers must handle null
-        // dictionaries and lists.
+        // Null result, so callers must handle a null list.
         _callback(null);
     }
 
@@ -305,7 +330,7 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
 	************************************************************************/
     public void GetShopList(System.Action<Dictionary<string, object>> _callback)
     {
-        _callback(null);
+        StartCoroutine(RequestApi(API_SHOP_LIST, _callback));
     }
 
     /************************************************************************
@@ -315,11 +340,46 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
 	************************************************************************/
     public void GetShopDetail(List<int> _ids, System.Action<Dictionary<string, object>> _callback)
     {
-        _callback(null);
+        // The ids are not sent: the answer holds the descriptions of every item, and the caller
+        // keeps those of the listed ones.
+        StartCoroutine(RequestApi(API_SHOP_DETAIL, _callback));
     }
 
     public void GetShopedStage(System.Action<Dictionary<string, object>> _callback)
     {
         _callback(null);
+    }
+
+    /************************************************************************
+    
+	 *  @title  API通信 (WWW)
+	
+	 *  @brief  m_ApiRoot + _api を取得してMiniJSONで解析する。コネクション中は表示する
+
+	 *  @param	_callback	応答 ※通信エラー、またはJSONオブジェクトでない応答はnull
+	
+	************************************************************************/
+    private IEnumerator RequestApi(string _api, System.Action<Dictionary<string, object>> _callback)
+    {
+        ShowConnectView();
+
+        Dictionary<string, object> _result = null;
+        using (WWW _www = new WWW(m_ApiRoot + _api))
+        {
+            yield return _www;
+
+            if (string.IsNullOrEmpty(_www.error))
+            {
+                _result = MiniJSON.Json.Deserialize(_www.text) as Dictionary<string, object>;
+            }
+            else
+            {
+                Debug.LogWarning("*** API error " + _www.url + " : " + _www.error);
+            }
+        }
+
+        // Hidden before the callback, which may start the next call.
+        HideConnectView();
+        _callback(_result);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using jp.co.lanvivia.bakabonq.ad;
 using jp.co.lanvivia.bakabonq.save;
@@ -46,6 +47,14 @@ namespace Game.Tests
 			splash.AddComponent<Animator>();
 			utility.AddComponent<UtilityManagerScript>().Set("m_AdAccessor", accessor).Set("splashView", splash.AddComponent<SplashView>());
 			utility.SetActive(true);
+		}
+
+		/// <summary>The network manager with its shipped setting, its root pointed at the server's stand-in stubs/Server as the Player's start does.</summary>
+		public static NetworkManagerScript Network()
+		{
+			NetworkManagerScript network = new GameObject("NetworkManager").AddComponent<NetworkManagerScript>();
+			Host.LoadSerializedFields(network, "NetworkManager");
+			return network.Set("m_ApiRoot", "file://" + Path.GetFullPath(Path.Combine(Application.dataPath, "..", "stubs", "Server")) + "/");
 		}
 
 		private static T Ui<T>(GameObject parent, string name) where T : Component

@@ -17,36 +17,23 @@ namespace Game.Tests
 		private const string SKU = "jp.co.lanvivia.physics.stage4";
 		private const string PAID_STAGE = "Stage4";
 
-		// The shop list as the shop-list API answers it, and the descriptions of the detail API.
-		private const string SHOP_LIST = @"{""shop_button_list"": [
-			{""contents"": ""<d>Stage2"", ""is_gold_frame"": 0, ""label"": ""Stage2"", ""shop_item_id"": 1, ""shop_display_id"": 11, ""stage_label"": ""Stage2"", ""frame_rgb"": ""FF8000"", ""updated_at"": 100, ""shop_item_info"": null},
-			{""contents"": ""<d>Stage3"", ""is_gold_frame"": 0, ""label"": ""Stage3"", ""shop_item_id"": 2, ""shop_display_id"": 12, ""stage_label"": ""Stage3"", ""frame_rgb"": ""00FF00"", ""updated_at"": 100, ""shop_item_info"": null},
-			{""contents"": ""<d>Stage4"", ""is_gold_frame"": 1, ""label"": ""Stage4の20問"", ""shop_item_id"": 3, ""shop_display_id"": 13, ""stage_label"": ""Stage4"", ""frame_rgb"": ""0000FF"", ""updated_at"": 100,
-				""shop_item_info"": {""sku"": ""jp.co.lanvivia.physics.stage4"", ""consume_type"": ""NonConsumable"", ""is_sale"": 0, ""price_for_sale"": ""0"", ""price"": ""120円"", ""apply_type"": [""UnlockStage""]}}]}";
-		private const string SHOP_DETAIL = @"{""shop_button_description_list"": [
-			{""shop_display_id"": 13, ""display_order"": 2, ""desctiption"": ""<d>新しい20問""},
-			{""shop_display_id"": 13, ""display_order"": 1, ""desctiption"": ""<d>Stage4が遊べます""}]}";
-
-		private static object Json(string _text)
-		{
-			return MiniJSON.Json.Deserialize(_text);
-		}
-
-		/// <summary>The shop layer opened, and the server's answers as they arrive (no server here).</summary>
-		private ShopListScript OpenShop()
+		/// <summary>The shop layer opened; its list and descriptions come from the server at the root (its stand-in unless given).</summary>
+		private ShopListScript OpenShop(string _serverRoot = null)
 		{
 			PurchaseManager.ResetPurchases();
 			ServiceScene.Boot();
 			Screens.ShopPrefabs();
-			new GameObject("NetworkManager").AddComponent<NetworkManagerScript>();
+			NetworkManagerScript network = ServiceScene.Network();
+			if (_serverRoot != null) network.Set("m_ApiRoot", _serverRoot);
 			ShopLayerScript layer = new GameObject("ShopLayer").AddComponent<ShopLayerScript>();
 			layer.Initialize();
 			Assert.Empty(Object.FindObjectsOfType<ShopButtonScript>());
+			Assert.True(network.IsConnecting);
 
-			// The descriptions as an earlier visit saved them from the detail API.
-			Dictionary<string, object> answer = (Dictionary<string, object>)Json(SHOP_LIST);
-			DetailStringManager.SaveDetailStringData((List<object>)answer["shop_button_list"], (Dictionary<string, object>)Json(SHOP_DETAIL));
-			layer.SendMessage("OnGetShopList", answer);
+			// The list's answer, then the details' one.
+			Host.Step(2);
+			Assert.False(network.IsConnecting);
+			Assert.False(InputManagerScript.Instance.IsInvalidMode);
 			return Object.FindObjectOfType<ShopListScript>();
 		}
 
@@ -94,6 +81,16 @@ namespace Game.Tests
 			GameData.Flush();
 			SaveDataManaged.Load();
 			Assert.True(GameData.CheckUnlockQuestion(PAID_STAGE));
+		}
+
+		[Fact]
+		public void AnUnreachableServerLeavesTheShopEmpty()
+		{
+			OpenShop("file:///no-such-server/");
+
+			Assert.Empty(Object.FindObjectsOfType<ShopButtonScript>());
+			Assert.Contains(Host.Log, l => l.StartsWith("Warning") && l.Contains("no-such-server/shop_list"));
+			Screens.NoErrors();
 		}
 
 		[Fact]
