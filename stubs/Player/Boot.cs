@@ -170,8 +170,16 @@ namespace Player
 			PrivacyPolicyViewer viewer = policy.AddComponent<PrivacyPolicyViewer>();
 			Button(policy, "PrivacyPolicyClose", viewer.Close);
 			Button(policy, "PrivacyPolicyLink", viewer.OpenURL, OptionLayerScript.URL_LANVIVIA);
-			Create("NetworkManager").AddComponent<NetworkManagerScript>();
+			Network();
 			return Layers();
+		}
+
+		/// <summary>The network manager with its shipped setting, its server root pointed at the server's stand-in, stubs/Server.</summary>
+		public static NetworkManagerScript Network()
+		{
+			NetworkManagerScript network = Create("NetworkManager").AddComponent<NetworkManagerScript>();
+			Host.LoadSerializedFields(network, "NetworkManager");
+			return network.Wire("m_ApiRoot", "file://" + Path.GetFullPath(Path.Combine(Application.dataPath, "..", "stubs", "Server")) + "/");
 		}
 
 		/// <summary>What the main scene holds around a question: the question's caption and the clear countdown.</summary>

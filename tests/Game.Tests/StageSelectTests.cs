@@ -40,6 +40,7 @@ namespace Game.Tests
 			Screens.Press("Shop");
 			Assert.Equal(MainLayer.SHOP, layers.ActiveLayer);
 			GameData.UnlockQuestion("Stage3");
+			Host.Step(3);
 			Screens.Press("Back");
 			Assert.Equal(MainLayer.STAGE_SELECT, layers.ActiveLayer);
 			Host.Step(10);
