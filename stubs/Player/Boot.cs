@@ -270,7 +270,8 @@ namespace Player
 			GameObject result = Create("Result", game.transform);
 			GameObject resultUI = UI(game, "ResultUI");
 			resultUI.AddComponent<Animator>();
-			Button(resultUI, "TwitterButton", layer.OnPressTwitterButton);
+			// The tweet takes a screenshot first: the button's event calls the capture, then the layer.
+			Button(resultUI, "TwitterButton", game.AddComponent<ScreenShotCapture>().Capture, layer.OnPressTwitterButton);
 			Button(resultUI, "LineButton", layer.OnPressLineButton);
 			Button(resultUI, "MoreButton", layer.OnPressMoreButton);
 			Button(resultUI, "ResultCloseButton", layer.OnPressCloseButton);

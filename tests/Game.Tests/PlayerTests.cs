@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using jp.co.lanvivia.bakabonq.save;
 using jp.co.zenvelia.resman.util;
 using UnityEngine;
@@ -58,9 +59,11 @@ namespace Game.Tests
 			NoErrors();
 			Host.Pause(true);
 
+			// Started again on the same folder, with the device in English.
 			Restart();
-			Player.Boot.Start(SaveFolder);
+			Player.Boot.Start(SaveFolder, SystemLanguage.English);
 			Assert.False(SaveDataManaged.systemData.initialActivation);
+			Assert.True(Host.StepUntil(() => Host.Log.Contains("Log: SystemLanguageManager: 7 texts, language en"), 300));
 		}
 	}
 }
