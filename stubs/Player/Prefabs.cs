@@ -61,9 +61,7 @@ namespace Player
 		/// <summary>A button whose onClick calls a handler with the argument the inspector gives it.</summary>
 		public static Button Button<T>(GameObject parent, string name, UnityAction<T> call, T argument)
 		{
-			Button button = UI<Button>(parent, name);
-			Host.AddPersistentListener(button.onClick, call, argument);
-			return button;
+			return AddButton(UI(parent, name), call, argument);
 		}
 
 		/// <summary>A button on an object already built.</summary>

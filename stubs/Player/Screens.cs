@@ -51,6 +51,7 @@ namespace Player
 		public static void Look()
 		{
 			UnityEngine.UI.Selectable[] controls = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Selectable>();
+			Dictionary<string, int> total = controls.GroupBy(c => c.gameObject.name).ToDictionary(g => g.Key, g => g.Count());
 			Dictionary<string, int> seen = new Dictionary<string, int>();
 			List<string> buttons = new List<string>();
 			foreach (UnityEngine.UI.Selectable control in controls)
@@ -58,9 +59,8 @@ namespace Player
 				string name = control.gameObject.name;
 				seen[name] = seen.TryGetValue(name, out int n) ? n + 1 : 1;
 				if (!control.isActiveAndEnabled || !control.interactable) continue;
-				bool shared = controls.Count(c => c.gameObject.name == name) > 1;
 				string args = control is CustomParamButtonScript custom && !string.IsNullOrEmpty(custom.ButtonArgs) ? " (" + custom.ButtonArgs + ")" : "";
-				buttons.Add(name + (shared ? " " + seen[name] : "") + args);
+				buttons.Add(name + (total[name] > 1 ? " " + seen[name] : "") + args);
 			}
 			Console.WriteLine("Look: buttons: " + string.Join(" | ", buttons));
 			foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.isActiveAndEnabled && t.text.Length > 0))

@@ -64,18 +64,7 @@ namespace Game.Tests
 			Screens.Booted();
 			GameData.IsTutorial = false;
 			GameData.SetOpenQuestion(21);
-			LayerManagerScript layers = Player.Boot.BuildMainScene();
-			Host.Step(10);
-			GameData.PlayStageIndex = 1;
-			StageselectResource resource = new StageselectResource();
-			resource.Load(m_Composition.stageList[1].stage);
-			GameData.GameAssetCacheList.AddCacheList("Stage2", resource);
-
-			// As question select does: load the question, then open the GAME layer.
-			QuestionManagerScript.Instance.StartCoroutine(QuestionManagerScript.Instance.CreateQuestionAsync(m_Composition.stageList[1].stage.questions[0],
-				() => layers.SetNextLayer(LayerManagerScript.MainLayer.GAME)));
-			Assert.True(Host.StepUntil(() => LayerManagerScript.Instance.ActiveLayer == LayerManagerScript.MainLayer.GAME, 30));
-			Host.Step();
+			ServiceScene.Game(0);
 			Assert.IsType<Question21>(QuestionManagerScript.Instance.MainQuest);
 			Transform ball = GameObject.FindGameObjectWithTag("question_root").transform;
 			QuestionElement element = GameObject.FindGameObjectWithTag("clear_target").GetComponent<QuestionElement>();

@@ -21,10 +21,11 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The play screen of the main scene on the fifth question of the second stage, loaded as
-		/// question select loads it (the stage's resources cached), then entered through the layers.
+		/// The play screen of the main scene on a question of the second stage (the fifth unless
+		/// given), loaded as question select loads it (the stage's resources cached), then entered
+		/// through the layers.
 		/// </summary>
-		public static GameLayerScript Game()
+		public static GameLayerScript Game(int _question = 4)
 		{
 			const int STAGE = 1;
 			LayerManagerScript layers = Player.Boot.BuildMainScene();
@@ -34,7 +35,7 @@ namespace Game.Tests
 			resource.Load(stage);
 			GameData.GameAssetCacheList.AddCacheList(stage.displayedStageName, resource);
 			GameData.PlayStageIndex = STAGE;
-			QuestionManagerScript.Instance.StartCoroutine(QuestionManagerScript.Instance.CreateQuestionAsync(stage.questions[4], () => layers.SetNextLayer(MainLayer.GAME)));
+			QuestionManagerScript.Instance.StartCoroutine(QuestionManagerScript.Instance.CreateQuestionAsync(stage.questions[_question], () => layers.SetNextLayer(MainLayer.GAME)));
 			Xunit.Assert.True(Host.StepUntil(() => layers.ActiveLayer == MainLayer.GAME, 30));
 			Host.Step();
 			return (GameLayerScript)layers.MainLayerScript;
