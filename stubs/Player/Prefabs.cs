@@ -382,6 +382,7 @@ namespace Player
 			ball.tag = "question_root";
 			ball.transform.position = BALL;
 			ball.AddComponent<Rigidbody2D>();
+			ball.AddComponent<StandStillObject>();
 			GameObject ballShape = Child(ball, "Shape");
 			ballShape.tag = "clear_target";
 			ballShape.AddComponent<CircleCollider2D>().radius = 0.5f;

@@ -15,7 +15,9 @@ namespace Player
 		private static readonly string[] VIEWS =
 		{
 			"SplashView", "TitleView", "LoadingUI", "Dialog0", "Dialog1", "Dialog2", "ResultUI", "HintMovieDialog", "RecoverMovieDialog",
+			"OneHand", "Other",
 		};
+		private static bool s_PolicyOpen;
 
 		public static void Report()
 		{
@@ -45,6 +47,13 @@ namespace Player
 				if (go == null) s_Shown.Remove(go);
 				else s_Shown[go] = shown;
 			}
+			// The privacy policy's Animator moves it in and out; it is shown while it is open.
+			PrivacyPolicyViewer policy = UnityEngine.Object.FindObjectOfType<PrivacyPolicyViewer>();
+			if (policy != null && policy.IsOpen != s_PolicyOpen)
+			{
+				s_PolicyOpen = policy.IsOpen;
+				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Screen: {0} {1} (t={2:F2}s)", policy.name, s_PolicyOpen ? "shown" : "hidden", Time.time));
+			}
 		}
 
 		/// <summary>The buttons that can be pressed now (as `press NAME N` where a name is shared) and the texts shown.</summary>
@@ -59,10 +68,17 @@ namespace Player
 				string name = control.gameObject.name;
 				seen[name] = seen.TryGetValue(name, out int n) ? n + 1 : 1;
 				if (!control.isActiveAndEnabled || !control.interactable) continue;
+				PrivacyPolicyViewer policy = control.GetComponentInParent<PrivacyPolicyViewer>();
+				if (policy != null && !policy.IsOpen) continue;
 				string args = control is CustomParamButtonScript custom && !string.IsNullOrEmpty(custom.ButtonArgs) ? " (" + custom.ButtonArgs + ")" : "";
 				buttons.Add(name + (total[name] > 1 ? " " + seen[name] : "") + args);
 			}
 			Console.WriteLine("Look: buttons: " + string.Join(" | ", buttons));
+			LayerManagerScript layers = UnityEngine.Object.FindObjectOfType<LayerManagerScript>();
+			if (layers != null && layers.m_Layers != null && layers.m_Layers[(int)LayerManagerScript.MainLayer.QUESTION_SELECT].activeInHierarchy)
+			{
+				Console.WriteLine("Look: page: stage " + GameData.PlayStageIndex + " " + GameData.Composition.stageList[GameData.PlayStageIndex].stage.displayedStageName);
+			}
 			foreach (UnityEngine.UI.Text text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.isActiveAndEnabled && t.text.Length > 0))
 			{
 				Console.WriteLine("Look: text " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));

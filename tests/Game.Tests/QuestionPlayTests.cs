@@ -39,18 +39,24 @@ namespace Game.Tests
 			return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
 		}
 
-		/// <summary>A stroke with the mouse from left to right across the draw area, beside the ball's fall.</summary>
-		private static void Stroke()
+		/// <summary>A stroke with the mouse from left to right across the draw area, at the height given.</summary>
+		private static void Stroke(float left, float right, float y)
 		{
-			Host.PointerDown(Screen(-2.6f, -1f));
+			Host.PointerDown(Screen(left, y));
 			Host.Step();
-			foreach (float x in new[] { -2.1f, -1.6f, -1.1f })
+			for (int i = 1; i <= 3; i++)
 			{
-				Host.PointerMove(Screen(x, -1f));
+				Host.PointerMove(Screen(left + (right - left) * i / 3f, y));
 				Host.Step();
 			}
-			Host.PointerUp(Screen(-1.1f, -1f));
+			Host.PointerUp(Screen(right, y));
 			Host.Step();
+		}
+
+		/// <summary>A stroke beside the ball and its way down: it misses.</summary>
+		private static void Stroke()
+		{
+			Stroke(-2.6f, -1.1f, -1f);
 		}
 
 		private static GameObject[] Strokes()
@@ -79,9 +85,11 @@ namespace Game.Tests
 			Assert.Single(Strokes());
 			Assert.Equal(1, PhysicsDrawManagerScript.Instance.DrawCnt);
 
-			Assert.NotEqual(BALL, ball.position);
-			Assert.True(Host.PressButton("ResetButton"));
+			// The line falls past the ball: the ball waits for one that touches it, and nothing clears.
+			Host.Step(150);
 			Assert.Equal(BALL, ball.position);
+			Assert.False(QuestionManagerScript.Instance.IsQuestClear());
+			Assert.True(Host.PressButton("ResetButton"));
 			Host.Step();
 			Assert.Empty(Strokes());
 			Assert.Equal(0, PhysicsDrawManagerScript.Instance.DrawCnt);
@@ -94,12 +102,14 @@ namespace Game.Tests
 			SaveDataManaged.systemData.ResetStamina();
 			Screens.Press("RecoverCloseButton");
 
-			Stroke();
+			// A line above the ball falls onto it and releases it onto the goal.
+			Stroke(-0.6f, 0.6f, BALL.y + 0.8f);
 			Assert.NotNull(Assert.Single(Strokes()).GetComponent<Rigidbody2D>());
 			Assert.Equal(GameData.DEFAULT_STAMINA - 1, SaveDataManaged.systemData.stamina);
 			Assert.False(element.IsClear);
 			Assert.False(QuestionManagerScript.Instance.IsQuestClear());
-			Assert.True(Host.StepUntil(() => QuestionManagerScript.Instance.IsQuestClear(), 120));
+			Assert.True(Host.StepUntil(() => ball.position.y < BALL.y - 1f, 60));
+			Assert.True(Host.StepUntil(() => QuestionManagerScript.Instance.IsQuestClear(), 150));
 			Assert.True(element.IsClear);
 			Host.Step();
 			Assert.True(GameObject.Find("OneHand").activeSelf);
