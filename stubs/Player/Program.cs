@@ -40,12 +40,7 @@ namespace Player
 				case "down": Host.PointerDown(Point(w)); Step(1); break;
 				case "move": Host.PointerMove(Point(w)); Step(1); break;
 				case "up": Host.PointerUp(Point(w)); Step(1); break;
-				case "stroke":
-					Vector2 from = Point(w), to = Point(w, 3);
-					Host.PointerDown(from); Step(1);
-					for (int i = 1; i <= STROKE_STEPS; i++) { Host.PointerMove(Vector2.Lerp(from, to, (float)i / STROKE_STEPS)); Step(1); }
-					Host.PointerUp(to); Step(1);
-					break;
+				case "stroke": Stroke(Point(w), Point(w, 3)); break;
 				case "press":
 					int index = w.Length > 2 ? int.Parse(w[2], CultureInfo.InvariantCulture) : 0;
 					if (!Host.PressButton(w[1], index)) Console.WriteLine("Player: nothing to press named " + string.Join(" ", w, 1, w.Length - 1));
@@ -76,6 +71,14 @@ namespace Player
 		}
 
 		private const int STROKE_STEPS = 6;
+
+		/// <summary>A stroke on the screen: down, six moves along the line and up, a frame each.</summary>
+		public static void Stroke(Vector2 from, Vector2 to)
+		{
+			Host.PointerDown(from); Step(1);
+			for (int i = 1; i <= STROKE_STEPS; i++) { Host.PointerMove(Vector2.Lerp(from, to, (float)i / STROKE_STEPS)); Step(1); }
+			Host.PointerUp(to); Step(1);
+		}
 
 		private static Vector2 Point(string[] w, int at = 1)
 		{

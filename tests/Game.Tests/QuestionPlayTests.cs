@@ -39,24 +39,10 @@ namespace Game.Tests
 			return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
 		}
 
-		/// <summary>A stroke with the mouse from left to right across the draw area, at the height given.</summary>
-		private static void Stroke(float left, float right, float y)
-		{
-			Host.PointerDown(Screen(left, y));
-			Host.Step();
-			for (int i = 1; i <= 3; i++)
-			{
-				Host.PointerMove(Screen(left + (right - left) * i / 3f, y));
-				Host.Step();
-			}
-			Host.PointerUp(Screen(right, y));
-			Host.Step();
-		}
-
 		/// <summary>A stroke beside the ball and its way down: it misses.</summary>
 		private static void Stroke()
 		{
-			Stroke(-2.6f, -1.1f, -1f);
+			Player.Program.Stroke(Screen(-2.6f, -1f), Screen(-1.1f, -1f));
 		}
 
 		private static GameObject[] Strokes()
@@ -103,7 +89,7 @@ namespace Game.Tests
 			Screens.Press("RecoverCloseButton");
 
 			// A line above the ball falls onto it and releases it onto the goal.
-			Stroke(-0.6f, 0.6f, BALL.y + 0.8f);
+			Player.Program.Stroke(Screen(-0.6f, BALL.y + 0.8f), Screen(0.6f, BALL.y + 0.8f));
 			Assert.NotNull(Assert.Single(Strokes()).GetComponent<Rigidbody2D>());
 			Assert.Equal(GameData.DEFAULT_STAMINA - 1, SaveDataManaged.systemData.stamina);
 			Assert.False(element.IsClear);
