@@ -12,6 +12,9 @@ public class AdsorptionObject : MonoBehaviour
     // 自分の固定フラグ
 	private bool selfLocked = false;
 
+	// リセット時の処理を登録済みか
+	private bool resetRegistered = false;
+
 	/// <summary>
 	/// Kinematic bodies of target tags are recorded so a reset can make them dynamic again.
 	/// </summary>
@@ -44,22 +47,21 @@ public class AdsorptionObject : MonoBehaviour
 				// 物体が既にKinematicになっている
 				// 展開していない図形が下にある場合
 
-				selfLocked = true;
-
 				// くっつき自身がRigidbody2Dを持っていないなら固めない
 				var body = gameObject.GetComponentInParent<Rigidbody2D>();
 				if (body != null)
 				{
+					selfLocked = true;
 					gameObject.GetComponentInParent<Rigidbody2D>().isKinematic = true;
 				}
 			}
 		}
 
-		// A new reset delegate is registered on every trigger entry, even for non-targets, so a
-		// reset runs one copy per past contact.
+		// The reset delegate is registered once, at the first trigger entry.
 		QuestionBase question = FindObjectOfType<QuestionBase>();
-		if (question != null)
+		if (question != null && !resetRegistered)
 		{
+			resetRegistered = true;
 			question.RegisterResetDelegate(() => {
 				// 固定してた物体を元に戻す
 				foreach (Rigidbody2D body in lockedList)

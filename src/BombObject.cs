@@ -82,7 +82,9 @@ public class BombObject : MonoBehaviour {
 			scaleAnim = gameObject.AddComponent<AnimationNode> ();
 		}
 
-		colorAnim = colorSettings.targetRenderer.gameObject.AddComponent<AnimationNode> ();
+		if (renderer != null) {
+			colorAnim = renderer.gameObject.AddComponent<AnimationNode> ();
+		}
 
 		EventTarget colliderEvent = areaCollider.gameObject.AddComponent<EventTarget> ();
 		SetExplosionColliderEvent (colliderEvent);	
@@ -133,7 +135,9 @@ public class BombObject : MonoBehaviour {
 			SetStatus(false);
 		});
 
-		colorAnim.AnimateColor (colorSettings.explodeColor, lifeTime);
+		if (colorAnim != null) {
+			colorAnim.AnimateColor (colorSettings.explodeColor, lifeTime);
+		}
 
 		foreach (Collider2D col in bombCollision) {
 			col.enabled = false;
@@ -148,10 +152,14 @@ public class BombObject : MonoBehaviour {
 		areadyHitted.Clear ();
 
 		scaleAnim.ClearAnimation ();
-		colorAnim.ClearAnimation ();
+		if (colorAnim != null) {
+			colorAnim.ClearAnimation ();
+		}
 
 		scaleAnim.gameObject.transform.localScale = log.scale;
-		colorSettings.targetRenderer.color = log.color;
+		if (colorSettings.targetRenderer != null) {
+			colorSettings.targetRenderer.color = log.color;
+		}
 			
 		if (selfRigidbody != null) {
 			selfRigidbody.isKinematic = isKinematicLog;
@@ -250,9 +258,9 @@ public class BombObject : MonoBehaviour {
 		var position1 = (Vector2)gameObject.transform.position;
 
 		if (centerOffset != null) {
-			// The offset object's world position is added to the bomb's position, not subtracted.
-			position1.x += centerOffset.gameObject.transform.position.x;
-			position1.y += centerOffset.gameObject.transform.position.y;
+			// The offset object's world position is the blast centre.
+			position1.x = centerOffset.gameObject.transform.position.x;
+			position1.y = centerOffset.gameObject.transform.position.y;
 		}
 
 		var position2 = (Vector2)obj.transform.position;

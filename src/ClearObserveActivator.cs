@@ -36,8 +36,8 @@ public class ClearObserveActivator : MonoBehaviour
 			element = gameObject.GetComponent<QuestionElement>();
 		}
 
-		// Switches only once, when the element reports clear.
-		if (target.activeInHierarchy != value && element.IsClear)
+		// Switches only once, when the element (once added) reports clear.
+		if (target.activeInHierarchy != value && element != null && element.IsClear)
 		{
 			target.SetActive(value);
 		}

@@ -11,7 +11,7 @@ public class DrawObjectBreakAreaBridge : MonoBehaviour
 	private DrawObjectBreakArea obj;
 
 	/// <summary>
-	/// Outside a running game no area is added, so OnReset and OnDestroy would hit a null obj.
+	/// Outside a running game no area is added, so OnReset would hit a null obj and OnDestroy has nothing to release.
 	/// </summary>
 	private void Start()
 	{
@@ -37,6 +37,9 @@ public class DrawObjectBreakAreaBridge : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        obj.ReleaseDrawObjects();
+        if (obj != null)
+        {
+            obj.ReleaseDrawObjects();
+        }
     }
 }

@@ -69,8 +69,8 @@ public class DrawObjectCountElement : MonoBehaviour
         {
             hittedList.Add(id, 0);
         }
-        // The value only marks presence; any touch sets it to 1.
-        hittedList[id] = 1;
+        // The value counts the shape's pieces that touch.
+        hittedList[id] += 1;
     }
 
     // オブジェクトから離れた。
@@ -88,8 +88,8 @@ public class DrawObjectCountElement : MonoBehaviour
         {
             return;
         }
-        // One piece leaving removes the whole shape, even if its other pieces still touch.
-        hittedList[id] = 0;
+        // The shape is removed once its last touching piece leaves.
+        hittedList[id] -= 1;
 
         if (hittedList[id] == 0)
         {

@@ -34,7 +34,10 @@ public class HeroThrowQuestion : MonoBehaviour {
         // fireworks if they are inactive.
         if(manager.IsDone && manager.Score >= requireScore)
         {
-            element.IsClear = true;
+            if (element != null)
+            {
+                element.IsClear = true;
+            }
             manager.OnClear();
         }
     }

@@ -9,8 +9,9 @@ public class PolygonCollider2DOffset : MonoBehaviour
 
 	/// <summary>
 	/// Cached original outline; offsets and scales are always applied to this, never compounded on
-	/// prior results.
+	/// prior results. It is serialized so that a reload or a copy keeps it.
 	/// </summary>
+	[SerializeField, HideInInspector]
 	private Vector2[] points;
 
 	public Vector2 offset = Vector2.zero;
@@ -19,7 +20,7 @@ public class PolygonCollider2DOffset : MonoBehaviour
 	private void OnEnable()
 	{
 		polygonCollider = gameObject.GetComponent<PolygonCollider2D>();
-		if (points == null)
+		if (points == null || points.Length == 0)
 		{
 			Debug.Log("INIT");
 			points = polygonCollider.points;
@@ -31,8 +32,11 @@ public class PolygonCollider2DOffset : MonoBehaviour
 		if (polygonCollider == null)
 		{
 			polygonCollider = gameObject.GetComponent<PolygonCollider2D>();
-			Debug.Log("INIT");
-			points = polygonCollider.points;
+			if (points == null || points.Length == 0)
+			{
+				Debug.Log("INIT");
+				points = polygonCollider.points;
+			}
 		}
 	}
 

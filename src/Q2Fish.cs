@@ -37,7 +37,7 @@ public class Q2Fish : MonoBehaviour{
 		if (collider.gameObject.tag != targetTag) {
 			return;
 		}
-		if (!isIn) {
+		if (isIn) {
 			isIn = false;
 		}
 	}

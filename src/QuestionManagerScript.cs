@@ -139,6 +139,7 @@ public class QuestionManagerScript : SingletonScript<QuestionManagerScript> {
 			return;
 		}
 		m_QuestionReset = true;
+		m_Wait = 0;
 		m_QuestionScript.ResetQuestion();
 	}
 

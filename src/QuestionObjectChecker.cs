@@ -27,7 +27,7 @@ public abstract class QuestionObjectChecker
 			{
 				// The project Debug wrapper logs only in debug builds.
 				Debug.Log(illegal.GetLogMessage());
-				isError = (illegal.GetStatus() == QuestionObjectChecker.Status.Error);
+				isError |= (illegal.GetStatus() == QuestionObjectChecker.Status.Error);
 			}
 		}
 

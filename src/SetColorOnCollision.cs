@@ -68,7 +68,7 @@ public class SetColorOnCollision : MonoBehaviour {
 
         SpriteRenderer _renderer = collider.gameObject.GetComponent<SpriteRenderer>();
 
-        if(!colorPool.ContainsKey(_renderer)) { return; }
+        if(_renderer == null || !colorPool.ContainsKey(_renderer)) { return; }
 
         _renderer.color = colorPool[_renderer];
         colorPool.Remove(_renderer);
@@ -82,7 +82,7 @@ public class SetColorOnCollision : MonoBehaviour {
 
         if(_component == null) { return; }
         // For NAME and TAG compare types a non-matching collider is skipped; other compare types
-        // tint every collider.
+        // tint every collider that has a sprite.
         if (_component.compareAttribute == QuestionElement.CompareType.NAME && collider.gameObject.name != _component.targetAttribute) { return; }
 
         if (_component.compareAttribute == QuestionElement.CompareType.TAG) {
@@ -93,6 +93,9 @@ public class SetColorOnCollision : MonoBehaviour {
         }
 
         SpriteRenderer _renderer = collider.gameObject.GetComponent<SpriteRenderer>();
+
+        // A collider without a sprite has nothing to tint.
+        if(_renderer == null) { return; }
 
         // Only the first contact records a colour, so the tint is never saved as the original.
         if(!colorPool.ContainsKey(_renderer)) {

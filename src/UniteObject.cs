@@ -59,7 +59,7 @@ public class UniteObject : MonoBehaviour
         isReset = true;
 
         //属性を戻す
-        transform.parent = parent.transform;
+        transform.parent = parent;
         transform.localPosition = localPosition;
         transform.localEulerAngles = localEulerAngles;
         transform.localScale = localScale;
@@ -92,7 +92,7 @@ public class UniteObject : MonoBehaviour
             SetZScale(body.gameObject);
         }
         //属性を持っている時は無視
-        if(body.gameObject.GetComponent<jp.co.lanvivia.physics.PhysicsObject>().attribute>0){
+        if(body!=null && body.gameObject.GetComponent<jp.co.lanvivia.physics.PhysicsObject>().attribute>0){
             return;
         }
         SetZScale(collider.gameObject);

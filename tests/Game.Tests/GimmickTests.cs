@@ -135,6 +135,57 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ADrawnShapeCountsUntilItsLastTouchingPieceLeaves()
+		{
+			DrawObjectCountElement count = Trigger("Count", Vector2.zero, Root).AddComponent<DrawObjectCountElement>();
+			GameObject stroke = Body("Stroke", Vector2.zero, "draw_root");
+			Object.Destroy(stroke.GetComponent<BoxCollider2D>());
+			Scene.Child(stroke, "Piece").AddComponent<BoxCollider2D>();
+			GameObject tail = Scene.Child(stroke, "Tail");
+			tail.AddComponent<BoxCollider2D>();
+			Host.Step(2);
+			Assert.True(count.GetComponent<QuestionElement>().IsClear);
+			tail.transform.localPosition = new Vector3(0f, 10f, 0f);
+			Host.Step(2);
+			Assert.True(count.GetComponent<QuestionElement>().IsClear);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void AClearObserverWaitsForItsElementAndThenSwitchesTheTarget()
+		{
+			GameObject lamp = Scene.Child(Root, "Lamp");
+			GameObject light = Scene.Child(lamp, "Light");
+			lamp.AddComponent<ClearObserveActivator>().Set("target", light).Set("value", true);
+			Host.Step(3);
+			Assert.False(light.activeSelf);
+			QuestionElement.Create(lamp).IsClear = true;
+			Host.Step(1);
+			Assert.True(light.activeSelf);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void SetColorTintsTheTargetsThatHaveASpriteAndSkipsThoseWithout()
+		{
+			GameObject area = Trigger("Area", Vector2.zero, Root);
+			area.AddComponent<QuestionElementObject>().targetAttribute = "ball";
+			area.GetComponent<QuestionElementObject>().isUnavailableOnExit = true;
+			area.AddComponent<SetColorOnCollision>().color = Color.red;
+			GameObject painted = Body("Painted", new Vector2(5f, 0f), "ball");
+			painted.AddComponent<SpriteRenderer>();
+			GameObject bare = Body("Bare", new Vector2(-5f, 0f), "ball");
+			Host.Step(2);
+			painted.transform.position = bare.transform.position = Vector3.zero;
+			Host.Step(2);
+			Assert.Equal(Color.red, painted.GetComponent<SpriteRenderer>().color);
+			painted.transform.position = bare.transform.position = new Vector3(5f, 0f, 0f);
+			Host.Step(2);
+			Assert.Equal(Color.white, painted.GetComponent<SpriteRenderer>().color);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void FitElementClearsWhileTheTargetSitsCloseAtTheAngle()
 		{
 			GameObject key = Body("Key", new Vector2(5f, 0f), parent: Root);
@@ -188,6 +239,23 @@ namespace Game.Tests
 			Host.Step(1);
 			Assert.False(manager.IsDone);
 			Assert.Equal(0f, manager.Score);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void OutsideTheGameTheBreakAreaAndTheThrowJudgeStayQuiet()
+		{
+			Object.Destroy(Question);
+			Host.Step(1);
+			GameObject area = Trigger("BreakArea", Vector2.zero, Root);
+			area.AddComponent<DrawObjectBreakAreaBridge>();
+			GameObject launcher = Scene.Child(Root, "Launcher");
+			HeroThrowManager manager = launcher.AddComponent<HeroThrowManager>().Set("isDone", true).Set("score", 5).Set("fireworks", Scene.Child(launcher, "Fireworks"));
+			manager.enabled = false;
+			launcher.AddComponent<HeroThrowQuestion>().Set("requireScore", 3).Set("manager", manager);
+			Host.Step(2);
+			Object.Destroy(area);
+			Host.Step(1);
 			NoExceptions();
 		}
 
@@ -337,6 +405,108 @@ namespace Game.Tests
 			Question.ResetQuestion();
 			Assert.False(a.IsBoiled || b.IsBoiled || douru.IsConnected);
 			NoExceptions();
+		}
+
+		[Fact]
+		public void AnAdsorptionWithoutABodyLocksNothingOfItsOwnAndResets()
+		{
+			GameObject glue = Trigger("Glue", Vector2.zero, Root);
+			glue.AddComponent<AdsorptionObject>().targetTags = new[] { "box" };
+			GameObject box = Body("Box", new Vector2(5f, 0f), "box", Root);
+			box.GetComponent<Rigidbody2D>().isKinematic = true;
+			Host.Step(2);
+			box.transform.position = Vector3.zero;
+			Host.Step(2);
+			Question.ResetQuestion();
+			Assert.True(box.GetComponent<Rigidbody2D>().isKinematic);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ABombWithoutATintPushesAwayFromItsCentreObject()
+		{
+			GameObject bomb = new GameObject("Bomb");
+			bomb.transform.position = new Vector3(-4f, 0f, 0f);
+			GameObject centre = Scene.Child(bomb, "Centre");
+			centre.transform.localPosition = new Vector3(6f, 0f, 0f);
+			centre.AddComponent<CircleCollider2D>().isTrigger = true;
+			centre.GetComponent<CircleCollider2D>().radius = 2f;
+			BombObject blast = bomb.AddComponent<BombObject>();
+			blast.power = 100f;
+			blast.lifeTime = 1f;
+			blast.maxSize = new Vector2(2f, 2f);
+			blast.centerOffset = centre;
+			blast.areaCollider = centre.GetComponent<Collider2D>();
+			blast.bombCollision = new[] { (Collider2D)bomb.AddComponent<BoxCollider2D>() };
+			blast.ignoreObjects = new GameObject[0];
+			blast.ignoreTags = new string[0];
+			blast.colorSettings = new BombObject.ExplodeColorSettings();
+			Rigidbody2D rock = Body("Rock", new Vector2(1f, 0f), parent: Root).GetComponent<Rigidbody2D>();
+			Host.Step(2);
+
+			blast.Ignite();
+			Host.Step(3);
+			Assert.True(rock.velocity.x < 0f);
+			Question.ResetQuestion();
+			Assert.False(blast.IsExploded);
+			Assert.False(blast.areaCollider.enabled);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void AFishSwimsOnlyWhileInTheWater()
+		{
+			Trigger("Water", Vector2.zero, Root).tag = "water";
+			GameObject fish = Body("Fish", new Vector2(0f, 10f), parent: Root);
+			fish.AddComponent<Q2Fish>().targetTag = "water";
+			fish.GetComponent<Q2Fish>().speed = 60f;
+			Rigidbody2D body = fish.GetComponent<Rigidbody2D>();
+			fish.transform.position = Vector3.zero;
+			Host.Step(2);
+			Assert.NotEqual(Vector2.zero, body.velocity);
+			fish.transform.position = new Vector3(0f, 10f, 0f);
+			Host.Step(2);
+			body.velocity = Vector2.zero;
+			Host.Step(2);
+			Assert.Equal(Vector2.zero, body.velocity);
+		}
+
+		[Fact]
+		public void AUniteObjectJoinsABodilessWallAndTheResetReturnsItToTheRoot()
+		{
+			GameObject wall = Trigger("Wall", Vector2.zero);
+			wall.tag = "wall";
+			wall.GetComponent<BoxCollider2D>().isTrigger = false;
+			GameObject glue = Body("Glue", new Vector2(5f, 0f));
+			glue.AddComponent<SpriteRenderer>();
+			UniteObject unite = glue.AddComponent<UniteObject>();
+			unite.targetTag = "wall";
+			unite.isTrigger = true;
+			Host.Step(2);
+			glue.transform.position = new Vector3(0.5f, 0f, 0f);
+			Host.Step(2);
+			Assert.Equal(wall.transform, glue.transform.parent);
+			Assert.True(glue.GetComponent<BoxCollider2D>().isTrigger);
+
+			Question.ResetQuestion();
+			Assert.Null(glue.transform.parent);
+			Assert.Equal(new Vector3(5f, 0f, 0f), glue.transform.position);
+			Assert.False(glue.GetComponent<BoxCollider2D>().isTrigger);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void APolygonOffsetCopiedAfterItsApplyStillStartsFromTheFirstOutline()
+		{
+			GameObject rock = new GameObject("Rock");
+			rock.AddComponent<PolygonCollider2D>();
+			PolygonCollider2DOffset offset = rock.AddComponent<PolygonCollider2DOffset>();
+			offset.offset = new Vector2(1f, 0f);
+			offset.scale = new Vector2(2f, 1f);
+			offset.ApplyOffsetAndScale();
+			GameObject copy = Object.Instantiate(rock);
+			copy.GetComponent<PolygonCollider2DOffset>().ApplyOffsetAndScale();
+			Assert.Equal(rock.GetComponent<PolygonCollider2D>().points, copy.GetComponent<PolygonCollider2D>().points);
 		}
 	}
 

@@ -121,6 +121,19 @@ namespace Game.Tests
 			return QuestionJudgeManager.Create();
 		}
 
+		[Fact]
+		public void TheResetFlagStaysForAboutThirtyFramesWhateverFrameItIsSetOn()
+		{
+			QuestionBase question = Judge().GetComponent<QuestionBase>();
+			QuestionManagerScript manager = QuestionManagerScript.Instance.Set("m_QuestionScript", question);
+			Host.Step(25);
+			manager.Reset();
+			Host.Step(20);
+			Assert.True(manager.QuestionReset);
+			Host.Step(15);
+			Assert.False(manager.QuestionReset);
+		}
+
 		/// <summary>A trigger area on a kinematic body, where the targets are put by hand.</summary>
 		private static GameObject Area(string name, string tag, float x)
 		{
