@@ -166,9 +166,9 @@ public class QuestionBase : MonoBehaviour {
         float diff = 1.0f;
         Bounds defaultBounds = m_QuestionTextMesh.GetComponent<Renderer>().bounds;
         float defaultBoundsX = defaultBounds.size.x;
-        // Only captions at least 10 units wide are shrunk, down to 11 units. For example, a width
+        // Only captions wider than 11 units are shrunk, down to 11 units. For example, a width
         // of 12.5 gives a scale of 11 / 12.5 = 0.88.
-        if (defaultBoundsX >= 10.0f) {
+        if (defaultBoundsX > 11.0f) {
             diff = (float)(11.0f / defaultBoundsX);
         }
         m_TextArea.transform.localScale = new Vector3(diff, diff, 1.0f);

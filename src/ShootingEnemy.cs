@@ -45,7 +45,8 @@ public class ShootingEnemy : MonoBehaviour
     {
         initialized = true;
         hp = gameObject.GetComponent<HPObject>();
-        FindObjectOfType<QuestionBase>().RegisterResetDelegate(()=> { 
+        question = FindObjectOfType<QuestionBase>();
+        question.RegisterResetDelegate(onReset = ()=> { 
             // Objects parked on the previous reset are destroyed now. This reset's copies are only
             // deactivated and parked, so each copy is destroyed one reset later.
             foreach (var item in disposeList)
@@ -62,6 +63,18 @@ public class ShootingEnemy : MonoBehaviour
             generated.Clear();
             isDead = false;
         });
+    }
+
+    // 登録したリセット処理（破棄時に解除する）
+    QuestionBase question;
+    System.Action onReset;
+
+    private void OnDestroy()
+    {
+        if (question != null)
+        {
+            question.UnRegisterResetDelegate(onReset);
+        }
     }
 
     List<ShootingEnemy> generated = new List<ShootingEnemy>();

@@ -54,7 +54,10 @@ public class TeleportZone : UnityEngine.MonoBehaviour {
     /// Forgets every received ID, so anything standing inside the zone can be sent on again.
     /// </summary>
     public void Reset() {
-        this.receiveId.Clear();
+        // The editor may call this before OnEnable has built the list.
+        if ((object)this.receiveId != null) {
+            this.receiveId.Clear();
+        }
     }
     /// <summary>
     /// Lists are built only on the first enable, so links and received IDs survive disable and

@@ -84,6 +84,7 @@ public class ThroughJudgeElement : UnityEngine.MonoBehaviour {
                     // The counter is 1, so hits are ignored through the next two Update calls.
                     this.mResetCounter = 1;
                     this.mHittedLog.Clear();
+                    this.mFirstEntry = ThroughJudgeElement.ColliderType.AREA;
                 }));
         }
     }
