@@ -121,6 +121,11 @@ public class CommonDialogScript : MonoBehaviour
     /// </summary>
     public void OnClickButton(string _args)
     {
+        // A press while the dialog is already closing is ignored, so its action runs once.
+        if (m_OnClickArgs != null)
+        {
+            return;
+        }
         m_OnClickArgs = _args;
 
         //close dialog

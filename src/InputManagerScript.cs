@@ -99,6 +99,8 @@ public class InputManagerScript : SingletonScript<InputManagerScript>
         int _mask = 1 << LayerMask.NameToLayer(m_NowLayer);
 
         m_DownHitObject = Physics2D.OverlapPoint(_touchPos, _mask);
+        // A toggle's release dropped during a block leaves the flag set, so each press sets it anew.
+        m_IsToggleObject = false;
         // The tag picks which script is called, so a tagged object must carry the matching
         // component.
         if (m_DownHitObject && m_DownHitObject.gameObject.tag == "button")

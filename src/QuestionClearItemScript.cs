@@ -43,6 +43,6 @@ public class QuestionClearItemScript : QuestionItemBaseScript {
 		}
 		
 		base.QuestionButton.gameObject.SetActive((!_isView));
-		m_ViewMode.gameObject.SetActive(false);
+		m_ViewMode.gameObject.SetActive(_isView);
 	}
 }

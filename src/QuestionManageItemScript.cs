@@ -183,6 +183,11 @@ public class QuestionManageItemScript : MonoBehaviour
     /// </summary>
     private void AddItem()
     {
+        // A back panel still pending from an earlier update is replaced, not left behind.
+        if (m_BackItem != null)
+        {
+            UnityEngine.Object.Destroy(m_BackItem.gameObject);
+        }
         // CreateMenuItemOpen sets the status to OPEN as a side effect; OpenAnimeItem relies on
         // that.
         m_BackItem = CreateMenuItemOpen();
@@ -363,7 +368,7 @@ public class QuestionManageItemScript : MonoBehaviour
         // be both cleared and open to show a thumbnail.
         for (int index = 0; index < count; index++)
         {
-            if (index >= _data.Length)
+            if (index >= list.Count)
             {
                 break;
             }
@@ -383,9 +388,8 @@ public class QuestionManageItemScript : MonoBehaviour
             // サムネ表示
             item.SetThumbnail(index, _data[index].Asset as Sprite);
         }
-        // This callback can run twice on the unlock path, here and again at the end of
-        // QuestionOpenAnimation.
-        if (m_EndGetInfomationCallback != null)
+        // On the unlock path QuestionOpenAnimation calls it at its end instead.
+        if (m_EndGetInfomationCallback != null && m_BackItem == null)
         {
             m_EndGetInfomationCallback();
         }

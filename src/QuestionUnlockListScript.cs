@@ -175,9 +175,8 @@ public class QuestionUnlockListScript : MonoBehaviour
 		}
 
 		// The tutorial arrow points at the last opened tile, using four fixed x positions for
-		// indices 0 to 3. If no tile opened, _reviseIndex - 1 is -1 and passes the <= 3 test,
-		// which makes _posArray[-1] throw.
-		if (GameData.IsTutorial && (_reviseIndex - 1) <= 3)
+		// indices 0 to 3. With no tile opened there is nothing to point at.
+		if (GameData.IsTutorial && _reviseIndex > 0 && (_reviseIndex - 1) <= 3)
 		{
 			var _qslm = SingletonScript<LayerManagerScript>.Instance.MainLayerScript as QuestionSelectLayerScript;
 			if (_qslm != null)

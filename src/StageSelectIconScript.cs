@@ -56,12 +56,12 @@ public class StageSelectIconScript : MonoBehaviour {
     /// </summary>
     public void DisposeIconAsset()
     {
-        // The field keeps its value after release, so IsLoadComplete can stay true and
-        // SetIconImage reuses the released asset.
+        // The field is cleared, so IsLoadComplete turns false and SetIconImage loads it again.
         AssetLoadManager loader = AssetLoadManager.Instance;
         if (m_IconAsset != null)
         {
             loader.ReleaseAssetRef(m_IconAsset);
+            m_IconAsset = null;
         }
     }
 

@@ -159,6 +159,8 @@ public class StageSelectScrollListScript : MonoBehaviour
 			// アセットが取得できていない場合は、処理を終了する
 			if (m_FirstGroup == null || m_NextGroup == null)
 			{
+				// 入力禁止モードを解除
+				SingletonScript<InputManagerScript>.Instance.ChangeInvalidMode(false);
 				yield break;
 			}
 		

@@ -10,6 +10,6 @@ public class uGUIOnPressFrontButton : Button
         base.OnPointerDown(eventData);
 
         // 自身を親オブジェクトの最後に設定して描画が一番手前になるようにします
-        transform.parent.SetAsLastSibling();
+        transform.SetAsLastSibling();
     }
 }

@@ -42,7 +42,7 @@ namespace Game.Tests
 		[Fact]
 		public void InputBlocksCountAndHoldBothButtonPaths()
 		{
-			Screens.Managers();
+			Screens.Booted();
 			InputManagerScript input = InputManagerScript.Instance;
 			int uiPresses = 0, spritePresses = 0;
 			Player.Prefabs.UI<Button>(null, "UIButton").onClick.AddListener(() => uiPresses++);
@@ -70,6 +70,54 @@ namespace Game.Tests
 			Assert.Equal(1, spritePresses);
 			input.ChangeInvalidMode(true);
 			Assert.False(Host.PressButton("UIButton"));
+
+			// A toggle's release dropped by a block: the next press on a plain button is still a
+			// plain button's.
+			input.ChangeInvalidMode(false);
+			GameObject toggle = new GameObject("Toggle");
+			toggle.tag = "toggle_button";
+			toggle.layer = sprite.layer;
+			toggle.transform.position = new Vector3(2f, 0f, 0f);
+			toggle.AddComponent<BoxCollider2D>();
+			toggle.AddComponent<ToggleButtonScript>().m_SpriteRenderers = new[] { toggle.AddComponent<SpriteRenderer>(), new GameObject("Icon").AddComponent<SpriteRenderer>(), new GameObject("Moji").AddComponent<SpriteRenderer>() };
+			Host.Step();
+			Vector2 atToggle = Camera.main.WorldToScreenPoint(toggle.transform.position);
+			Host.PointerDown(atToggle);
+			Host.Step();
+			input.ChangeInvalidMode(true);
+			Host.PointerUp(atToggle);
+			Host.Step();
+			input.ChangeInvalidMode(false);
+			Host.Tap(new Vector2(320, 568));
+			Assert.Equal(2, spritePresses);
+			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void ADialogButtonTappedTwiceActsOnce()
+		{
+			Screens.Booted();
+			int oks = 0;
+			UtilityManagerScript.Instance.CreateCommonDialogCanvas("text", "OK", () => oks++);
+			Host.Step();
+			Assert.True(Host.PressButton("OK"));
+			Assert.True(Host.PressButton("OK"));
+			Host.Step(15);
+			Assert.Equal(1, oks);
+			Assert.Null(Object.FindObjectOfType<CommonDialogScript>());
+			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void APressedFrontButtonComesBeforeItsSiblings()
+		{
+			Screens.Managers();
+			GameObject row = Player.Prefabs.UI(Player.Prefabs.UI(null, "Window"), "Row");
+			uGUIOnPressFrontButton front = Player.Prefabs.UI<uGUIOnPressFrontButton>(row, "Front");
+			Player.Prefabs.UI(row, "Beside");
+			Host.Step();
+			Assert.True(Host.PressButton("Front"));
+			Assert.Equal(1, front.transform.GetSiblingIndex());
 			Screens.NoErrors();
 		}
 

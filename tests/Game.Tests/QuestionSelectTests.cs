@@ -61,6 +61,19 @@ namespace Game.Tests
 			Assert.Equal(8, list.GetComponentsInChildren<QuestionNotClearItemScript>().Length);
 			Assert.Equal(10, list.transform.Cast<Transform>().Count(t => t.name.StartsWith("ui_000058")));
 
+			// View mode: a cleared tile shows its view button in place of its question button.
+			Screens.Press("ViewModeToggle");
+			Assert.True(cleared[0].transform.Find("ViewModeButton").gameObject.activeSelf);
+			Assert.False(cleared[0].QuestionButton.gameObject.activeSelf);
+			Screens.Press("ViewModeToggle");
+
+			// Thumbnails beyond the stage's questions are not read; the page still gets its counts.
+			StageselectResource resource = GameData.GameAssetCacheList.GetData("Stage2");
+			resource.thumbnails = resource.thumbnails.Append(resource.thumbnails[0]).ToArray();
+			page.GetQuestionInfo(GameData.Composition.stageList[1]);
+			Host.Step();
+			Assert.Equal(new[] { "3", "5" }, list.GetComponentsInChildren<QuestionClearItemScript>().Select(t => t.transform.Find("ClearNum").GetComponent<Text>().text));
+
 			// The lower arrow goes on to the third stage, still locked; the upper one back three
 			// times, round past the first to the last.
 			Arrow(false);
@@ -85,6 +98,20 @@ namespace Game.Tests
 			Assert.Equal(22u, QuestionManagerScript.Instance.currentQuestion.questionUID);
 			Assert.Equal("Question22(Clone)", QuestionManagerScript.Instance.m_QuestRoot.GetChild(0).name);
 			Assert.Equal(MainLayer.GAME, layers.ActiveLayer);
+			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void InTheTutorialAPageWithNoQuestionOpenIsBuiltAllMasked()
+		{
+			Screens.Booted();
+			GameData.IsTutorial = true;
+			Player.Boot.BuildMainScene();
+			Host.Step(30);
+			QuestionUnlockListScript list = PageInView().GetComponentInChildren<QuestionUnlockListScript>();
+			list.CreateItem(GameData.Composition.stageList[1], _ => { }, 1, true, false);
+			Host.Step();
+			Assert.Equal(GameData.MENU_ITEM_MAX, list.transform.Cast<Transform>().Count(t => t.name.StartsWith("ui_000058")));
 			Screens.NoErrors();
 		}
 
@@ -131,6 +158,8 @@ namespace Game.Tests
 			Assert.Equal(2, page.PageIndex);
 			QuestionLockListScript locked = page.GetComponentInChildren<QuestionLockListScript>();
 			Assert.True(locked.IsShowNewQuestionAppearObject);
+			// One unlocked panel waits behind the lock, though the page was updated on its way in.
+			Assert.Single(page.transform.Cast<Transform>(), t => t.name.StartsWith("QuestionSelect_UnlockItem"));
 			Screens.Press(locked.transform.Find("NewQuestionAppear"));
 			Host.Step(300);
 			Assert.Null(page.GetComponentInChildren<QuestionLockListScript>());

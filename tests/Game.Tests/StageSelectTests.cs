@@ -35,6 +35,14 @@ namespace Game.Tests
 			Assert.Equal("year2", Icon(1).GetComponent<Image>().sprite.name);
 			Assert.Null(Icon(2).GetComponent<Image>().sprite);
 
+			// An icon released and set again loads its art anew.
+			StageSelectIconScript year1 = Icon(0).GetComponent<StageSelectIconScript>();
+			year1.DisposeIconAsset();
+			year1.SetIconImage(GameData.Composition.stageList[0]);
+			Host.Step(2);
+			Assert.True(year1.IsLoadComplete);
+			Assert.Equal("year1", Icon(0).GetComponent<Image>().sprite.name);
+
 			// To the shop by the header and back (the shop header's back): the list is refreshed, not
 			// built again.
 			Screens.Press("Shop");
@@ -55,6 +63,22 @@ namespace Game.Tests
 			QuestionCustomScrollRect scroll = Object.FindObjectOfType<QuestionCustomScrollRect>();
 			Assert.Equal(1, Object.FindObjectOfType<InfiniteScroll>().m_ScriptList[scroll.GetCenterItemIndex()].PageIndex);
 			Screens.NoErrors();
+		}
+
+		[Fact]
+		public void AGroupTheLoaderCannotGiveLeavesTheScreenTakingInput()
+		{
+			Screens.Booted();
+			GameData.IsTutorial = false;
+			SystemAssets.GetUIInfo(SystemAssetsEnum.UI.StageSelect_FirstGroup).assetLocation = (AssetLocation)99;
+			LayerManagerScript layers = Player.Boot.BuildMainScene();
+			Host.Step(10);
+			Screens.Press("StageSelectButton");
+			Host.Step(10);
+			Assert.False(InputManagerScript.Instance.IsInvalidMode);
+			Screens.Press("Menu");
+			Screens.CurtainIn();
+			Assert.Equal(MainLayer.OPTION, layers.ActiveLayer);
 		}
 	}
 }
