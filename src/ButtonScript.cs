@@ -195,7 +195,8 @@ public class ButtonScript : MonoBehaviour
         }
         else
         {
-            if (m_WindowObjectScript != null)
+            // Only reversed back when ButtonDown reversed it, that is with a down sprite.
+            if (m_WindowObjectScript != null && m_DownSprite != null)
             {
                 m_WindowObjectScript.ReverseTextColor();
             }

@@ -23,8 +23,9 @@ public class Dialog : MonoBehaviour
 
     private void Update()
     {
-        // Escape, or the Android back key, closes the dialog.
-        if (Input.GetKeyUp(KeyCode.Escape) && !isClosed)
+        // Escape, or the Android back key, closes only the topmost dialog, the last one placed
+        // under the root.
+        if (Input.GetKeyUp(KeyCode.Escape) && !isClosed && transform.GetSiblingIndex() == transform.parent.childCount - 1)
         {
             Close();
         }

@@ -140,8 +140,13 @@ public class QuestionLockListScript : MonoBehaviour
 	{
 		AssetLoadManager assetLoadManager = AssetLoadManager.Instance;
 
-		// This reference is held until OnDestroy releases it.
+		// This reference is held until the next rebuild or OnDestroy releases it.
+		GameAsset prevAsset = m_ExUnlockWindowAsset;
 		m_ExUnlockWindowAsset = assetLoadManager.GetAsset(SystemAssets.GetUIInfo(SystemAssetsEnum.UI.ExUnlockWindow));
+		if(prevAsset != null)
+		{
+			assetLoadManager.ReleaseAssetRef(prevAsset);
+		}
 		m_MenuWindow = Instantiate(m_ExUnlockWindowAsset.Asset as GameObject) as GameObject;		
 
 		RectTransform menuTrns = m_MenuWindow.transform as RectTransform;

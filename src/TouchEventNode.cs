@@ -31,11 +31,12 @@ public class TouchEventNode : UnityEngine.MonoBehaviour {
         }
     }
     /// <summary>
-    /// Count is read once, so listeners added during the call run only on the next event.
+    /// The list is copied first, so listeners added or removed during the call count only from the
+    /// next event.
     /// </summary>
     private void CallEventListeners<T>(System.Collections.Generic.List<System.Action<T>> pList, T pCoords) {
-        for (int count = pList.Count, i = 0; i < count; i++) {
-            pList[i].Invoke(pCoords);
+        foreach (System.Action<T> listener in pList.ToArray()) {
+            listener.Invoke(pCoords);
         }
     }
     private void AddDelegate<T>(System.Collections.Generic.List<T> pList, T pDelegate) {
