@@ -192,6 +192,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HeroThrowWithoutAFieldCameraFollowsNothing()
+		{
+			GameObject hero = Body("Hero", Vector2.zero, "question_root", Root);
+			GameObject launcher = Trigger("Launcher", Vector2.zero, Root);
+			launcher.AddComponent<HeroThrowManager>().Set("selected", hero.GetComponent<Rigidbody2D>()).Set("ignoreTag", new string[0]);
+			Host.Step(2);
+			hero.transform.position = new Vector3(0f, 5f, 0f);
+			Host.Step(3);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void ThroughJudgeFiresWhenTheTargetPassesFromOneSideToTheOther()
 		{
 			GameObject gate = Trigger("Gate", new Vector2(0f, 0f), Root);
@@ -264,6 +276,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMissileInitialisedAgainWithoutHomingFliesStraight()
+		{
+			Body("Enemy", new Vector2(5f, 0f), "enemy", Root);
+			GameObject go = new GameObject("Missile");
+			go.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			Missile missile = go.AddComponent<Missile>();
+			missile.Init(new MissileEmitData { duration = 3f, velocity = 1f, isHoming = true, targetTag = "enemy" });
+			Host.Step(1);
+			Assert.Equal(270f, go.transform.eulerAngles.z, 1);
+			missile.Init(new MissileEmitData { duration = 3f, velocity = 1f });
+			go.transform.eulerAngles = Vector3.zero;
+			Host.Step(2);
+			Assert.Equal(0f, go.transform.eulerAngles.z);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void AFingerHoldsTheTouchedBodyAndCarriesItUntilLifted()
 		{
 			GameObject cam = new GameObject("Main Camera");
@@ -306,6 +335,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AGrabbedBodyIsHeldWithTheMotorTorqueGiven()
+		{
+			GameObject finger = Body("Finger", Vector2.zero);
+			GameObject box = Body("Box", Vector2.zero, "question_root", Root);
+			PhysicsFingerConnectTarget target = box.AddComponent<PhysicsFingerConnectTarget>();
+			target.Connect(finger.GetComponent<Rigidbody2D>(), new PhysicsFingerParam { holdPower = 50f }, false);
+			HingeJoint2D joint = finger.GetComponent<HingeJoint2D>();
+			Assert.Equal(0f, joint.motor.maxMotorTorque);
+			target.SetMoterStrength(50f);
+			Assert.Equal(50f, joint.motor.maxMotorTorque);
+		}
+
+		[Fact]
 		public void DouruDouruBoilsItsElementsOnceEveryTargetTagTouched()
 		{
 			GameObject pot = Scene.Child(Root, "Pot");
@@ -336,6 +378,51 @@ namespace Game.Tests
 
 			Question.ResetQuestion();
 			Assert.False(a.IsBoiled || b.IsBoiled || douru.IsConnected);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void Match3BreaksAGroupOfThreeAndTheResetTakesTheBrokenBallsAway()
+		{
+			GameObject ball = new GameObject("Ball");
+			ball.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			ball.AddComponent<CircleCollider2D>().radius = 0.5f;
+			GameObject contents = Scene.Child(ball, "Contents");
+			contents.AddComponent<SpriteRenderer>();
+			ball.AddComponent<Match3PuzzleElement>().Set("contents", contents).Set("effect", Scene.Child(ball, "Effect").AddComponent<ParticleSystem>());
+			Host.RegisterPrefab("Match3/Ball", ball);
+			Scene.Child(Root, "Match3").AddComponent<Match3PuzzleManager>().Set("prefab", ball).Set("emissionRoot", Root.transform).Set("interval", 0.1f)
+				.Set("emissionPool", new List<Match3Attribute> { Match3Attribute.Red, Match3Attribute.Red, Match3Attribute.Red })
+				.Set("colorTable", new List<Match3ColorInfo> { new Match3ColorInfo { attribute = Match3Attribute.Red, color = Color.red } });
+			System.Func<Match3PuzzleElement[]> balls = () => Object.FindObjectsOfType<Match3PuzzleElement>();
+			Assert.True(Host.StepUntil(() => balls().Length == 3 && balls().All(b => !b.transform.Find("Contents").gameObject.activeSelf), 60));
+			Question.ResetQuestion();
+			Host.Step(1);
+			Assert.Empty(balls());
+			NoExceptions();
+		}
+
+		[Fact]
+		public void AnAdsorbingObjectHoldsABodysPartsAgainAfterTheReset()
+		{
+			GameObject magnet = Trigger("Magnet", Vector2.zero, Root);
+			magnet.AddComponent<AdsorptionObjectOptimized>();
+			GameObject iron = Body("Iron", new Vector2(5f, 0f), parent: Root);
+			Object.Destroy(iron.GetComponent<BoxCollider2D>());
+			GameObject part = Scene.Child(iron, "Part");
+			part.AddComponent<BoxCollider2D>();
+			Host.Step(2);
+			iron.transform.position = Vector3.zero;
+			Host.Step(2);
+			Assert.Equal(magnet.transform, part.transform.parent.parent);
+			Question.ResetQuestion();
+			iron.transform.position = new Vector3(5f, 0f, 0f);
+			Host.Step(2);
+			Assert.Equal(iron.transform, part.transform.parent);
+			iron.transform.position = Vector3.zero;
+			Host.Step(2);
+			Assert.Equal(magnet.transform, part.transform.parent.parent);
+			Assert.Equal(1, magnet.transform.childCount);
 			NoExceptions();
 		}
 	}
@@ -570,6 +657,115 @@ namespace Game.Tests
 			Question.ResetQuestion();
 			Host.Step(1);
 			Assert.True(c.Restored());
+			NoExceptions();
+		}
+
+		[Fact]
+		public void StoneTurnsABodyWhosePartHoldsTwoCollidersAndTheResetTurnsItBack()
+		{
+			GameObject stone = Trigger("Medusa", Vector2.zero, Root);
+			stone.AddComponent<MineralizationBridge>().Set("stoneColor", Color.gray);
+			GameObject hero = Body("Hero", new Vector2(5f, 0f), parent: Root);
+			GameObject shield = Scene.Child(hero, "Shield");
+			shield.AddComponent<BoxCollider2D>();
+			shield.AddComponent<CircleCollider2D>();
+			shield.AddComponent<SpriteRenderer>();
+			Host.Step(2);
+			hero.transform.position = Vector3.zero;
+			Host.Step(2);
+			Assert.True(hero.GetComponent<Rigidbody2D>().isKinematic);
+			Assert.Equal(Color.gray, shield.GetComponent<SpriteRenderer>().color);
+			Question.ResetQuestion();
+			Host.Step(1);
+			Assert.False(hero.GetComponent<Rigidbody2D>().isKinematic);
+			Assert.Equal(Color.white, shield.GetComponent<SpriteRenderer>().color);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ACopyOfAnIncreasingObjectRelaysEachColliderOnce()
+		{
+			GameObject bun = Body("Bun", Vector2.zero, parent: Root);
+			bun.AddComponent<IncreaseObjectBridge>();
+			GameObject pen = Body("Stroke", new Vector2(5f, 0f), "draw_root", Root);
+			Host.Step(20);
+			pen.transform.position = Vector3.zero;
+			Host.Step(2);
+			IncreaseObject copy = Object.FindObjectsOfType<IncreaseObject>().First(i => i.gameObject != bun);
+			Assert.Single(copy.GetComponents<IncreaseCollision>());
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ADredgeGivenAgainAfterTheResetRelaysEachColliderOnce()
+		{
+			GameObject area = Trigger("Area", Vector2.zero, Root);
+			area.AddComponent<GiveDredgeAreaBridge>().Set("data", new GiveDredgeAreaData { color = Color.red, targetTag = "spoon", dredgeData = new DredgeData { targetTag = "gold" } });
+			GameObject spoon = Body("Spoon", new Vector2(5f, 0f), "spoon", Root);
+			spoon.AddComponent<SpriteRenderer>();
+			spoon.AddComponent<PhysicsObjectRendererBridge>().Set("color", Color.white);
+			Host.Step(2);
+			spoon.transform.position = Vector3.zero;
+			Host.Step(2);
+			Question.ResetQuestion();
+			spoon.transform.position = new Vector3(5f, 0f, 0f);
+			Host.Step(2);
+			spoon.transform.position = Vector3.zero;
+			Host.Step(2);
+			Assert.NotNull(spoon.GetComponent<Dredge>());
+			Assert.Single(spoon.GetComponents<DredgeCollision>());
+			NoExceptions();
+		}
+
+		[Fact]
+		public void AStickyObjectConnectsToABodyOnARootObject()
+		{
+			GameObject go = Body("Natto", Vector2.zero, parent: Root);
+			go.AddComponent<ViscosityObjectBridge>().Set("data", new ViscosityData { ignoreTags = new string[0] });
+			GameObject bean = Body("Bean", new Vector2(5f, 0f), "question_root");
+			Host.Step(2);
+			bean.transform.position = new Vector3(0.5f, 0f, 0f);
+			Host.Step(2);
+			Assert.Equal(bean.GetComponent<Rigidbody2D>(), go.GetComponent<SpringJoint2D>().connectedBody);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void StateChangesOnEnteringAnyAreaWhenNoAreaTagIsGiven()
+		{
+			GameObject go = Body("Egg", new Vector2(5f, 0f), "question_root", Root);
+			go.AddComponent<SpriteRenderer>();
+			go.AddComponent<PhysicsObject>();
+			go.AddComponent<PhysicsObjectRendererBridge>().Set("color", Color.white);
+			StateChangeParam param = new StateChangeParam { trigger = StateChangeTrigger.Area, condition = StateChangeParam.TriggerCondition.Or, areaTag = "",
+				velocity = new StateChangeParamVelocity { attribute = 2f }, data = new StateChangeStateData { attribute = 1f, color = Color.yellow, scale = Vector2.one, mass = 1f } };
+			go.AddComponent<StateChangeManagerBridge>().Set("param", param).onChange = new UnityEngine.Events.UnityEvent();
+			Trigger("Pan", Vector2.zero, Root);
+			Host.Step(2);
+			Assert.Equal(0f, go.GetComponent<PhysicsObject>().attribute);
+			go.transform.position = Vector3.zero;
+			Host.Step(60);
+			Assert.Equal(1f, go.GetComponent<PhysicsObject>().attribute);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void AGlueSticksARootBodyAgainAfterItsReset()
+		{
+			GameObject stick = Scene.Child(Root, "Stick");
+			stick.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			GameObject glue = Scene.Child(stick, "Glue");
+			glue.AddComponent<CircleCollider2D>().isTrigger = true;
+			Adhesive adhesive = glue.AddComponent<Adhesive>();
+			adhesive.Init(new AdhesiveData { adhereTime = 0.1f, ignoreTagList = new[] { "ignored" } });
+			GameObject box = Body("Box", new Vector2(5f, 0f), "box");
+			Host.Step(2);
+			box.transform.position = new Vector3(0.5f, 0f, 0f);
+			Assert.True(Host.StepUntil(() => box.transform.parent == glue.transform, 30));
+			adhesive.OnReset();
+			Host.Step(1);
+			Assert.Null(box.transform.parent);
+			Assert.True(Host.StepUntil(() => box.transform.parent == glue.transform, 30));
 			NoExceptions();
 		}
 	}

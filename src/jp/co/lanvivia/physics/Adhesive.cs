@@ -46,7 +46,7 @@ namespace jp.co.lanvivia.physics
 				}
 
 				// 貼り付けが終わったらそのエリア内の物を描写しない
-				if (col.transform.parent.gameObject.tag == "draw_root") {
+				if (col.transform.parent != null && col.transform.parent.gameObject.tag == "draw_root") {
 					drawObjects.Add (col.gameObject);
 				}
 
@@ -71,6 +71,7 @@ namespace jp.co.lanvivia.physics
 			generated.Clear();
 
 			stayPool.Clear();
+			isDone = false;
 
 			foreach (var obj in drawObjects) {
 				// Objects drawn inside the area go back to the pool on reset.
@@ -84,9 +85,10 @@ namespace jp.co.lanvivia.physics
 		/// </summary>
 		void OnTriggerStay2D( Collider2D collider )
 		{
-			// Throws if the collider entered before the key was added, such as after stayPool was
-			// cleared.
-			stayPool[ collider ] += Time.deltaTime;
+			// A collider that entered before stayPool was cleared starts again from zero.
+			float stay;
+			stayPool.TryGetValue( collider, out stay );
+			stayPool[ collider ] = stay + Time.deltaTime;
 			// Gluing starts only once the collider has stayed longer than adhereTime seconds.
 			if( stayPool[ collider ] > data.adhereTime )
 			{
@@ -152,7 +154,9 @@ namespace jp.co.lanvivia.physics
 			{
 				trgRigidbody.velocity = Vector2.zero;
 				trgRigidbody.angularVelocity = 0f;
-				Adhere( transform, collider.transform.parent.gameObject.GetComponentsInChildren<Collider2D>() );
+				// A collider on a root object is glued with its own hierarchy.
+				Transform root = collider.transform.parent != null ? collider.transform.parent : collider.transform;
+				Adhere( transform, root.gameObject.GetComponentsInChildren<Collider2D>() );
 			}
 
 

@@ -29,7 +29,7 @@ namespace jp.co.lanvivia.physics
 			foreach (string tag in ignoreTagList)
 			{
 				if ((obj.tag == tag) ||
-					(obj.transform.parent.gameObject.tag == tag))
+					(obj.transform.parent != null && obj.transform.parent.gameObject.tag == tag))
 				{
 					return false;
 				}

@@ -25,7 +25,9 @@ namespace jp.co.lanvivia.physics
 			clds.enabled = true;
 			// A sleeping body reports no new contacts, so it is woken after the collider toggle.
 			Rigidbody2D body = this.gameObject.GetComponentInParent<Rigidbody2D>();
-			body.WakeUp();
+			if (body != null) {
+				body.WakeUp();
+			}
 		}
 	}
 }

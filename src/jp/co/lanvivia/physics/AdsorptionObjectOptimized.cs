@@ -29,8 +29,8 @@ namespace jp.co.lanvivia.physics
 		}
 
 		/// <summary>
-		/// Children are returned to their original body with world positions kept; the anchors
-		/// themselves stay in place.
+		/// Children are returned to their original body with world positions kept; the emptied
+		/// anchors are destroyed and the bodies can stick again.
 		/// </summary>
 		override protected void OnReset()
 		{
@@ -39,9 +39,15 @@ namespace jp.co.lanvivia.physics
 			{
 				foreach (var target in pair.Value)
 				{
+					// 空になるアンカーは破棄する
+					if (target.parent != null && target.parent.parent == transform)
+					{
+						Destroy(target.parent.gameObject);
+					}
 					target.SetParent(pair.Key.transform, true);
 				}
 			}
+			targetList.Clear();
 
 			// くっつき前の状態に戻しておく
             if (body != null)

@@ -109,8 +109,12 @@ namespace jp.co.lanvivia.physics
 			var colliders = gameObject.GetComponentsInChildren<Collider2D>();
 			foreach (var collider in colliders)
 			{
-				// Each child collider forwards its collision events here through DredgeCollision.
-				collider.gameObject.AddComponent<DredgeCollision>();
+				// Each child collider forwards its collision events here through DredgeCollision;
+				// a relay left by an earlier Dredge on the same body is kept, not doubled.
+				if (collider.gameObject.GetComponent<DredgeCollision>() == null)
+				{
+					collider.gameObject.AddComponent<DredgeCollision>();
+				}
 			}
 		}
 	}

@@ -220,6 +220,9 @@ public class HPObject : MonoBehaviour {
 
   float GetExplosionDamage(GameObject target) {
     // 爆発ダメージ
+    if (target.transform.parent == null) {
+      return 0f;
+    }
     BombObject bomb = target.transform.parent.gameObject.GetComponentInChildren<BombObject> ();
     if (bomb != null && target.transform.parent.gameObject.tag == "question_root") {
       return bomb.power * 100;

@@ -232,7 +232,8 @@ namespace jp.co.lanvivia.physics
         /// </summary>
         void LateUpdate()
         {
-            if (current != null)
+            // As in Update, nothing moves until OnReset has found the camera.
+            if (current != null && targetCamera != null)
             {
                 var vec = current.transform.position - targetCamera.transform.position;
                 var moveVector = (Vector2)vec.normalized;
@@ -267,7 +268,7 @@ namespace jp.co.lanvivia.physics
 
         public void OnClear()
         {
-            // hiScore is only ever set to 0 here, so any positive score shows the fireworks.
+            // hiScore holds the best score of the throws before this one, kept over resets.
             if (score > hiScore)
             {
                 if(!fireworks.activeInHierarchy)
@@ -326,8 +327,8 @@ namespace jp.co.lanvivia.physics
             {
                 vertical.Distance = 0f;
             }
+            hiScore = Mathf.Max(hiScore, score);
             score = 0;
-            hiScore = 0;
             isDone = false;
             isGround = false;
             // With the camera also at zero, the next UpdateCamera scrolls by zero.

@@ -36,10 +36,15 @@ namespace jp.co.lanvivia.physics
             // Bounding-box diagonal; once an ignored collider is farther than this, the pair can
             // no longer overlap and collision is restored.
             float radius = Mathf.Sqrt(self.bounds.size.x * self.bounds.size.x + self.bounds.size.y * self.bounds.size.y);
-            // Walks backwards so RemoveAt does not skip entries.
+            // Walks backwards so RemoveAt does not skip entries. A copy destroyed by a reset
+            // leaves the list at once.
             for (int i = this.ignored.Count - 1; 0 <= i; --i)
             {
-                if (Vector3.Distance(this.ignored[i].transform.position, this.transform.position) > radius)
+                if (this.ignored[i] == null)
+                {
+                    this.ignored.RemoveAt(i);
+                }
+                else if (Vector3.Distance(this.ignored[i].transform.position, this.transform.position) > radius)
                 {
                     ExtendUtil.IgnoreChildlenCollisions(this.gameObject, this.ignored[i].gameObject, false);
                     this.ignored.RemoveAt(i);

@@ -59,7 +59,7 @@ namespace jp.co.lanvivia.physics
         public void Init()
         {
             // Guards against adding a second IncreaseCollision per collider, since copies call
-            // Init explicitly and again in Start.
+            // Init explicitly and again in Start, and a copy already carries those of its source.
             if (this.isInitialized)
             {
                 return;
@@ -70,7 +70,10 @@ namespace jp.co.lanvivia.physics
             var collisions = this.gameObject.GetComponentsInChildren<Collider2D>();
             foreach (var collision in collisions)
             {
-                collision.gameObject.AddComponent<IncreaseCollision>();
+                if (collision.gameObject.GetComponent<IncreaseCollision>() == null)
+                {
+                    collision.gameObject.AddComponent<IncreaseCollision>();
+                }
             }
         }
 

@@ -25,6 +25,7 @@ namespace jp.co.lanvivia.physics
         List<Match3Attribute> pool = new List<Match3Attribute>();
         List<Match3PuzzleElement> elementList = new List<Match3PuzzleElement>();
         List<Match3PuzzleElement> disposeList = new List<Match3PuzzleElement>();
+        List<Match3PuzzleElement> brokenList = new List<Match3PuzzleElement>();
 
         [SerializeField]
         float interval;
@@ -108,6 +109,8 @@ namespace jp.co.lanvivia.physics
                 element.OnBreak();
             }
 
+            // Broken balls stay in the scene until the reset destroys them.
+            brokenList.AddRange(disposeList);
             disposeList.Clear();
         }
 
@@ -215,8 +218,10 @@ namespace jp.co.lanvivia.physics
 
         void OnReset()
         {
-            // Broken balls are already out of elementList, so both lists must be destroyed for a
-            // full reset.
+            // Broken balls are already out of elementList and kept in brokenList; they join
+            // disposeList so both lists are destroyed for a full reset.
+            disposeList.AddRange(brokenList);
+            brokenList.Clear();
             foreach (var element in disposeList)
             {
                 Destroy(element.gameObject);

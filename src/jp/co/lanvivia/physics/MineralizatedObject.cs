@@ -39,6 +39,12 @@ namespace jp.co.lanvivia.physics
             var colliders = this.gameObject.GetComponentsInChildren<Collider2D>();
             foreach (var collider in colliders)
             {
+                // An object with several colliders is kept once, with its colour before the first.
+                if (state.ContainsKey(collider.gameObject.GetInstanceID()))
+                {
+                    continue;
+                }
+
                 var renderer = collider.gameObject.GetComponent<SpriteRenderer>();
 
                 Color beforeColor = (renderer != null ? renderer.color : Color.white);

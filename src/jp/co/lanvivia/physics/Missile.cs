@@ -63,6 +63,8 @@ namespace jp.co.lanvivia.physics
 
         void InitTarget()
         {
+            // A target from an earlier Init is not kept.
+            target = null;
             if (!data.isHoming)
             {
                 return ;

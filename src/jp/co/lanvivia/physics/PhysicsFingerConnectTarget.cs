@@ -81,7 +81,7 @@ namespace jp.co.lanvivia.physics
         public void SetMoterStrength(float power){
             joint.useMotor = true;
             var motor = joint.motor;
-            motor.maxMotorTorque = 2000;
+            motor.maxMotorTorque = power;
             joint.motor = motor;
         }
 

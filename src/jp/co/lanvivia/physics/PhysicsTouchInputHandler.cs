@@ -52,9 +52,10 @@ namespace jp.co.lanvivia.physics
 						input.phase = TouchPhase.Ended;
 						observer.OnDisposeInput(input);
 						touchPool.Remove(input.identifier);
+						continue;
 					}
 
-					// Overwrites the Ended phase set above with Unity's own phase after disposal.
+					// A touch still held takes Unity's own phase.
 					input.phase = touch.phase;
 					continue;
 				}

@@ -190,8 +190,10 @@ namespace jp.co.lanvivia.physics
 			string[] array = param.Split(','); 
 			foreach(string arg in array) {	
 				string a = arg;
-				// Reading arg[0] throws on an empty entry, such as an empty tag or a doubled
-				// comma.
+				// An empty entry, such as an empty tag or a doubled comma, asks for nothing.
+				if (arg.Length == 0) {
+					continue;
+				}
 				if (arg [0] == '!') {
 					a = arg.Substring (1);
 					if (container.Contains (a)) {

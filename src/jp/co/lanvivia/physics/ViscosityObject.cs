@@ -44,7 +44,7 @@ namespace jp.co.lanvivia.physics
             if (!IsTarget(collision.collider.gameObject)) { return; }
 
             //あたった対称の親のタグが"draw_root" かつ 特定の物体(ゴミなど)に当たっていない場合も
-            if (collision.collider.transform.parent.gameObject.tag=="draw_root"&& collision.collider.gameObject.GetComponentInParent<Rigidbody2D>()==null) {
+            if (collision.collider.transform.parent != null && collision.collider.transform.parent.gameObject.tag=="draw_root"&& collision.collider.gameObject.GetComponentInParent<Rigidbody2D>()==null) {
                 return;
             }
 
@@ -53,7 +53,7 @@ namespace jp.co.lanvivia.physics
             if (!connectionCounter.ContainsKey(key)) { connectionCounter.Add(key, 0); }
             
             //接続数を超えている
-            if (connectionCounter[key] > data.maxConnection) { return; }
+            if (connectionCounter[key] >= data.maxConnection) { return; }
             connectionCounter[key]++;
             var connection =  gameObject.AddComponent<ViscosityConnection>();
             connection.Connect(collision.contacts[0].point, collision.collider, data);
