@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using jp.co.zenvelia.resman.res;
 using jp.co.zenvelia.resman.util;
@@ -64,15 +65,57 @@ namespace Game.Tests
 			Directory.CreateDirectory(Path.GetDirectoryName(bundle));
 			File.WriteAllText(bundle, "{\"AssetBundle\": {\"Lock\": {\"$type\": \"UnityEngine.Sprite\"}}}");
 
+			File.WriteAllText(Path.Combine(data, "StreamingAssets", "se.bundle"), "{\"AssetBundle\": {\"se_clear\": {\"$type\": \"UnityEngine.AudioClip\"}}}");
+
 			GameAsset audio = Manager.GetAsset(Info("se_button.ogg", AssetLocation.StreamingAssets, FileType.Asset, AssetType.Audio));
+			GameAsset bundledAudio = Manager.GetAsset(Info("se.bundle", AssetLocation.StreamingAssets, FileType.AssetBundle, AssetType.Audio, "se_clear"));
 			GameAsset sprite = Manager.GetAsset(bundleInfo);
-			Assert.True(Host.StepUntil(() => audio.Finished && sprite.Finished, 10));
+			Assert.True(Host.StepUntil(() => audio.Finished && bundledAudio.Finished && sprite.Finished, 10));
 
 			Assert.True(audio.Available);
 			Assert.IsType<AudioClip>(audio.Asset);
+			Assert.True(bundledAudio.Available);
+			Assert.IsType<AudioClip>(bundledAudio.Asset);
 			Assert.True(AssetUtil.ExistDownloadedAsset(bundleInfo));
 			Assert.True(sprite.Available);
 			Assert.Equal("Lock", sprite.Asset.name);
+		}
+
+		/// <summary>An asset list: two downloaded children of one package, at a version.</summary>
+		private static List<AssetInformation> PackageList(int version)
+		{
+			PackedAssetInformations package = ScriptableObject.CreateInstance<PackedAssetInformations>();
+			package.assetName = package.assetPath = "pack";
+			package.version = version;
+			package.crc32 = "pack" + version;
+			List<AssetInformation> list = new List<AssetInformation>();
+			foreach (string child in new[] { "pack/a", "pack/b" })
+			{
+				AssetInformation info = Info(child, AssetLocation.Downloaded, FileType.AssetBundle, AssetType.Sprite);
+				info.parent = package;
+				info.version = version;
+				info.crc32 = child + version;
+				list.Add(info);
+			}
+			return list;
+		}
+
+		[Fact]
+		public void AChangedPackageIsListedOnceAndTheSameListAgainShowsNoChange()
+		{
+			foreach (AssetInformation child in PackageList(1))
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(AssetUtil.GetDownloadedAssetPath(child)));
+				File.WriteAllText(AssetUtil.GetDownloadedAssetPath(child), "{}");
+			}
+			ServiceScene.Run(Manager.SetAllDownloadedAssetInformationList(PackageList(1)));
+
+			List<AssetInformation> changed = PackageList(2);
+			ServiceScene.Run(Manager.SetAllDownloadedAssetInformationList(changed));
+			Assert.Same(changed[0].parent, Assert.Single(Manager.DiffAssetInformationList));
+
+			ServiceScene.Run(Manager.SetAllDownloadedAssetInformationList(PackageList(2)));
+			Assert.Empty(Manager.DiffAssetInformationList);
 		}
 
 		[Fact]

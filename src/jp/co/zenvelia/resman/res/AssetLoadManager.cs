@@ -155,10 +155,15 @@ public class AssetLoadManager : MonoBehaviour {
 				}
 
 				//変更あった場合更新なしでバージョンアップが起こった
+				// The entry itself is recorded under its key, for every child of a changed package,
+				// while the package is listed once.
+				if(diffAsset != null)
+				{
+					this.downloadedAssetInformationTable[key] = inf;
+				}
 				if(diffAsset != null && !diff.Contains(diffAsset))
 				{
 					Debug.Log("Detected diff file: " + diffAsset.assetName);
-					this.downloadedAssetInformationTable[key] = diffAsset;
 					diff.Add(diffAsset);
 				}
 			}
@@ -453,10 +458,10 @@ public class AssetLoadManager : MonoBehaviour {
 
 	protected virtual void Update()
 	{
-		// The batch size is at least 1 and at most LoadingThreshold; with 3 pending and threshold
-		// 4, three loaders start this frame.
-		var q_thr = Math.Min( this.LoadingThreshold, this.PendingQueueCount );
-		q_thr = Math.Max(q_thr, 1);
+		// Loaders start only while fewer than LoadingThreshold run; with 3 pending, 2 running and
+		// threshold 4, two loaders start this frame.
+		var q_thr = Math.Min( this.LoadingThreshold - this.QueueCount, this.PendingQueueCount );
+		q_thr = Math.Max(q_thr, 0);
 
 		for( int i = 0; i < q_thr && this.PendingQueueCount > 0; ++i)
 		{
@@ -470,13 +475,11 @@ public class AssetLoadManager : MonoBehaviour {
 			return;
 		}
 
-		// Recomputed after the pending queue drained, so it is usually 1 here; loaders further
-		// back wait until the ones ahead of them finish.
-		q_thr = Math.Min( this.LoadingThreshold, this.PendingQueueCount );
+		// Every running loader is checked, since no more than LoadingThreshold run at once.
+		q_thr = Math.Min( this.LoadingThreshold, this.QueueCount );
 		q_thr = Math.Max(q_thr, 1);
 
-		// Only the first q_thr entries of the running queue are checked per frame; i advances only
-		// when an entry stays, because RemoveAt shifts the next loader into slot i.
+		// i advances only when an entry stays, because RemoveAt shifts the next loader into slot i.
 		for( int i = 0; i < q_thr && i < this.QueueCount; ) {
 			if(queue[i].IsFinished()) {
 				queue[i].Dispose();

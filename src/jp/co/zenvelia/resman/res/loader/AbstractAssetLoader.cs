@@ -270,8 +270,8 @@ public abstract class AbstractAssetLoader : MonoBehaviour, IDisposable, IAssetLo
 
 		asset.Result = AssetErrorCode.NONE;
 
-		// Audio is taken straight from the download; the later AudioClip branch is never reached
-		// because this test is the same.
+		// An audio file is taken straight from the download; an audio clip in an asset bundle is
+		// loaded from the bundle by the later AudioClip branch.
 		if(fileType == FileType.Asset && unityAssetType == typeof(AudioClip)) {
 			asset.Asset = www.audioClip;
 		} else if(unityAssetType == typeof(AssetBundleManifest)) {
@@ -280,7 +280,7 @@ public abstract class AbstractAssetLoader : MonoBehaviour, IDisposable, IAssetLo
 			yield return LoadAssetFromAssetBundleOnMemory(www.bytes);
 		} else if(unityAssetType == typeof(AssetBundle)) {
 			yield return LoadAssetFromAssetBundleOnMemory(www.bytes);
-		} else if(fileType == FileType.Asset && unityAssetType == typeof(AudioClip)) {
+		} else if(fileType == FileType.AssetBundle && unityAssetType == typeof(AudioClip)) {
 			yield return LoadAssetFromAssetBundleOnMemory(www.bytes);
 		} else if(fileType == FileType.Asset && (unityAssetType == typeof(GameObject) || unityAssetType == typeof(ScriptableObject))) {
 			yield return LoadAssetFromAssetBundleOnMemory(www.bytes);
