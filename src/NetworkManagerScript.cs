@@ -98,9 +98,9 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
         }
         Debug.Log("*** ShowConnectView");
 
-        if (InputManagerScript.Instance != null)
+        if (!m_ConnectBG.activeSelf && InputManagerScript.Instance != null)
         {
-            // Adds one input-block entry, which HideConnectView removes.
+            // Adds one input-block entry while the view is shown, which HideConnectView removes.
             SingletonScript<InputManagerScript>.Instance.ChangeInvalidMode(true);
         }
 
@@ -118,10 +118,10 @@ public class NetworkManagerScript : SingletonScript<NetworkManagerScript>
         }
         Debug.Log("*** HideConnectView");
 
-        if (InputManagerScript.Instance != null)
+        if (m_ConnectBG.activeSelf && InputManagerScript.Instance != null)
         {
-            // Each call removes one input-block entry, so calling this more often than blocks were
-            // added can lift a block owned by another caller.
+            // Removes the view's own input-block entry only, so a hidden view lifts no block owned
+            // by another caller.
             SingletonScript<InputManagerScript>.Instance.ChangeInvalidMode(false);
         }
 

@@ -74,11 +74,12 @@ namespace jp.co.lanvivia.physics.newui.shop
             {
                 string _detail = DetailStringList[_index];
 
-                // 文字列の末尾から目的文字を検索
-                int _spIndex = _detail.LastIndexOf(">");
+                // 文字列の先頭から目的文字を検索
+                int _spIndex = _detail.IndexOf(">");
 
-                // The header runs up to and including the last '>'. A text with no '>' gives an
-                // empty header and its whole content as the main text.
+                // The header runs up to and including the first '>', so a '>' in the body (a
+                // rich-text tag) stays in the main text. A text with no '>' gives an empty header
+                // and its whole content as the main text.
                 string _header = _detail.Substring(0, _spIndex + 1);
 
                 return _header;
@@ -88,8 +89,8 @@ namespace jp.co.lanvivia.physics.newui.shop
             {
                 string _detail = DetailStringList[_index];
 
-                // 文字列の末尾から目的文字を検索
-                int _spIndex = _detail.LastIndexOf(">");
+                // 文字列の先頭から目的文字を検索
+                int _spIndex = _detail.IndexOf(">");
 
                 string _body = _detail.Substring(_spIndex + 1);
 

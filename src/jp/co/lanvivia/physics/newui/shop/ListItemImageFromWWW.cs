@@ -30,7 +30,7 @@ namespace jp.co.lanvivia.physics.newui.shop
 
     /// <summary>
     /// Waits for the download to finish before building a sprite from the texture at one pixel per
-    /// unit.
+    /// unit; a failed download leaves the image hidden.
     /// </summary>
     public override IEnumerator Create(string _args)
     {
@@ -40,7 +40,13 @@ namespace jp.co.lanvivia.physics.newui.shop
       {
         yield return (null);
       }
+      if (!string.IsNullOrEmpty(_www.error))
+      {
+        _www.Dispose();
+        yield break;
+      }
       Texture2D _tex2d = _www.texture;
+      _www.Dispose();
       Rect _rect = new Rect(0F, 0F, _tex2d.width, _tex2d.height);
       Vector2 _pivod = new Vector2(0.5F, 0.5F);
       Sprite _sprite = Sprite.Create(_tex2d, _rect, _pivod, 1F);

@@ -123,7 +123,7 @@ namespace jp.co.lanvivia.physics.newui.shop
         return (string.Empty);
       }
       string _desctiption = Description[_index];
-      int _index_of_header_end = _desctiption.LastIndexOf(">");
+      int _index_of_header_end = _desctiption.IndexOf(">");
       string _header = _desctiption.Substring(0, _index_of_header_end + 1);
       return (_header);
     }
@@ -135,7 +135,7 @@ namespace jp.co.lanvivia.physics.newui.shop
         return (string.Empty);
       }
       string _desctiption = Description[_index];
-      int _index_of_header_end = _desctiption.LastIndexOf(">");
+      int _index_of_header_end = _desctiption.IndexOf(">");
       string _args = _desctiption.Substring(_index_of_header_end + 1);
       return (_args);
     }

@@ -95,6 +95,9 @@ namespace jp.co.lanvivia.physics.newui.shop
         // ショップデータ
         private ShopData m_ShopData = null;
 
+        // URLから作成したスプライト (破棄時に開放)
+        private Sprite m_WWWSprite = null;
+
         // キーブレイク参照
         private Dictionary<string, KeyBreakScript> m_KeyBreakDocs = null;
 
@@ -128,6 +131,18 @@ namespace jp.co.lanvivia.physics.newui.shop
         /// </summary>
         void Update()
         { }
+
+        /// <summary>
+        /// URLから作成したスプライトとテクスチャを開放
+        /// </summary>
+        void OnDestroy()
+        {
+            if (m_WWWSprite != null)
+            {
+                Destroy(m_WWWSprite.texture);
+                Destroy(m_WWWSprite);
+            }
+        }
         #endregion
 
         /// <summary>
@@ -146,10 +161,10 @@ namespace jp.co.lanvivia.physics.newui.shop
             _cpbsc.ButtonArgs = _index + string.Empty;
             _cpbsc.ClickEvent = _onButtonClick;
 
-            // 文字列の末尾から目的文字を検索
-            int _spIndex = m_ShopData.Name.LastIndexOf(">");
+            // 文字列の先頭から目的文字を検索
+            int _spIndex = m_ShopData.Name.IndexOf(">");
 
-            // Everything up to and including the last '>' is the header, the rest is the body.
+            // Everything up to and including the first '>' is the header, the rest is the body.
             // With no '>' the index is -1, so the header is empty and the body is the whole name,
             // which falls to the default case.
             string _head = m_ShopData.Name.Substring(0, _spIndex + 1);
@@ -266,18 +281,25 @@ namespace jp.co.lanvivia.physics.newui.shop
         {
             WWW _www = new WWW(_url);
 
-            // The loop polls once per frame. There is no timeout and no error check, so a failed
-            // request still goes on and uses whatever texture WWW returns.
+            // The loop polls once per frame. There is no timeout; a failed request leaves the
+            // button blank.
             while (!_www.isDone)
                 yield return null;
 
+            if (!string.IsNullOrEmpty(_www.error))
+            {
+                _www.Dispose();
+                yield break;
+            }
             Texture2D _tex2d = _www.texture;
+            _www.Dispose();
 
             Rect _rect = new Rect(0, 0, _tex2d.width, _tex2d.height);
             Vector2 _pivod = new Vector2(0.5f, 0.5f);
             // At 1 pixel per unit the sprite is shown at its native pixel size, which matches the
             // sizeDelta set just below.
             Sprite _sprite = Sprite.Create(_tex2d, _rect, _pivod, 1f);
+            m_WWWSprite = _sprite;
 
             RectTransform _rtf = m_ButtonImage.transform as RectTransform;
             _rtf.sizeDelta = new Vector2(_rect.width, _rect.height);

@@ -48,9 +48,13 @@ namespace jp.co.lanvivia.physics.newui.shop
         /// </summary>
         public void InterruptCreateListItem()
         {
-            // If no list was ever started, m_CreateCoroutine is still null here. A coroutine that
-            // was replaced keeps running, because only the latest handle is kept.
-            StopCoroutine(m_CreateCoroutine);
+            // If no list was ever started, m_CreateCoroutine is still null and there is nothing
+            // to stop. A coroutine that was replaced keeps running, because only the latest handle
+            // is kept.
+            if (m_CreateCoroutine != null)
+            {
+                StopCoroutine(m_CreateCoroutine);
+            }
         }
 
         /// <summary>
