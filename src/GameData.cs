@@ -834,10 +834,12 @@ public static class GameData
     {
         using ( AndroidJavaClass ajc = new AndroidJavaClass ( "com.unity3d.player.UnityPlayer" ) ) {
             using ( AndroidJavaObject activity = ajc.GetStatic<AndroidJavaObject> ( "currentActivity" ) ) {
-                // getExternalCacheDir can return null when external storage is not available;
-                // there is no fallback here.
+                // getExternalCacheDir returns null when external storage is not available; Unity's
+                // cache path is used then.
                 using ( AndroidJavaObject file = activity.Call<AndroidJavaObject> ( "getExternalCacheDir" ) ) {
-                    
+                    if ( file == null ) {
+                        return Application.temporaryCachePath;
+                    }
                     return file.Call<string> ( "getCanonicalPath" );
                 }
             }

@@ -86,10 +86,11 @@ public class UnityWebView : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only hides the native view; the Java object itself is not released here.
+	/// Hides the native view and releases the Java object that holds it.
 	/// </summary>
 	private void OnDestroy(){
 		SetVisibility(false);
+		mNativeWebView.Dispose();
 	}
 	
 	/**

@@ -343,9 +343,9 @@ public class UtilityManagerScript : SingletonScript<UtilityManagerScript>
 
     private CommonDialogScript LoadCommonDialogCanvas()
     {
-        // Gives null when a canvas is already loaded, so only one dialog canvas exists at a time
-        // and later requests are ignored.
-        if (m_CommonDialogCanvas != null)
+        // Gives null when a canvas or a ShowCommonDialog dialog is already open, so only one
+        // common dialog exists at a time and later requests are ignored.
+        if (m_CommonDialogCanvas != null || m_CommonDialog != null)
         {
             return null;
         }
@@ -519,9 +519,11 @@ public class UtilityManagerScript : SingletonScript<UtilityManagerScript>
     public bool Check2byteString(string _check)
     {
         int _byteCount = System.Text.Encoding.GetEncoding("utf-8").GetByteCount(_check);
-        // True only when UTF-8 bytes are exactly twice the character count, so "ab" (2 bytes) is
-        // false; the integer division also lets an odd byte count round down.
-        return _check.Length == (_byteCount / 2);
+        // A full-width character takes three bytes in UTF-8, and none takes more per UTF-16
+        // char, so the count is three times the length only when every character is full-width:
+        // "あア" is true, "aあ" false. Half-width katakana, three bytes as well, are excluded by
+        // their range.
+        return _check.Length * 3 == _byteCount && !System.Text.RegularExpressions.Regex.IsMatch(_check, "[\uFF61-\uFF9F]");
     }
 
 
@@ -581,9 +583,10 @@ public class UtilityManagerScript : SingletonScript<UtilityManagerScript>
             return;
         }
 
-        // Only the CommonDialog asset is released here; a canvas created by
-        // CreateCommonDialogCanvas keeps its reference until DeleteCommonDialogCanvas.
+        // Releases whichever asset the open dialog came from, the CommonDialog or the canvas of
+        // CreateCommonDialogCanvas, so a later dialog of either kind can open.
         m_CommonDialogAsset = loadManager.ReleaseAssetRef(m_CommonDialogAsset);
+        m_CommonDialogCanvas = loadManager.ReleaseAssetRef(m_CommonDialogCanvas);
 
         Destroy(m_CommonDialog);
         m_CommonDialog = null;

@@ -40,6 +40,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheUtilityOpensOneCommonDialogAtATimeAndHidingItLetsTheNextOpen()
+		{
+			Screens.Booted();
+			// The utility's dialog prefab: a text and two buttons.
+			GameObject prefab = new GameObject("UtilityDialog");
+			prefab.SetActive(false);
+			prefab.AddComponent<DialogScript>().Set("m_Text", Scene.Child(prefab, "Text").AddComponent<TextMesh>())
+				.Set("m_YesButton", Scene.Child(prefab, "Yes").AddComponent<ButtonScript>()).Set("m_NoButton", Scene.Child(prefab, "No").AddComponent<ButtonScript>());
+			Host.RegisterPrefab("UI/CommonDialog", prefab);
+			UtilityManagerScript utility = UtilityManagerScript.Instance;
+
+			utility.ShowCommonDialog("A", 0f, "OK", () => { }, InputManagerScript.NORMAL_LAYER);
+			utility.CreateCommonDialogCanvas("B", "OK", () => { });
+			Host.Step();
+			Assert.Null(Object.FindObjectOfType<CommonDialogScript>());
+			utility.HideCommonDialog();
+			Host.Step();
+			Assert.Null(Object.FindObjectOfType<DialogScript>());
+
+			utility.CreateCommonDialogCanvas("C", "OK", () => { });
+			utility.HideCommonDialog();
+			Host.Step();
+			utility.CreateCommonDialogCanvas("D", "OK", () => { });
+			Host.Step();
+			Assert.Equal("D", Object.FindObjectOfType<CommonDialogScript>().transform.Find("Text").GetComponent<Text>().text);
+		}
+
+		[Fact]
 		public void InputBlocksCountAndHoldBothButtonPaths()
 		{
 			Screens.Managers();

@@ -29,6 +29,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OnlyTextWhollyOfFullWidthCharactersIsTwoByteText()
+		{
+			Screens.Booted();
+			UtilityManagerScript utility = UtilityManagerScript.Instance;
+
+			Assert.True(utility.Check2byteString("てんさいのＱ"));
+			Assert.False(utility.Check2byteString("aあ"));
+			Assert.False(utility.Check2byteString("ﾃﾝｻｲ"));
+		}
+
+		[Fact]
 		public void OtherStringsComeFromTheStreamingAssetsXml()
 		{
 			OtherStringDataFactory.Load();

@@ -24,9 +24,8 @@ namespace jp.co.lanvivia.bakabonq.notification {
 							ms_Instance = new GameObject("NotificationManagerManager").AddComponent(type) as NotificationManager;
 						}
 					};
-					// The lookup only targets NotificationManagerAndroid, so this getter never
-					// returns the editor implementation.
-					findInstance( typeof(NotificationManagerAndroid) );
+					// The Android implementation on Android, the editor's (no device calls) elsewhere.
+					findInstance( ( Application.platform == RuntimePlatform.Android ) ? typeof(NotificationManagerAndroid) : typeof(NotificationManagerUnityEditor) );
 				}
 				return ms_Instance;
 			}
