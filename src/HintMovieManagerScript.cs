@@ -150,8 +150,8 @@ public class HintMovieManagerScript : SingletonScript<HintMovieManagerScript>
                 Debug.Log("LoadStreamingMovie URL = " + MOVE_PATH_HEAD + url);
                 bool isError = false;
 
-                // On error the state stays LOADING, so StartMoveDownload ignores every later call
-                // until Reset is called; callers must watch ErrorCode.
+                // On error the state becomes ERROR with the reason in ErrorCode, so a later
+                // StartMoveDownload may start again.
                 using (WWW www = new WWW(MOVE_PATH_HEAD + url))
                 {
                         yield return www;
@@ -160,6 +160,7 @@ public class HintMovieManagerScript : SingletonScript<HintMovieManagerScript>
                         {
                                 isError = true;
                                 m_ErrorCode = www.error;
+                                m_State = HINT_MOVE_STATE.ERROR;
                                 Debug.LogError("Error : " + www.error);
                         }
                         else

@@ -72,10 +72,10 @@ public class InfomationManagerScript : SingletonScript<InfomationManagerScript>
 		);
 		
 		// Data 設定
+		// A second call replaces the earlier list rather than adding to it.
+		m_UrlList.Clear();
 		foreach(object _data in _list){
 			Dictionary<string, object> _postData = _data as Dictionary<string, object>;
-			// URLs are appended and never cleared, so a second call adds to the earlier list
-			// rather than replacing it.
 			m_UrlList.Add( (string)_postData["url"] );
 		}
 	}
@@ -115,6 +115,8 @@ public class InfomationManagerScript : SingletonScript<InfomationManagerScript>
 		}
 		
 		// 終わったら消す
+		// The shown notices are dropped, so a later call shows only a list set after this one.
+		m_UrlList.Clear();
 		m_CollaboPopupWindowAsset = jp.co.zenvelia.resman.res.AssetLoadManager.Instance.ReleaseAssetRef( m_CollaboPopupWindowAsset );
 		Destroy( m_InfomationPopup.gameObject );
 		// Clearing the field makes IsInfomationPopupDraw false and lets a later call open the

@@ -35,7 +35,8 @@ public class ObjectPoolManagerScript : SingletonScript<ObjectPoolManagerScript>
     private Dictionary<ObjKind, GameObject[]> m_ObjectPool;
     private Dictionary<ObjKind, GameObject> m_ObjectPoolParent;
 
-    private class ReleaseQueue
+    // A value type, so GetInstance's Contains matches a queued entry by its kind and object.
+    private struct ReleaseQueue
     {
         public ObjKind kind;
         public GameObject obj;

@@ -146,6 +146,11 @@ public class SoundManagerScript : SingletonScript<SoundManagerScript>
 			
 		Debug.Log ("Play SE");
 
+		// The same effect already playing on any source is not started again on an idle one.
+		if( System.Array.Exists( m_SESource, s => s.isPlaying && s.clip == m_SE[(int)_se] ) ){
+			return;
+		}
+
 		for( int i = 0, l = m_SESource.Length; i < l; i++ ){
 			// The same effect already playing is not started a second time.
 			if( m_SESource[i].isPlaying && m_SESource[i].clip == m_SE[(int)_se] ){

@@ -110,6 +110,19 @@ namespace Game.Tests
 			Assert.True(GameObject.Find("ResultUI").activeSelf);
 		}
 
+		[Fact]
+		public void ADrawPieceWaitingForItsReleaseIsNotHandedOutAgain()
+		{
+			Screens.Booted();
+			Player.Boot.BuildMainScene();
+			ObjectPoolManagerScript pool = ObjectPoolManagerScript.Instance;
+			GameObject piece = pool.GetInstance(ObjectPoolManagerScript.ObjKind.DRAW_OBJ, Vector3.zero, null, Color.white, false);
+
+			pool.ReleaseObjectEnqueue(ObjectPoolManagerScript.ObjKind.DRAW_OBJ, piece);
+			piece.SetActive(false);
+			Assert.NotSame(piece, pool.GetInstance(ObjectPoolManagerScript.ObjKind.DRAW_OBJ, Vector3.zero, null, Color.white, false));
+		}
+
 		/// <summary>A quest_main with a question and its judge, in a scene that holds what a question needs.</summary>
 		private QuestionJudgeManager Judge()
 		{

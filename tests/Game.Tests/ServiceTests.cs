@@ -44,6 +44,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHintMovieThatFailsToLoadEndsInError()
+		{
+			HintMovieManagerScript movies = new GameObject("HintMovieManager").AddComponent<HintMovieManagerScript>();
+			movies.StartMoveDownload("no_such_movie");
+			Host.Step(2);
+
+			Assert.Equal(HintMovieManagerScript.HINT_MOVE_STATE.ERROR, movies.GetState());
+			Assert.NotEmpty(movies.ErrorCode);
+		}
+
+		[Fact]
 		public void RecoverVideoRefillsStaminaAndSavesIt()
 		{
 			ServiceScene.Boot();
